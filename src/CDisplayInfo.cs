@@ -1,0 +1,11 @@
+using ServiceLibrary;
+
+namespace GfxUI
+{
+    /// <summary>
+    /// Adds no members. It only brings the base type into this namespace.
+    /// </summary>
+    public class CDisplayInfo : CDisplayConfig
+    {
+    }
+}
