@@ -38,10 +38,10 @@ namespace GfxUI
         {
             if (false == bAdvDisplayInit)
             {
-                // The size sliders count from zero, so the slider value is an offset from
-                // MinValue. Example: with MinValue 50, a slider value 10 stores 60.
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.HorizontalSize.CurValue = (uint)tvSettingsSliderHSize.Value + wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.HorizontalSize.MinValue;
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.VerticalSize.CurValue = (uint)tvSettingsSliderVSize.Value + wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.VerticalSize.MinValue;
+                // The size sliders hold the absolute value (their Minimum is MinValue), so the
+                // slider value is stored as it is.
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.HorizontalSize.CurValue = (uint)tvSettingsSliderHSize.Value;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.VerticalSize.CurValue = (uint)tvSettingsSliderVSize.Value;
                 
                 // The bIsChanged flags are raised only around the first handover with IsServiceReq
                 // 2 and cleared before the second with IsServiceReq 1, so only the first request
@@ -375,9 +375,12 @@ namespace GfxUI
                     }
             }
 
-            // This marks the settings as modified on every call, including calls that only refresh
-            // button states, such as the one made after the size slider changes.
-            wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified = true;
+            // Only a user move marks the settings as modified; a refresh while the controls are
+            // filled does not.
+            if (false == bAdvDisplayInit)
+            {
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified = true;
+            }
             // When no move is possible in any direction, the whole position group is hidden
             // instead of showing four disabled buttons.
             if (!btnTVSettingsUp.IsEnabled && !btnTVSettingsDown.IsEnabled && !btnTVSettingsLeft.IsEnabled && !btnTVSettingsRight.IsEnabled)

@@ -7,9 +7,7 @@ namespace GfxUI
     using System.Windows.Input;
     using System.Windows.Resources;
     using System.Windows.Markup;
-    using ControlsLibrary;
     using System.Windows.Interop;
-    using gfxSrvc;
 
     #endregion
 

@@ -108,6 +108,7 @@ using System.Windows.Forms;
                 else
                 {
                     grpBoxTVBasicFiltering.Visibility = Visibility.Visible;
+                    grpBoxTVBasicFilteringLabel.Visibility = Visibility.Visible;
                     tvSettingsFlickerFilterSlider.Maximum = TVSettings.BasicFlicker.MaxValue;
                     tvSettingsFlickerFilterSlider.Minimum = TVSettings.BasicFlicker.MinValue;
                     tvSettingsFlickerFilterSlider.TickFrequency = TVSettings.BasicFlicker.StepValue;
@@ -470,7 +471,7 @@ using System.Windows.Forms;
                                 || (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[index].IsTVSettingsSupported)
                                 || (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[index].IsHDMISupported))
                             {
-                                comboAdvancedDisplayDeviceSelection.Items.Insert(index, wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[index]);
+                                comboAdvancedDisplayDeviceSelection.Items.Add(wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[index]);
                             }
                         }
 
@@ -511,8 +512,9 @@ using System.Windows.Forms;
             // last time the controls were built, not from when the program started.
             bkpUpAdvancedDisplaySettings = (CAdvancedDisplaySettings)wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.Clone();
 
-            // SelectedIndex is -1 when nothing is selected, and this check stops it from being
-            // used to index GDGDeviceList.
+            // SelectedIndex is -1 when nothing is selected, and this check stops SelectedItem
+            // from being read then. The combo lists only supported devices, so its item, not
+            // GDGDeviceList at the same index, is the selected device.
             if ((0 <= comboAdvancedDisplayDeviceSelection.SelectedIndex) && (0 < wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList.Count))
             {
                 grpBoxMCCSNoSupport.Visibility = Visibility.Collapsed;
@@ -527,15 +529,15 @@ using System.Windows.Forms;
 
                 // HDMI is checked first, then TV, then monitor. A device that supports more than
                 // one kind only gets the first matching set of controls.
-                if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[comboAdvancedDisplayDeviceSelection.SelectedIndex].IsHDMISupported)
+                if (((CAdvancedDisplayDevice)comboAdvancedDisplayDeviceSelection.SelectedItem).IsHDMISupported)
                 {
                     InitAdvancedHDMIControls(wndParent);
                 }
-                else if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[comboAdvancedDisplayDeviceSelection.SelectedIndex].IsTVSettingsSupported)
+                else if (((CAdvancedDisplayDevice)comboAdvancedDisplayDeviceSelection.SelectedItem).IsTVSettingsSupported)
                 {
                     InitAdvancedTVControls(wndParent);
                 }
-                else if (wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.GDGDeviceList[comboAdvancedDisplayDeviceSelection.SelectedIndex].IsMCCSSupported)
+                else if (((CAdvancedDisplayDevice)comboAdvancedDisplayDeviceSelection.SelectedItem).IsMCCSSupported)
                 {
                     InitAdvancedMonitorControls(wndParent);
                 }

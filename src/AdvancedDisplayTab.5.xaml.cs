@@ -180,8 +180,9 @@ namespace GfxUI
 
         private void btnMCCSFactoryDefaults_Clicked(object sender, RoutedEventArgs e)
         {
-            // The current cursor is saved so the timer handler or the catch block can put it back.
-            // On the path where the timer is started, the wait cursor stays until the timer fires.
+            // The current cursor is saved so the timer handler, the unsupported path or the catch
+            // block can put it back. On the path where the timer is started, the wait cursor stays
+            // until the timer fires.
             this.currentCursor = this.Cursor;
             this.Cursor = System.Windows.Input.Cursors.Wait;
             // Mouse.OverrideCursor applies the wait cursor across the whole application, not just
@@ -199,6 +200,9 @@ namespace GfxUI
                 {
                     GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, Utils.LoadResource("MCCSFactoryDefaultUnSupported"),
                                                         Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Info, GfxMessageBoxButton.Ok, false, 0);
+                    // No timer runs on this path, so the cursor is put back here.
+                    this.Cursor = this.currentCursor;
+                    Mouse.OverrideCursor = this.Cursor;
                 }
                 else
                 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using WPFToolTip;
 using GfxUI;
 namespace GfxUI
 {

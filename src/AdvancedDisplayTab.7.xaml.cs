@@ -4,16 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using GfxUI.Config;
-using GfxUI.Constants;
-using GfxUI.Resources.Models;
 using GfxUI.Resources.UserControls;
-using GfxUI.SettingsUtilities;
-using GfxUI.ValidationUtilities;
-using GfxUI.VesaParser;
-using GfxUI.VesaParser.Contracts;
-using GfxUI.Views;
-using static Common.SigmaConstants.MccsCommandLineLabels;
 
 namespace GfxUI
 {
@@ -371,6 +362,7 @@ namespace GfxUI
 		{
 			lblAdvancedHDMIPAR = new Label();
 			cmbBoxAdvancedHDMIPAR = new DisplaySettingComboBox();
+			cmbBoxAdvancedHDMIPAR.SelectionChanged += HDMI_PAR_SelectionChanged;
 			grpBoxAdvancedHDMIPAR = new GroupBox { Content = Stack(Orientation.Vertical, lblAdvancedHDMIPAR, cmbBoxAdvancedHDMIPAR) };
 
 			lblAdvancedHDMIQRange = new Label();

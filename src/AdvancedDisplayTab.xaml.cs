@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
-using gfxSrvc;
 using GfxUI.Resources.UserControls;
 
 namespace GfxUI

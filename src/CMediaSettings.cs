@@ -48,4 +48,53 @@ namespace GfxUI
             return new CProfilesDisplaySettings();
         }
     }
+
+    /// <summary>
+    /// The media settings the service reads and writes: one section (curService) or all of them.
+    /// </summary>
+    public class CMediaSettings : SrvMediaData, ICloneable
+    {
+        public enum Service : uint
+        {
+            Color = 0,
+            Quality = 1,
+            Scaling = 2,
+            Gamut = 3,
+            AllMedia = 4
+        }
+
+        public delegate void StateChangedDelegate(object aService);
+        private StateChangedDelegate _StatesChanged;
+        public event StateChangedDelegate StatesChanged
+        {
+            add { _StatesChanged += value; }
+            remove { _StatesChanged -= value; }
+        }
+
+        /// <summary>
+        /// 1 reads every section into this object, 2 writes the curService section. Media changes
+        /// take effect at once, so this does not enable Apply.
+        /// </summary>
+        public uint IsServiceReq;
+        public Service curService;
+
+        private object _mediaInstance;
+        public object MediaInstance
+        {
+            set { _mediaInstance = value; _StatesChanged(_mediaInstance); }
+        }
+
+        /// <summary>
+        /// The sections are cloned; MemberwiseClone keeps the StatesChanged handlers.
+        /// </summary>
+        public object Clone()
+        {
+            CMediaSettings clone = (CMediaSettings)this.MemberwiseClone();
+            clone.cColor = (videoColor)cColor.Clone();
+            clone.cQuality = (videoQuality)cQuality.Clone();
+            clone.cScaling = (videoScaling)cScaling.Clone();
+            clone.cGamut = (videoGamut)cGamut.Clone();
+            return clone;
+        }
+    }
 }

@@ -1,6 +1,4 @@
 using System;
-using DriverStore;
-using NLog;
 
 namespace GfxUI
 {

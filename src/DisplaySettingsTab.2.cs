@@ -82,7 +82,7 @@ namespace GfxUI
                 {
                     // In clone view a missing rate match falls back to the first rate entry of the
                     // resolution. In other views the path goes on to step 2.
-                    if (ResolutionData.selTopology.OpMode.ViewType == ServiceLibrary.eViewType.VIEW_TYPE_CLONE)
+                    if (ResolutionData.selTopology.OpMode.ViewType == ServiceLibrary.eViewType.eCloneView)
                     {
                         actual_mode_xy_found = 0;
 
@@ -127,10 +127,8 @@ namespace GfxUI
                     }
                     actual_mode_xywcrr_found = _rotationOptions.IndexOf(ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation);
 
-                    // actual_mode_x_found and actual_mode_xy_found are both known to be non -1
-                    // here, so this test always passes. Reaching this point always ends step 1
-                    // with customModeFound set.
-                    if ((actual_mode_xyc_found != -1 || actual_mode_xy_found != -1 || actual_mode_x_found != -1))
+                    // Step 1 ends only when resolution, rate and colour depth were all found.
+                    if ((actual_mode_xyc_found != -1 && actual_mode_xy_found != -1 && actual_mode_x_found != -1))
                     {
                         if (actual_mode_xywcr_found == -1)
                         {
@@ -141,11 +139,10 @@ namespace GfxUI
                                 ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation = Convert.ToUInt16(_scalingOptions[0]);
                                 if (ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation == (ushort)ADL_DISPLAY_SCALING.CUSTOM_SCALING)
                                 {
-                                    // The custom X and Y values are read from the entry selected
-                                    // in the resolution and refresh combos, not from the indices
-                                    // matched above.
-                                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16CustomX = ResolutionData.GraphicsModes.SortedModeList[comboResolutions.SelectedIndex].ModeInfo[comboRefreshRate.SelectedIndex].SupportedCompensation.U16CustomX;
-                                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16CustomY = ResolutionData.GraphicsModes.SortedModeList[comboResolutions.SelectedIndex].ModeInfo[comboRefreshRate.SelectedIndex].SupportedCompensation.U16CustomY;
+                                    // The custom X and Y values come from the mode entry matched
+                                    // above.
+                                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16CustomX = ResolutionData.GraphicsModes.SortedModeList[actual_mode_x_found].ModeInfo[actual_mode_xy_found].SupportedCompensation.U16CustomX;
+                                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16CustomY = ResolutionData.GraphicsModes.SortedModeList[actual_mode_x_found].ModeInfo[actual_mode_xy_found].SupportedCompensation.U16CustomY;
                                 }
                             }
                         }
@@ -631,7 +628,7 @@ namespace GfxUI
                 wndParent.m_gfxFunc.m_builder.DisplaySettings.currentPath = (uint)comboDisplayDeviceSelector.SelectedIndex;
                 InitResolutionControls(comboDisplayDeviceSelector.SelectedIndex);
                 ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].EModeInfoType = CDisplayConfig.ModeInfoType.MODEINFOTYPE_3PIPEDISPLAYMODE;
-                ResolutionData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
+                // A change still pending for another display stays pending for Apply.
             }
         }
         private void comboResolutionsSelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -639,7 +636,7 @@ namespace GfxUI
             if (comboResolutions.SelectedIndex != -1)
             {
                 // In clone view every path takes the same resolution.
-                if (ResolutionData.selTopology.OpMode.ViewType == eViewType.VIEW_TYPE_CLONE)
+                if (ResolutionData.selTopology.OpMode.ViewType == eViewType.eCloneView)
                 {
                     for (int iCounter = 0; iCounter < (ResolutionData.selTopology.U32NumOfPaths); iCounter++)
                     {
@@ -666,7 +663,7 @@ namespace GfxUI
         {
             if (comboColorDepth.SelectedIndex != -1)
             {
-                if (ResolutionData.selTopology.OpMode.ViewType == eViewType.VIEW_TYPE_CLONE)
+                if (ResolutionData.selTopology.OpMode.ViewType == eViewType.eCloneView)
                 {
                     for (int iCounter = 0; iCounter < (ResolutionData.selTopology.U32NumOfPaths); iCounter++)
                     {
@@ -694,7 +691,7 @@ namespace GfxUI
                 if (comboRefreshRate.SelectedIndex != -1)
                 {
                     CFuncScanRate SelectedSR = new CFuncScanRate(comboRefreshRate.SelectedItem);
-                    if ((ResolutionData.selTopology.OpMode.ViewType == eViewType.VIEW_TYPE_CLONE))
+                    if ((ResolutionData.selTopology.OpMode.ViewType == eViewType.eCloneView))
                     {
                         for (int iCounter = 0; iCounter < (ResolutionData.selTopology.U32NumOfPaths); iCounter++)
                         {
@@ -725,6 +722,369 @@ namespace GfxUI
             catch (Exception)
             {
             }
+        }
+        #endregion
+
+        #region Resolution, operating mode and devices
+
+        /// <summary>
+        /// Fills the general page for path index: the mode list of its device, the resolution
+        /// (which cascades to refresh rate, rotation, scaling and depth), MBM and the per-device
+        /// Resolution and RotationScaling entries. A current mode missing from the list is left to
+        /// Fallbackmode. Filling the controls leaves the Apply request as it was.
+        /// </summary>
+        private void InitResolutionControls(int index)
+        {
+            bool bInternalUpdate = IsInternalUpdate;
+            uint serviceReq = ResolutionData.IsServiceReq;
+            IsInternalUpdate = true;
+            try
+            {
+                Resolution = ResolutionData.Resolutions[index];
+                RotationScaling = RotationScalingData.RotationScaling[index];
+                CDevice device = ResolutionData.selTopology.PathInfo[index].TargetDevice;
+                ResolutionData.getGraphicsModeList(ref device);
+
+                comboResolutions.Items.Clear();
+                for (int i = 0; i < ResolutionData.GraphicsModes.SortedModeList.Count; i++)
+                {
+                    comboResolutions.Items.Add(string.Format(System.Globalization.CultureInfo.CurrentUICulture, Utils.LoadResource("ResolutionFormat"), ResolutionData.GraphicsModes.SortedModeList[i].U16HzRes, ResolutionData.GraphicsModes.SortedModeList[i].U16VtRes));
+                }
+                int resolutionIndex = ResolutionData.GraphicsModes.FindXYResolutionIndex(ResolutionData.selTopology.PathInfo[index].currentMode.U16HzRes, ResolutionData.selTopology.PathInfo[index].currentMode.U16VtRes);
+                if (-1 == resolutionIndex)
+                {
+                    Fallbackmode(index);
+                }
+                else
+                {
+                    comboResolutions.SelectedIndex = resolutionIndex;
+                }
+
+                if (Resolution.MBMSettings.bSupported && !chkMBM.Content.Equals(""))
+                {
+                    grpMBM.Visibility = Visibility.Visible;
+                    chkMBM.IsChecked = Resolution.MBMSettings.bEnabled;
+                }
+                else
+                {
+                    grpMBM.Visibility = Visibility.Collapsed;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            ResolutionData.IsServiceReq = serviceReq;
+            IsInternalUpdate = bInternalUpdate;
+        }
+
+        /// <summary>
+        /// Fills the multiple-displays page and the display selectors from the data read by
+        /// InitDeviceControls, then the colour page, and takes the load-time colour snapshots.
+        /// </summary>
+        private void UpdateModeAndDevices()
+        {
+            FillOpModes();
+            FillActiveDevices();
+            FillDeviceCombos();
+            FillDisplayDeviceSelector(false);
+            ShowMonitorLayout();
+
+            if (null == backupColorData)
+            {
+                backupColorData = colorData.Clone();
+            }
+            if (null == LastcolorData)
+            {
+                LastcolorData = (CColorData)colorData.Clone();
+            }
+            if (null == wndColorPreview)
+            {
+                wndColorPreview = new GfxUI.ColorPreview.ColorPreviewWindow();
+            }
+            // Colour slots are filled in path order; the first empty slot ends the list, so the
+            // combo index is the slot index.
+            comboColorDeviceSelector.Items.Clear();
+            for (int i = 0; i < colorData.colors.Length && null != colorData.colors[i].device && 0 != colorData.colors[i].device.U32DeviceID; i++)
+            {
+                comboColorDeviceSelector.Items.Add(Utils.GetDeviceDisplayStrings(colorData.colors[i].device.U32DeviceID));
+            }
+            if (0 < comboColorDeviceSelector.Items.Count)
+            {
+                comboColorDeviceSelector.SelectedIndex = 0;
+                InitColorControls();
+            }
+        }
+
+        /// <summary>
+        /// Lists the view types the driver offers (the same walk as the wizard's operating mode
+        /// page) and selects the current one. Items go in through ItemsSource, which
+        /// DisplaySettingComboBox walks.
+        /// </summary>
+        private void FillOpModes()
+        {
+            OpModeOptions.Clear();
+            for (int index = 0; index < DeviceData.AvailableConfigs.AvailableViewTypesList.Count; index++)
+            {
+                uint viewType = (uint)DeviceData.AvailableConfigs.AvailableViewTypesList[index].ViewType;
+                if (0 != Utils.GetOpModeDisplayString(viewType).Length && !OpModeOptions.Contains(viewType))
+                {
+                    OpModeOptions.Add(viewType);
+                }
+            }
+            OpModeOptions.Sort();
+
+            List<GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem> _items = new List<GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem>();
+            foreach (uint viewType in OpModeOptions)
+            {
+                string image = (eViewType.eSingleView == (eViewType)viewType) ? "Images\\CMD_CMD2_[Orientation-_-Rotation]_MENU_SPN_ICO5.png" : "Images\\CMD_CMD2_[Orientation-_-Rotation]_MENU_SPN_ICO2.png";
+                _items.Add(new GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem(Utils.GetOpModeDisplayString(viewType), image, GfxUI.Resources.UserControls.GfxComboBoxItemPosition.Middle, viewType));
+            }
+            comboDisplayOpMode.IsEnabled = (0 < _items.Count);
+            if (0 < _items.Count)
+            {
+                _items[0].Position = GfxUI.Resources.UserControls.GfxComboBoxItemPosition.Top;
+                _items[_items.Count - 1].Position = GfxUI.Resources.UserControls.GfxComboBoxItemPosition.Bottom;
+            }
+            comboDisplayOpMode.ItemsSource = _items;
+            comboDisplayOpMode.SelectedIndex = OpModeOptions.IndexOf((uint)ResolutionData.selTopology.OpMode.ViewType);
+        }
+
+        /// <summary>
+        /// Lists the numbers of active displays the selected view type offers and selects the
+        /// current one, or the first when the current one is not offered.
+        /// </summary>
+        private void FillActiveDevices()
+        {
+            ActiveDeviceOptions.Clear();
+            cmbActiveDevices.Items.Clear();
+            int k = DeviceData.AvailableConfigs.GetIndexOf(ResolutionData.selTopology.OpMode.ViewType);
+            if (-1 != k)
+            {
+                for (int index = 0; index < DeviceData.AvailableConfigs.AvailableViewTypesList[k].AvailableViewsList.Count; index++)
+                {
+                    if (-1 == ActiveDeviceOptions.IndexOf(DeviceData.AvailableConfigs.AvailableViewTypesList[k].AvailableViewsList[index].u16NActiveDevices))
+                    {
+                        ActiveDeviceOptions.Add(DeviceData.AvailableConfigs.AvailableViewTypesList[k].AvailableViewsList[index].u16NActiveDevices);
+                    }
+                }
+            }
+            ActiveDeviceOptions.Sort();
+            foreach (ushort count in ActiveDeviceOptions)
+            {
+                cmbActiveDevices.Items.Add(count);
+            }
+            int selected = ActiveDeviceOptions.IndexOf(DeviceData.CurConfig.OpMode.U16NActiveDevices);
+            if (-1 == selected && 0 < ActiveDeviceOptions.Count)
+            {
+                selected = 0;
+            }
+            cmbActiveDevices.SelectedIndex = selected;
+            if (-1 != selected)
+            {
+                SetActiveDevices(ActiveDeviceOptions[selected]);
+            }
+            grpActiveDisplay.Visibility = (eViewType.eSingleView == ResolutionData.selTopology.OpMode.ViewType || lblActiveDisplays.Content.Equals("")) ? Visibility.Collapsed : Visibility.Visible;
+        }
+
+        private void SetActiveDevices(ushort count)
+        {
+            ResolutionData.selTopology.OpMode.U16NActiveDevices = count;
+            ResolutionData.selTopology.U32NumOfPaths = count;
+            DeviceData.CurConfig.OpMode.U16NActiveDevices = count;
+            while (ResolutionData.selTopology.PathInfo.Count > count)
+            {
+                ResolutionData.selTopology.PathInfo.RemoveAt(ResolutionData.selTopology.PathInfo.Count - 1);
+            }
+            if (ResolutionData.selTopology.PathInfo.Count < count)
+            {
+                ResolutionData.selTopology.addPaths(Convert.ToUInt32(count - ResolutionData.selTopology.PathInfo.Count));
+            }
+        }
+
+        /// <summary>
+        /// Fills each role's combo with the devices that role can take in the views of the
+        /// selected type and count (DeviceOptions[k] holds their ids in combo order), selects the
+        /// configured device and copies it into the path.
+        /// </summary>
+        private void FillDeviceCombos()
+        {
+            ComboBox[] combos = { comboPrimaryDevice, comboSecondaryDevice, comboThirdDevice, comboFourthDevice };
+            GroupBox[] groups = { grpPrimaryDevice, grpSecondaryDevice, grpThirdDevice, grpFourthDevice };
+            Label[] labels = { lblPrimaryDevice, lblSecondaryDevice, lblThirdDevice, lblFourthDevice };
+            int count = ResolutionData.selTopology.OpMode.U16NActiveDevices;
+
+            for (int k = 0; k < combos.Length; k++)
+            {
+                DeviceOptions[k].Clear();
+                combos[k].Items.Clear();
+            }
+            int v = DeviceData.AvailableConfigs.GetIndexOf(ResolutionData.selTopology.OpMode.ViewType);
+            if (-1 != v)
+            {
+                int m = DeviceData.AvailableConfigs.AvailableViewTypesList[v].GetIndexOf((ushort)count);
+                if (-1 != m)
+                {
+                    foreach (var view in DeviceData.AvailableConfigs.AvailableViewTypesList[v].AvailableViewsList[m].ViewList)
+                    {
+                        for (int k = 0; k < count && k < combos.Length; k++)
+                        {
+                            if (!DeviceOptions[k].Contains(view.Devices[k].U32DeviceID))
+                            {
+                                DeviceOptions[k].Add(view.Devices[k].U32DeviceID);
+                            }
+                        }
+                    }
+                }
+            }
+            for (int k = 0; k < combos.Length; k++)
+            {
+                DeviceOptions[k].Sort();
+                foreach (uint id in DeviceOptions[k])
+                {
+                    combos[k].Items.Add(Utils.GetDeviceDisplayStrings(id));
+                }
+                if (k < count)
+                {
+                    ResolutionData.selTopology.PathInfo[k].TargetDevice.U32DeviceID = DeviceData.CurConfig.ConfigElements.Devices[k].U32DeviceID;
+                    combos[k].SelectedIndex = DeviceOptions[k].IndexOf(DeviceData.CurConfig.ConfigElements.Devices[k].U32DeviceID);
+                }
+                groups[k].Visibility = (k < count && !labels[k].Content.Equals("")) ? Visibility.Visible : Visibility.Collapsed;
+            }
+            grpFifthDevice.Visibility = Visibility.Collapsed;
+            grpSixthDevice.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Lists the paths in the general page's display selector and selects the current path,
+        /// which fills the resolution controls. After a topology change every path first gets a
+        /// valid mode through Fallbackmode.
+        /// </summary>
+        private void FillDisplayDeviceSelector(bool bFallback)
+        {
+            comboDisplayDeviceSelector.Items.Clear();
+            for (int i = 0; i < ResolutionData.selTopology.U32NumOfPaths; i++)
+            {
+                comboDisplayDeviceSelector.Items.Add(Utils.GetDeviceDisplayStrings(ResolutionData.selTopology.PathInfo[i].TargetDevice.U32DeviceID));
+            }
+            if (bFallback)
+            {
+                for (int i = 0; i < comboDisplayDeviceSelector.Items.Count; i++)
+                {
+                    comboDisplayDeviceSelector.SelectedIndex = i;
+                    Fallbackmode(i);
+                }
+            }
+            int path = (int)dspSettings.currentPath;
+            comboDisplayDeviceSelector.SelectedIndex = (path < comboDisplayDeviceSelector.Items.Count) ? path : 0;
+        }
+
+        /// <summary>
+        /// The monitor tiles are only meaningful in extended view.
+        /// </summary>
+        private void ShowMonitorLayout()
+        {
+            if (eViewType.eExtendedView == ResolutionData.selTopology.OpMode.ViewType && !lblPositioning.Content.Equals(""))
+            {
+                grpPositionBox.Visibility = Visibility.Visible;
+                InitMonitors();
+            }
+            else
+            {
+                grpPositionBox.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// After a user change of view type, display count or device: makes the configuration
+        /// valid around the device in slot source, rebuilds the page from it, gives every path a
+        /// valid mode and marks display and device data for Apply.
+        /// </summary>
+        private void UpdateTopology(ushort source)
+        {
+            bool bInternalUpdate = IsInternalUpdate;
+            IsInternalUpdate = true;
+            try
+            {
+                FillActiveDevices();
+                DeviceData.AvailableConfigs.MakeConfigValid(ref DeviceData.CurConfig, source);
+                FillDeviceCombos();
+                FillDisplayDeviceSelector(true);
+                ShowMonitorLayout();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+            }
+            IsInternalUpdate = bInternalUpdate;
+            ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
+            DeviceData.IsServiceReq = 2;
+            UpdateDirtyBitForDisplayProfiles(true);
+        }
+
+        private void comboDisplayOpModeSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (IsInternalUpdate || null == comboDisplayOpMode.SelectedItem)
+            {
+                return;
+            }
+            eViewType viewType = (eViewType)Convert.ToUInt32(((GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem)comboDisplayOpMode.SelectedItem).ItemObj);
+            ResolutionData.selTopology.OpMode.ViewType = viewType;
+            DeviceData.CurConfig.OpMode.ViewType = viewType;
+            UpdateTopology(0);
+        }
+
+        private void cmbActiveDevicesSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (IsInternalUpdate || -1 == cmbActiveDevices.SelectedIndex)
+            {
+                return;
+            }
+            SetActiveDevices(ActiveDeviceOptions[cmbActiveDevices.SelectedIndex]);
+            UpdateTopology(0);
+        }
+
+        private void comboPrimaryDevice_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DeviceSelectionChanged(0, comboPrimaryDevice);
+        }
+
+        private void comboSecondaryDevice_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DeviceSelectionChanged(1, comboSecondaryDevice);
+        }
+
+        private void comboThirdDevice_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DeviceSelectionChanged(2, comboThirdDevice);
+        }
+
+        private void comboFourthDevice_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            DeviceSelectionChanged(3, comboFourthDevice);
+        }
+
+        /// <summary>
+        /// Puts the chosen device in role; a role that already had it takes this role's old device
+        /// (as in the wizard), then the configuration is made valid keeping the chosen device.
+        /// </summary>
+        private void DeviceSelectionChanged(int role, ComboBox combo)
+        {
+            if (IsInternalUpdate || -1 == combo.SelectedIndex)
+            {
+                return;
+            }
+            uint deviceId = DeviceOptions[role][combo.SelectedIndex];
+            for (int i = 0; i < DeviceData.CurConfig.OpMode.U16NActiveDevices; i++)
+            {
+                if (i != role && DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == deviceId)
+                {
+                    DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID = DeviceData.CurConfig.ConfigElements.Devices[role].U32DeviceID;
+                    break;
+                }
+            }
+            DeviceData.CurConfig.ConfigElements.Devices[role].U32DeviceID = deviceId;
+            UpdateTopology((ushort)role);
         }
         #endregion
     }

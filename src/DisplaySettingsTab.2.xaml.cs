@@ -8,7 +8,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Imaging;
 
 using System.Windows.Media.Animation;
-using GfxUI.GfxUIControls;
 using GfxUI.MonitorLayout;
 
 
@@ -233,11 +232,6 @@ namespace GfxUI
             }
         }
         
-        enum MonitorState 
-        {
-            STANDARD, HOVER, SELECTED_FOCUS, SELECTED_IDLE, PRESSED
-        };
-
 
         /// <summary>
         /// Index 0 is the primary and gets the primary variant of each image.

@@ -84,17 +84,7 @@ namespace GfxUI
 
             dspSettings.DisplayInstance = dspSettings;
 
-            btnColorRestoreDefaults.IsEnabled = true;
-            if (instanceColor.Gamma.IsSetToDefault() && instanceColor.Brightness.IsSetToDefault() && instanceColor.Contrast.IsSetToDefault())
-            {
-                if (instanceColor.bHLSSupport)
-                {
-                    if (instanceColor.Saturation.IsSetToDefault() && instanceColor.Hue.I32CurrentValues[0] == instanceColor.Hue.I32DefaultValue)
-                        btnColorRestoreDefaults.IsEnabled = false;
-                }
-                else
-                    btnColorRestoreDefaults.IsEnabled = false;
-            }
+            EnableOrDisableRestoreDefaults();
         }
 
         private void btnColorRestoreDefaults_Click(object sender, RoutedEventArgs e)
@@ -425,15 +415,14 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// The combined list from GetProfilesList is stored into userProfiles, so the "Default"
-        /// entry and system profile names also match here. The comparison is ordinal and
+        /// GetProfilesList refreshes the user list from the service. The comparison is ordinal and
         /// case-sensitive, and every call makes a new service request for the lists.
         /// </summary>
         private bool IsUserProfile(string profileName)
         {
             bool bret = false;
 
-            wndParent.m_gfxFunc.m_builder.profilesList.userProfiles = GetProfilesList();
+            GetProfilesList();
             if (wndParent.m_gfxFunc.m_builder.profilesList.userProfiles != null)
             {
                 foreach (string s in wndParent.m_gfxFunc.m_builder.profilesList.userProfiles)

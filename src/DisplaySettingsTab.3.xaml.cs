@@ -281,7 +281,7 @@ namespace GfxUI
                     this.comboCustomModeBasicColorDepth.SelectedIndex == -1)
                 {
                     strErrorMessage = Utils.LoadResource("CustomModeErrorMessage");
-                    GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, strErrorMessage, Utils.LoadResource("ApplicationName"), Resources.UserControls.GfxMessageBoxImage.Warning, Resources.UserControls.GfxMessageBoxButton.Ok);
+                    GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, strErrorMessage, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Warning, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
                     return;
                 }
             }

@@ -4,10 +4,8 @@ using System.Windows.Input;
 using System.Security;
 using System.Security.Permissions;
 using System.Windows.Threading;
-using IGXDisplaySettings;
 using System.Xml.Serialization;
 using System.Windows.Media.Effects;
-using IGXCplTrayIPCInterface;
 using System.Windows.Interop;
 using System.Windows.Controls.Primitives;
 

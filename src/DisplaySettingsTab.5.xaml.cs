@@ -2,7 +2,6 @@ namespace GfxUI
 {
 	using GfxUI.ColorPreview;
 	using ServiceLibrary;
-	using ServiceLibrary.Src.I18N;
 	using System;
 	using System.IO;
 	using System.Media;
@@ -14,15 +13,8 @@ namespace GfxUI
 	using System.Windows.Controls.Primitives;
 	using GfxUI.Resources.UserControls;
 	using GfxUI.HelperClasses;
-	using GfxUI.ServiceController;
 	using System.Windows.Threading;
-	using GfxUI.PowerSettingsApp;
 	using System.Windows.Shell;
-	using GfxUI.HotkeysSettingsApp;
-	using GfxUI.I18N;
-	using GfxUI.MediaFeatureSettingsApp;
-	using GfxUI.Math;
-	using GfxUI.GraphicsSettingsApp;
 
 	public partial class DisplaySettingsTab : GfxTabControl
 	{
@@ -51,6 +43,8 @@ namespace GfxUI
 				{
 					this.dspSettings.OnlyDispSettingsChanged = (this.dspSettings.OnlyDispSettingsChanged == 0) ? 0 : 1;
 					this.UpdateDirtyBitForDisplayProfiles(true);
+					RotationScaling.IsServiceReq = 2;
+					RotationScaling.Scaling.bisTVFullScreenEnabled = true;
 				}
 			}
 			catch (System.Exception)
@@ -72,8 +66,6 @@ namespace GfxUI
 						RotationScaling.IsServiceReq = 2;
 					}
 
-					// Only unchecking clears the full-screen flag here. The checked handler marks
-					// the profile dirty but leaves the flag untouched.
 					RotationScaling.Scaling.bisTVFullScreenEnabled = false;
 				}
 			}
@@ -140,7 +132,7 @@ namespace GfxUI
 						// In clone mode every path normally gets the same rotation. When IDDC
 						// rotation is supported, only the selected path is changed, and the loop
 						// stops after the first pass.
-						if (ResolutionData.selTopology.OpMode.ViewType == eViewType.Clone)
+						if (ResolutionData.selTopology.OpMode.ViewType == eViewType.eCloneView)
 						{
 							for (int i = 0; i < ResolutionData.selTopology.U32NumOfPaths; i++)
 							{
@@ -187,7 +179,7 @@ namespace GfxUI
 
 					// Custom scaling shows the X and Y sliders, each limited to 0 to 100 in whole
 					// steps. The group style changes so the two boxes join visually.
-					if (pair.u32Value == ((uint)ServiceLibrary.eCS.CUSTOM))
+					if (pair.u32Value == ((uint)ADL_DISPLAY_SCALING.CUSTOM_SCALING))
 					{
 						this.dspSettings.OnlyDispSettingsChanged = (this.dspSettings.OnlyDispSettingsChanged == 0) ? 0 : 1;
 
@@ -607,7 +599,8 @@ namespace GfxUI
 
 			EnumUIColorIndex enumNewColorSelectionIndex = (EnumUIColorIndex)comboRGBSelector.SelectedIndex;
 
-			instanceColor.selectedColor = (uint)comboRGBSelector.SelectedIndex;
+			// Stored as the channel index, as the saturation handler does: All and Red 0, Green 1, Blue 2.
+			instanceColor.selectedColor = (comboRGBSelector.SelectedIndex > 0) ? (uint)(comboRGBSelector.SelectedIndex - 1) : 0;
 
 			switch (enumNewColorSelectionIndex)
 			{

@@ -6,12 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Microsoft.Win32;
 using GfxUI.Resources.UserControls;
-using Dravolia.Localization;
-using GfxUI.Resources.Dialogbox;
-using Dravolia.Log;
-using gfxSrvcCom;
-using GfxUI.Resources.UserControls.OverlayPanel;
-using CALRINOCoreService.ControllerManager;
 using System.Windows.Interop;
 using System.Security.Principal;
 
@@ -57,6 +51,44 @@ namespace GfxUI
             NumColors = 4
         }
         #endregion
+
+        #region Data
+        public GCPAMainWindow wndParent;
+        DisplaySettings dspSettings;
+        CDeviceData DeviceData;
+        CResolutionData ResolutionData;
+        CRotationScalingData RotationScalingData;
+        CColorData colorData;
+        CCustomModes CustomModeData;
+        CResolution Resolution;
+        CRotationScaling RotationScaling;
+        CColor instanceColor;
+        CColorData LastcolorData;
+        object backupColorData;
+        public GfxUI.ColorPreview.ColorPreviewWindow wndColorPreview;
+        System.Collections.Generic.List<ushort> ColorDepthOptions = new System.Collections.Generic.List<ushort>();
+        System.Collections.Generic.List<ushort> ActiveDeviceOptions = new System.Collections.Generic.List<ushort>();
+        System.Collections.Generic.List<uint>[] DeviceOptions = { new System.Collections.Generic.List<uint>(), new System.Collections.Generic.List<uint>(), new System.Collections.Generic.List<uint>(), new System.Collections.Generic.List<uint>() };
+        System.Collections.Generic.List<uint> OpModeOptions = new System.Collections.Generic.List<uint>();
+        bool IsInternalUpdate;
+        bool IsCMUpdateInprogress;
+        bool bSkipUpdate;
+        bool bIsInit;
+        bool m_displayGammaRampChangeEnabled;
+        ProfilesSelector profileSelector;
+        string LastSelectedDisplayProfileName;
+        string LastAppliedDisplayProfileName;
+        GfxUI.MonitorLayout.MonitorControl[] adap1Monitors;
+        System.Collections.Generic.List<GfxUI.MonitorLayout.MonitorControl> AttachedMonitorList = new System.Collections.Generic.List<GfxUI.MonitorLayout.MonitorControl>();
+        double ScaleFactor = 1.0;
+        System.Windows.Point origin;
+        #endregion
+
+        public DisplaySettingsTab()
+        {
+            InitializeComponent();
+            this.Loaded += new RoutedEventHandler(DisplaySettingsTab_Loaded);
+        }
 
         #region Layout
         internal TabItem TabItemGeneralSettings;
@@ -540,6 +572,175 @@ namespace GfxUI
 
             // Advanced
             TabItemAdvancedPlaceHolder = new TabItem();
+
+            comboDisplayOpMode.SelectionChanged += comboDisplayOpModeSelectionChanged;
+            comboRotation.SelectionChanged += comboRotationSelectionChanged;
+            comboScaling.SelectionChanged += comboScalingSelectionChanged;
+            canvasMonitorLayout.SizeChanged += PositionWindow_SizeChanged;
+
+            // Pages in the order of the main window's display sub-tabs (Tag 0 to 3).
+            Items.Add(TabItemGeneralSettings);
+            Items.Add(TabItemDisplayDevices);
+            Items.Add(TabItemColorTonalSettings);
+            Items.Add(TabItemCustomMode);
+            BuildGeneralSettings();
+            BuildDisplayDevices();
+            BuildColorSettings();
+            BuildCustomModes();
+        }
+
+        private void BuildGeneralSettings()
+        {
+            GBlbDisplayDevice.Content = Stack(Orientation.Vertical, lbDisplayDevice, comboDisplayDeviceSelector);
+            GBlbDisplayResolution.Content = Stack(Orientation.Vertical, lbDisplayResolution, comboResolutions);
+            GBlbDisplayColorDepth.Content = Stack(Orientation.Vertical, lbDisplayColorDepth, comboColorDepth);
+            GBlblRefreshRate.Content = Stack(Orientation.Vertical, lblRefreshRate, comboRefreshRate);
+            grpMBM.Content = chkMBM;
+            grpRotation.Content = Stack(Orientation.Vertical, lblRotation, comboRotation);
+            StkpanelTVFullScreen.Children.Add(chkTVFullScreen);
+            StkpanelScaling.Children.Add(Stack(Orientation.Vertical, lblScaling, comboScaling, StkpanelTVFullScreen));
+            grpScaling.Content = StkpanelScaling;
+            ScalingSeperator.Height = 1;
+            ScalingSeperator.Fill = System.Windows.Media.Brushes.Gray;
+            grpCustomScaling.Content = Stack(Orientation.Vertical,
+                SliderRow(labelHorizontalScaling, sliderHorizontalScaling, textboxSliderHorizontalScaling, "0"),
+                ScalingSeperator,
+                SliderRow(labelVerticalScaling, sliderVerticalScaling, textboxSliderVerticalScaling, "0"));
+            TabItemGeneralSettings.Content = Page(GBlbDisplayDevice, GBlbDisplayResolution, GBlbDisplayColorDepth, GBlblRefreshRate, grpMBM, grpRotation, grpScaling, grpCustomScaling);
+        }
+
+        private void BuildDisplayDevices()
+        {
+            grpDevicesOpMode.Content = Stack(Orientation.Vertical, lblDevicesOpMode, comboDisplayOpMode);
+            grpActiveDisplay.Content = Stack(Orientation.Vertical, lblActiveDisplays, cmbActiveDevices);
+            grpPrimaryDevice.Content = Stack(Orientation.Vertical, lblPrimaryDevice, comboPrimaryDevice);
+            grpSecondaryDevice.Content = Stack(Orientation.Vertical, lblSecondaryDevice, comboSecondaryDevice);
+            grpThirdDevice.Content = Stack(Orientation.Vertical, lblThirdDevice, comboThirdDevice);
+            grpFourthDevice.Content = Stack(Orientation.Vertical, lblFourthDevice, comboFourthDevice);
+            grpFifthDevice.Content = Stack(Orientation.Vertical, lblFifthDevice, comboFifthDevice);
+            grpSixthDevice.Content = Stack(Orientation.Vertical, lblSixthDevice, comboSixthDevice);
+            grpImageViewer.Content = imgDisplay;
+            grpImageViewer.Visibility = Visibility.Collapsed;
+            // Remote desktop preview is off in this version (InitRDPButton).
+            btnRemoteDesktopPreview.Visibility = Visibility.Collapsed;
+            canvasMonitorLayout.Height = 200;
+            canvasMonitorLayout.ClipToBounds = true;
+            grpPositionBox.Content = Stack(Orientation.Vertical, lblPositioning, btnRemoteDesktopPreview, canvasMonitorLayout);
+            TabItemDisplayDevices.Content = Page(grpDevicesOpMode, grpActiveDisplay, grpPrimaryDevice, grpSecondaryDevice, grpThirdDevice, grpFourthDevice, grpFifthDevice, grpSixthDevice, grpImageViewer, grpPositionBox);
+        }
+
+        private void BuildColorSettings()
+        {
+            GBlblColorDevice.Content = Stack(Orientation.Vertical, lblColorDevice, comboColorDeviceSelector);
+            DockPanel.SetDock(btnColorRestoreDefaults, Dock.Right);
+            stackPanelColorRestoreDefaults.Children.Add(btnColorRestoreDefaults);
+            stackPanelColorRestoreDefaults.Children.Add(Stack(Orientation.Horizontal, chkColorPreview, textboxColorPreview));
+            GBlblColorSelect.Content = Stack(Orientation.Vertical, lblColorSelect, comboRGBSelector);
+            groupBoxcolorFeatures.Content = Stack(Orientation.Vertical,
+                SliderRow(lblColorBrightness, sliderDisplayBrightness, textboxDisplayBrightnessValue, "0"),
+                SliderRow(lblColorContrast, sliderDisplayContrast, textboxDisplayContrastValue, "0"),
+                SliderRow(lblColorGamma, sliderDisplayGamma, textboxDisplayGammaValue, "0.00"),
+                SliderRow(lblColorHue, sliderDisplayHue, textboxDisplayHueValue, "0"),
+                SliderRow(lblColorSaturation, sliderDisplaySaturation, textboxDisplaySaturation, "0"));
+            // Gamut expansion levels are whole steps; the top of the range turns it off.
+            sliderColorProcessing.Minimum = 0;
+            sliderColorProcessing.Maximum = 10;
+            sliderColorProcessing.IsSnapToTickEnabled = true;
+            DockPanel.SetDock(lbCP_Full, Dock.Right);
+            var processingLabels = new DockPanel();
+            processingLabels.Children.Add(lbCP_Full);
+            processingLabels.Children.Add(lbCP_Accurate);
+            grpCP.Content = Stack(Orientation.Vertical, lbColorProcessing, sliderColorProcessing, processingLabels);
+            grpxvYCC.Content = Stack(Orientation.Horizontal, chkxvYCC, textboxxvYCC);
+            groupBoxcolorUSB.Content = labelUSBDeviceMessage;
+            TabItemColorTonalSettings.Content = Page(GBlblColorDevice, stackPanelColorRestoreDefaults, GBlblColorSelect, groupBoxcolorFeatures, grpCP, grpxvYCC, groupBoxcolorUSB);
+        }
+
+        private void BuildCustomModes()
+        {
+            GBlblAddCustomMode.Content = lblAddCustomMode;
+            GBlblCustomModeDevice.Content = Stack(Orientation.Vertical, lblCustomModeDevice, comboCustomMode, Stack(Orientation.Horizontal, radioCustomModeBasic, radioCustomModeAdvanced));
+
+            GBCustomModeWidthandHeight.Content = Stack(Orientation.Vertical, lblBasicActiveWidth, textboxCustomModeBasicActiveHorizontalPixels, lblBasicActiveHeight, textboxCustomModeBasicActiveVerticalLines);
+            GBrrAndColorDepth.Content = Stack(Orientation.Vertical, lblCustomModeRR, textboxCustomModeBasicRefreshRate, labelCustomModeColorDepth, comboCustomModeBasicColorDepth);
+            stplBasicScanMode.Content = Stack(Orientation.Horizontal, chkInterlaced, lblCustomModeInterlaced);
+            grpUnderscale.Content = Stack(Orientation.Vertical, lblCustomModeUnderscan, sliderUnderScan);
+            stplTimingSelector.Content = Stack(Orientation.Vertical, labelTimingSelector, comboTimingStandard);
+            GBlblResultingMode.Content = labelResultingMode;
+            GBCustomModebtnAddBasic.Content = btnAddBasicCustomMode;
+            AddChildren(stackPanelCustomModeBasic, GBCustomModeWidthandHeight, GBrrAndColorDepth, stplBasicScanMode, grpUnderscale, stplTimingSelector, GBlblResultingMode, GBCustomModebtnAddBasic);
+
+            GBCustomModePixelClkandColorDepth.Content = Stack(Orientation.Vertical, lblPixelClock, textboxCustomModeAdvPixelClock, labelCustomModeAdvColorDepth, comboCustomModeAdvColorDepth);
+            GBCustomModeHorizontalandVertical.Content = TimingRow(new Grid(), lblHorizontal, lblVertical);
+            GBCustomModeFrontPorch.Content = TimingRow(lblHFrontPorch, textboxCustomModeHorFrontPorch, textboxCustomModeVerFrontPorch);
+            GBCustomModeBackPorch.Content = TimingRow(lblHBackPorch, textboxCustomModeHorBackPorch, textboxCustomModeVerBackPorch);
+            GBCustomModeSyncWidth.Content = TimingRow(lblHSyncWidth, textboxCustomModeHorSyncWidth, textboxCustomModeVerSyncWidth);
+            GBCustomModeActive.Content = TimingRow(lblHActive, textboxCustomModeHorActive, textboxCustomModeVerActive);
+            GBCustomModeSyncPolarity.Content = TimingRow(lblHSyncPolarity, comboCustomHorpolarity, comboCustomVerpolarity);
+            GBCustomModeScanRate.Content = TimingRow(lblHScanRate, textboxCustomModeHorScanRate, textboxCustomModeVerScanRate);
+            GBCustomModeTotal.Content = TimingRow(lblHTotal, textboxCustomModeHorTotal, textboxCustomModeVerTotal);
+            AddChildren(stplAdvScanMode, chkAdvInterlaced, lblCustomModeAdvInterlaced);
+            stplAdvScanMode.Orientation = Orientation.Horizontal;
+            GBCustomModeAdvInterlaced.Content = Stack(Orientation.Vertical, stplAdvScanMode, btnAddAdvacedCustomMode);
+            AddChildren(stackPanelCustomModeAdvanced, GBCustomModePixelClkandColorDepth, GBCustomModeHorizontalandVertical, GBCustomModeFrontPorch, GBCustomModeBackPorch,
+                GBCustomModeSyncWidth, GBCustomModeActive, GBCustomModeSyncPolarity, GBCustomModeScanRate, GBCustomModeTotal, GBCustomModeAdvInterlaced);
+
+            GBlblRemoveCustomMode.Content = lblRemoveCustomMode;
+            GBbtnRemoveCustomMode.Content = Stack(Orientation.Vertical, comboRemoveMode, btnRemoveCustomMode);
+            TabItemCustomMode.Content = Page(GBlblAddCustomMode, GBlblCustomModeDevice, stackPanelCustomModeBasic, stackPanelCustomModeAdvanced, GBlblRemoveCustomMode, GBbtnRemoveCustomMode);
+        }
+
+        /// <summary>
+        /// A page scrolls vertically through its groups, stacked in argument order.
+        /// </summary>
+        private static ScrollViewer Page(params UIElement[] groups)
+        {
+            return new ScrollViewer { VerticalScrollBarVisibility = ScrollBarVisibility.Auto, Content = Stack(Orientation.Vertical, groups) };
+        }
+
+        private static StackPanel Stack(Orientation orientation, params UIElement[] children)
+        {
+            var panel = new StackPanel { Orientation = orientation };
+            AddChildren(panel, children);
+            return panel;
+        }
+
+        private static void AddChildren(Panel panel, params UIElement[] children)
+        {
+            foreach (var child in children)
+            {
+                panel.Children.Add(child);
+            }
+        }
+
+        /// <summary>
+        /// Caption, slider and a value label bound to the slider's value, in three columns.
+        /// </summary>
+        private static Grid SliderRow(Label caption, Slider slider, Label value, string format)
+        {
+            value.ContentStringFormat = format;
+            value.SetBinding(ContentControl.ContentProperty, new System.Windows.Data.Binding("Value") { Source = slider });
+            return Row(caption, slider, value, new GridLength(1, GridUnitType.Star), new GridLength(50));
+        }
+
+        /// <summary>
+        /// Caption, horizontal and vertical value of one custom timing line.
+        /// </summary>
+        private static Grid TimingRow(UIElement caption, UIElement horizontal, UIElement vertical)
+        {
+            return Row(caption, horizontal, vertical, new GridLength(1, GridUnitType.Star), new GridLength(1, GridUnitType.Star));
+        }
+
+        private static Grid Row(UIElement first, UIElement second, UIElement third, GridLength secondWidth, GridLength thirdWidth)
+        {
+            var row = new Grid();
+            row.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(150) });
+            row.ColumnDefinitions.Add(new ColumnDefinition { Width = secondWidth });
+            row.ColumnDefinitions.Add(new ColumnDefinition { Width = thirdWidth });
+            Grid.SetColumn(second, 1);
+            Grid.SetColumn(third, 2);
+            AddChildren(row, first, second, third);
+            return row;
         }
         #endregion
     }

@@ -266,7 +266,7 @@ namespace GfxUI
                     {
                         message =
                             string.Format(Utils.LoadResource("CustomModeDeleteWarningMsg"), CustomModeData.AdvCustomMode.AdvMode.U32HActive, CustomModeData.AdvCustomMode.AdvMode.U32VActive,
-                                          mode, CustomModeData.AdvCustomMode.AdvMode.DVScanRate, Utils.LoadResource("Interlcaed"));
+                                          mode, CustomModeData.AdvCustomMode.AdvMode.DVScanRate, Utils.LoadResource("Interlaced"));
                     }
                     else
                     {
@@ -359,7 +359,7 @@ namespace GfxUI
                         CustomModeData.AdvCustomMode.AdvMode.BScanType = (chkAdvInterlaced.IsChecked == true);
                         CustomModeData.AdvCustomMode.AdvMode.BHSyncPolarity = (comboCustomHorpolarity.SelectedIndex == 1);
                         CustomModeData.AdvCustomMode.AdvMode.BVSyncPolarity = (comboCustomVerpolarity.SelectedIndex == 1);
-                        CustomModeData.BasicCustomMode.IsForceModeAddition = false;
+                        CustomModeData.AdvCustomMode.IsForceModeAddition = false;
                         
                         wndParent.m_gfxFunc.m_builder.DisplaySettings.DisplayInstance = wndParent.m_gfxFunc.m_builder.DisplaySettings;
  

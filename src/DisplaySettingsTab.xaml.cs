@@ -9,9 +9,7 @@ using System.Globalization;
 
 using GfxUI.HelperClasses;
 
-using GfxSrvc;
 using System.Xml.Serialization;
-using GfxServerDataDefs;
 using Microsoft.Win32;
 
 
@@ -27,6 +25,7 @@ namespace GfxUI
         //Load all the resources for the display settings tab
         private void DisplaySettingsTab_Loaded(object sender, RoutedEventArgs e)
         {
+            wndParent = (GCPAMainWindow)Application.Current.MainWindow;
             //Load the resources for GENERAL SETTINGS TAB
             lbDisplayDevice.Content = Utils.LoadResource("DisplayDevice");
             // Every label is filled from localized text, and empty text means the feature is
@@ -565,12 +564,12 @@ namespace GfxUI
                         colorData.colors[loop].IsHLSServiceReq = 0;
                         // A slot counts as holding a device only when its device is non-null and
                         // has a non-zero U32DeviceID; empty slots keep their current data.
-                        if (backupColorData.colors[loop].device != null && backupColorData.colors[loop].device.U32DeviceID != 0)
+                        if (((CColorData)backupColorData).colors[loop].device != null && ((CColorData)backupColorData).colors[loop].device.U32DeviceID != 0)
                         {
                             // A clone goes in rather than the backup object itself, so later edits
                             // to the live slot cannot change the backup that the next cancel
                             // restores from.
-                            colorData.colors[loop] = (CColor)backupColorData.colors[loop].Clone();
+                            colorData.colors[loop] = (CColor)((CColorData)backupColorData).colors[loop].Clone();
                             colorData.colors[loop].IsServiceReq = 2;
                             colorData.colors[loop].IsHLSServiceReq = 2;
                             colorData.colors[loop].IsWGServiceReq = 2;
@@ -619,16 +618,14 @@ namespace GfxUI
                 {
                     if ((ResolutionData.Resolutions[dev].MBMSettings != null) && ResolutionData.Resolutions[dev].MBMSettings.bSupported)
                     {
-                        // The checkbox is set to the negation of bEnabled. Which state a tick
-                        // stands for is decided by the handlers bound to chkMBM.
-                        chkMBM.IsChecked = !ResolutionData.Resolutions[dev].MBMSettings.bEnabled;
+                        // A tick stands for bEnabled, as chkMBMClicked stores it.
+                        chkMBM.IsChecked = ResolutionData.Resolutions[dev].MBMSettings.bEnabled;
                     }
                     if ((ResolutionData.Resolutions[dev].COLORIMETRYSettings != null) &&
                         ResolutionData.Resolutions[dev].COLORIMETRYSettings.bSupported)
                     {
-                        // This follows the same inverted pattern as MBM above and only applies
-                        // when colorimetry is supported.
-                        chkxvYCC.IsChecked = !ResolutionData.Resolutions[dev].COLORIMETRYSettings.bEnabled;
+                        // As MBM above; only applies when colorimetry is supported.
+                        chkxvYCC.IsChecked = ResolutionData.Resolutions[dev].COLORIMETRYSettings.bEnabled;
                     }
                 }
             }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using GfxSrvWrapper;
-
 using ServiceLibrary;
 
 using GfxGlobals = GfxUIUtils.CGfxGlobals;
@@ -32,7 +30,7 @@ namespace GfxUI
                 foreach (DisplaySettingCustomComboBoxItem item in comboDisplayOpMode.ItemsSource)
                 {
                     int iTag = Convert.ToInt32(item.ItemObj);
-                    if (profilesData.displaySettings.sysConfig.OpMode.ViewType == (GFX_DISPLAY_VIEW_MODE)iTag)
+                    if (profilesData.displaySettings.sysConfig.OpMode.ViewType == (eViewType)iTag)
                     {
                         comboDisplayOpMode.SelectedItem = item;
                         break;
@@ -52,7 +50,7 @@ namespace GfxUI
                     // SelectedItem is set after SelectedIndex so the selector ends up on that
                     // device string even when IndexOf found nothing.
                     this.comboDisplayDeviceSelector.SelectedItem = Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID);
-                    UpdateProfilesDisplayDeviceData((uint)CDisplayConfig.DeviceDisplay.PRIMARY, profilesData);
+                    UpdateProfilesDisplayDeviceData((int)CDisplayConfig.DeviceDisplay.PRIMARY, profilesData);
                 }
                 else
                 {
@@ -60,10 +58,8 @@ namespace GfxUI
                     // cleared and not looked up.
                     if (profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID != 0)
                     {
-                        // The index is looked up in the secondary combo's items and then applied
-                        // to the primary combo. This only points at the same device when both
-                        // combos list the same items in the same order.
-                        this.comboPrimaryDevice.SelectedIndex = this.comboSecondaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID));
+                        // Each role's combo lists that role's own devices.
+                        this.comboPrimaryDevice.SelectedIndex = this.comboPrimaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID));
                     }
                     else
                     {
@@ -98,7 +94,7 @@ namespace GfxUI
                     // an ID of 0 clears the combo.
                     if (profilesData.displaySettings.sysConfig.DispCfg[2].DisplayDev.U32DeviceID != 0)
                     {
-                        comboThirdDevice.SelectedIndex = comboSecondaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[2].DisplayDev.U32DeviceID));
+                        comboThirdDevice.SelectedIndex = comboThirdDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[2].DisplayDev.U32DeviceID));
                     }
                     else
                     {
@@ -112,14 +108,13 @@ namespace GfxUI
                         // selected.
                         comboDisplayDeviceSelector.SelectedIndex = comboDisplayDeviceSelector.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[2].DisplayDev.U32DeviceID));
                         comboDisplayDeviceSelector.SelectedItem = Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[2].DisplayDev.U32DeviceID);
-                        UpdateProfilesDisplayDeviceData((uint)CDisplayConfig.DeviceDisplay.THIRD, profilesData);
+                        UpdateProfilesDisplayDeviceData((int)CDisplayConfig.DeviceDisplay.THIRD, profilesData);
                     }
 
-                    // DispCfg[1] is the secondary display. Its index is looked up in the primary
-                    // combo's items, so again both combos must list the same devices.
+                    // DispCfg[1] is the secondary display.
                     if (profilesData.displaySettings.sysConfig.DispCfg[1].DisplayDev.U32DeviceID != 0)
                     {
-                        this.comboSecondaryDevice.SelectedIndex = this.comboPrimaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[1].DisplayDev.U32DeviceID));
+                        this.comboSecondaryDevice.SelectedIndex = this.comboSecondaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[1].DisplayDev.U32DeviceID));
                     }
                     else
                     {
@@ -132,7 +127,7 @@ namespace GfxUI
                         comboDisplayDeviceSelector.SelectedItem = Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[1].DisplayDev.U32DeviceID);
 
                         //***update current display(secondary settings data to UI)
-                        UpdateProfilesDisplayDeviceData((uint)CDisplayConfig.DeviceDisplay.SECONDARY, profilesData);
+                        UpdateProfilesDisplayDeviceData((int)CDisplayConfig.DeviceDisplay.SECONDARY, profilesData);
                     }
 
                     // The primary device is loaded again last. Its selection and settings are
@@ -140,7 +135,7 @@ namespace GfxUI
                     // the primary display.
                     if (profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID != 0)
                     {
-                        comboPrimaryDevice.SelectedIndex = comboSecondaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID));
+                        comboPrimaryDevice.SelectedIndex = comboPrimaryDevice.Items.IndexOf(Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID));
                     }
                     else
                     {
@@ -152,7 +147,7 @@ namespace GfxUI
                         comboDisplayDeviceSelector.SelectedItem = Utils.GetDeviceDisplayStrings(profilesData.displaySettings.sysConfig.DispCfg[0].DisplayDev.U32DeviceID);
 
                         //***update current display(primary settings data to UI)
-                        UpdateProfilesDisplayDeviceData((uint)CDisplayConfig.DeviceDisplay.PRIMARY, profilesData);
+                        UpdateProfilesDisplayDeviceData((int)CDisplayConfig.DeviceDisplay.PRIMARY, profilesData);
                     }
 
                 }
@@ -703,7 +698,7 @@ namespace GfxUI
                         GfxMessageBoxResult resMyMsgBox = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, sErrorMsg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
 
 
-                        if (resMyMsgBox == GfxMessageBoxResult.OK)
+                        if (resMyMsgBox == GfxMessageBoxResult.Ok)
                         {
                             ValidateAndRenameDisplayProfile();
                         }
@@ -729,7 +724,7 @@ namespace GfxUI
                 string sCurProfileName = (string)profileSelector.comboProfileSelector.SelectedItem;
                 // Profile data is fetched before the null check on the name, so
                 // GetDisplayProfileData may receive null.
-                ServiceLibrary.CProfilesData displayProfileData = GetDisplayProfileData(sCurProfileName);
+                CProfilesData displayProfileData = GetDisplayProfileData(sCurProfileName);
                 if ((null != sCurProfileName) &&
                     (LastAppliedDisplayProfileName == sCurProfileName) &&
                     (true == CompareProfileDataWithCurrentData(displayProfileData)) &&

@@ -427,9 +427,6 @@ namespace GfxUI
                     Animations.Fader(tabcontrolMediaImageScaling, System.Windows.Visibility.Visible);
                 }
 
-                // rbDispAdvanced is made visible here whatever the MCCSTVSettings check above
-                // decided.
-                Animations.Fader(rbDispAdvanced, System.Windows.Visibility.Visible);
                 AppLarrabeeControlPanel.previousappMode = AppLarrabeeControlPanel.appMode;
                 if (!bWizardRetain)
                 {
@@ -847,6 +844,7 @@ namespace GfxUI
             // 300 ms lets a burst of display-change messages settle into a single refresh.
             RefreshTimer.Interval = new TimeSpan(TimeSpan.TicksPerMillisecond * 300);
             RefreshTimer.Tick += new EventHandler(OnElapsed_RefreshTimer);
+            RefreshMCCSTimer.Tick += new EventHandler(OnElapsed_RefreshMCCSTimer);
 
             // When the tray window is found, this posts it a private message. The lookup is by
             // class and window name, and nothing is posted when the tray is not running.
@@ -1023,8 +1021,6 @@ namespace GfxUI
                 if ((tabcontrolDisplaySettings == currentTab) && (rbDispAdvanced != null) && (rbDispAdvanced.IsChecked == true))
                 {
                     RefreshMCCSTimer.Interval = new TimeSpan(TimeSpan.TicksPerMillisecond * 3000);
-                    // Each pass through here adds another Tick subscription to the same timer.
-                    RefreshMCCSTimer.Tick += new EventHandler(OnElapsed_RefreshMCCSTimer);
                     try
                     {
                         RefreshMCCSTimer.Start();
@@ -1448,8 +1444,8 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Counts children that are not Hidden: Visible and Collapsed both count. The 3D and power
-        /// panels always count as 0, so they open to zero height.
+        /// Counts the Visible children. The 3D and power panels always count as 0, so they open to
+        /// zero height.
         /// </summary>
         private int CountVisibleChildren(Panel panel)
         {
@@ -1458,7 +1454,7 @@ namespace GfxUI
             {
                 foreach (UIElement child in panel.Children)
                 {
-                    if (child.Visibility == Visibility.Visible || child.Visibility == System.Windows.Visibility.Collapsed)
+                    if (child.Visibility == Visibility.Visible)
                     {
                         numVisible++;
                     }

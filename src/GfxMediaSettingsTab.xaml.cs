@@ -1,10 +1,6 @@
 using System;
-using System.Linq;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Media;
-using GfxSrvc; 
 
 namespace GfxUI
 {

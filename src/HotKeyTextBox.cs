@@ -27,6 +27,8 @@ namespace GfxUI
         keyCode = value;
       }
     }
+    // Modifiers that go with KeyCode: both are set only when a key is accepted.
+    public ModifierKeys KeyModifiers { get; set; }
 
     public HotKeyTextBox()
     {
@@ -131,6 +133,8 @@ namespace GfxUI
           {
             Gesture = new KeyGesture(K);
           }
+          KeyCode = K;
+          KeyModifiers = Keyboard.Modifiers;
         }
         catch (System.NotSupportedException)
         {

@@ -1,10 +1,6 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
-using System.Windows.Forms;
-using System.Windows;
 
-using ServiceLibrary;
 using GfxUI.Resources.UserControls;
 
 #region Media Define Library

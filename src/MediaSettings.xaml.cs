@@ -1,17 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Markup;
-using Microsoft.Win32;
-using System.Security;
-using System.Runtime.InteropServices;
 
-using GFXFunction;
 using GfxUI.Resources.UserControls;
 using System.Windows.Threading;
+using System.Threading;
 
 
 namespace GfxUI
@@ -857,7 +850,16 @@ namespace GfxUI
                 m_Color = new MediaColor();
                 m_Quality = new MediaQuality();
                 m_Scaling = new MediaScaling();
-                iCurrentTab = (uint)eMediaTabNames.BasicColorTab;
+                // Live preview driver: each timer tick sets the event, and the worker thread then
+                // queues the redraw on the UI thread (UpdateLivePreviewThread).
+                livePreviewResetEvent = new ManualResetEvent(false);
+                dTimer = new DispatcherTimer();
+                dTimer.Interval = TimeSpan.FromMilliseconds(500);
+                dTimer.Tick += new EventHandler(TimerCallBackRoutinue);
+                livePreviewThread = new Thread(new ThreadStart(UpdateLivePreviewThread));
+                livePreviewThread.IsBackground = true;
+                livePreviewThread.Start();
+                iCurrentTab = (uint)MEDIA_PAGE.MEDIA_COLOR_CONTROL_PAGE;
                 // The main window must already exist and own the gfx builder, since the media data
                 // is its shared instance and is not a private copy.
                 wndParent = (GCPAMainWindow)Application.Current.MainWindow;

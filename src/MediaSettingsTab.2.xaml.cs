@@ -2,21 +2,7 @@ namespace GfxUI
 {
     using System;
     using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Interop;
-    using GfxSrvc;
-    using System.Runtime.ExceptionServices;
-    using System.Security;
-    using System.Windows.Threading;
     using GfxUI.Resources.UserControls;
-    using System.ComponentModel;
-    using System.Xml.Serialization;
-    using System.Resources;
-    using System.Windows.Controls.Primitives;
-    using GfxSrvc.Enums;
-    using GfxSrvc.VPP.Interfaces;
-    using GfxSrvc.VPP;
-    using GfxSrvc.QueryResult;
 
     /// <summary>
     /// Interaction logic for MediaSettingsTab.xaml
@@ -300,13 +286,13 @@ namespace GfxUI
                 }
 
                 // Vertical Zoom in
-                sliderMediaScalingVertical.Value = m_MediaData.cScaling.sdVerticalCrop.fDefault;
+                sliderMediaScalingVertical.Value = MediaUtils.round((m_MediaData.cScaling.sdVerticalCrop.fDefault - m_MediaData.cScaling.sdVerticalCrop.fMin) * 100 / (m_MediaData.cScaling.sdVerticalCrop.fMax - m_MediaData.cScaling.sdVerticalCrop.fMin));
 
                 // Panning action
-                sliderMediaScalingHorizontal.Value = m_MediaData.cScaling.sdHLinearRegion.fDefault;
+                sliderMediaScalingHorizontal.Value = MediaUtils.round((m_MediaData.cScaling.sdHLinearRegion.fDefault - m_MediaData.cScaling.sdHLinearRegion.fMin) * 100 / (m_MediaData.cScaling.sdHLinearRegion.fMax - m_MediaData.cScaling.sdHLinearRegion.fMin));
                 
                 // Distortion percent
-                sliderMediaScalingDistortion.Value = m_MediaData.cScaling.sdNonLinearCrop.fDefault;
+                sliderMediaScalingDistortion.Value = MediaUtils.round((m_MediaData.cScaling.sdNonLinearCrop.fDefault - m_MediaData.cScaling.sdNonLinearCrop.fMin) * 100 / (m_MediaData.cScaling.sdNonLinearCrop.fMax - m_MediaData.cScaling.sdNonLinearCrop.fMin));
 
                 SrvData.cGamut.cbGamutCompression.bEnabled = m_MediaData.cGamut.cbGamutCompression.bDefault;
                 SrvData.cGamut.cbGamutExpansion.bEnabled = m_MediaData.cGamut.cbGamutExpansion.bDefault;

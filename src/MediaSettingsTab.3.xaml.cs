@@ -1,8 +1,5 @@
-using gfxSrvc;
-using System;
 
 using System.Windows;
-using System.Windows.Controls;
 
 
 namespace GfxUI

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Threading;
-using GfxSrvc;
 using ServiceLibrary;
 
 namespace GfxUI

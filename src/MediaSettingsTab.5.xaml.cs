@@ -1,12 +1,5 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Threading;
-using WFD = System.Windows.Forms;
-using Microsoft.Win32;
-using GfxWrapperInf;
-using OverlayInf;
 
 namespace GfxUI
 {
@@ -19,8 +12,8 @@ namespace GfxUI
         private void sliderMediaQualitySharpness_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
-            int iLocalFValue = ((int)m_MediaData.cQuality.sdSharpness.fValue * 100);
-            int iFValue = ((int)sliderMediaQualitySharpness.Value * 100);
+            int iLocalFValue = (int)(m_MediaData.cQuality.sdSharpness.fValue * 100);
+            int iFValue = (int)(sliderMediaQualitySharpness.Value * 100);
 
             // bQualityInit blocks writes while the controls are being filled from m_MediaData;
             // without it, loading would push values back to the driver and mark the profile dirty.
@@ -536,9 +529,9 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Color handlers use IsInternalUpdate instead of bQualityInit. The hue, saturation and
-        /// contrast sliders send values only when a profile selector exists; the value is still
-        /// stored in m_MediaData.
+        /// Color handlers use IsInternalUpdate instead of bQualityInit. Like brightness, the hue,
+        /// saturation and contrast sliders send and preview their values in every mode; only the
+        /// dirty mark depends on a profile selector.
         /// </summary>
         private void sliderMediaColorHue_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
@@ -551,12 +544,12 @@ namespace GfxUI
                 m_MediaData.cColor.sdHue.fValue = sliderMediaColorHue.Value;
                 if (profileSelector != null)
                 {
-                    SetMediaData();
                     UpdateDirtyBitForMediaProfiles(true);
-                    if (true == bShowLivePreviewWindow)
-                    {
-                        UpdateLivePreviewWindow();
-                    }
+                }
+                SetMediaData();
+                if (true == bShowLivePreviewWindow)
+                {
+                    UpdateLivePreviewWindow();
                 }
             }
 
@@ -574,12 +567,12 @@ namespace GfxUI
                 m_MediaData.cColor.sdSaturation.fValue = sliderMediaColorSaturation.Value;
                 if (profileSelector != null)
                 {
-                    SetMediaData();
                     UpdateDirtyBitForMediaProfiles(true);
-                    if (true == bShowLivePreviewWindow)
-                    {
-                        UpdateLivePreviewWindow();
-                    }
+                }
+                SetMediaData();
+                if (true == bShowLivePreviewWindow)
+                {
+                    UpdateLivePreviewWindow();
                 }
             }
             UpdateColorDefaultControl();
@@ -596,12 +589,12 @@ namespace GfxUI
                 m_MediaData.cColor.sdContrast.fValue = sliderMediaColorContrast.Value;
                 if (profileSelector != null)
                 {
-                    SetMediaData();
                     UpdateDirtyBitForMediaProfiles(true);
-                    if (true == bShowLivePreviewWindow)
-                    {
-                        UpdateLivePreviewWindow();
-                    }
+                }
+                SetMediaData();
+                if (true == bShowLivePreviewWindow)
+                {
+                    UpdateLivePreviewWindow();
                 }
             }
             UpdateColorDefaultControl();

@@ -311,7 +311,7 @@ namespace GfxUI
             // percentage of its range and rounds it. Assigning the slider raises its ValueChanged
             // handler, but fValue already holds the default by then, so that handler's
             // compare-before-write should find no change and skip the write and dirty flag.
-            try { sliderMediaScalingVertical.Value = MediaUtils.round((m_MediaData.cScaling.sdVerticalCrop.fValue * 100 / (m_MediaData.cScaling.sdVerticalCrop.fMax - m_MediaData.cScaling.sdVerticalCrop.fMin))); }
+            try { sliderMediaScalingVertical.Value = MediaUtils.round(((m_MediaData.cScaling.sdVerticalCrop.fValue - m_MediaData.cScaling.sdVerticalCrop.fMin) * 100 / (m_MediaData.cScaling.sdVerticalCrop.fMax - m_MediaData.cScaling.sdVerticalCrop.fMin))); }
             catch (Exception) { sliderMediaScalingVertical.Value = 0; }
 
             try

@@ -1,7 +1,3 @@
-using ServiceLibrary;
-using System.Windows;
-using System.Windows.Controls;
-using NLog;
 
 namespace GfxUI
 {

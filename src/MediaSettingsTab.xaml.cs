@@ -1,22 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using GfxUI.Resources.UserControls;
-using GfxUI.ServiceLibrary;
-using ServiceLibrary;
-using ServiceLibrary.Helpers;
 using System.Threading;
-using GfxUI.VideoEditor;
 using System.Windows.Threading;
-using System.Windows.Media.Effects;
-using ServiceLibrary.Utils;
-using GfxUI.MediaLivePreview;
-using GfxUI.System_Check;
-using System.Drawing;
-using System.Windows.Controls.Primitives;
 
 namespace GfxUI
 {
@@ -39,7 +26,7 @@ namespace GfxUI
         private GfxUI.MediaLivePreview.MediaLivePreviewWindow livePreviewWindow = null;
         private bool bShowLivePreviewWindow = false;
         private bool bInTabSwitchProcess = false;
-        public static BitmapColor[,] m_STE_dec = new BitmapColor[16, 8];
+        public static BitmapColor[,] m_STE_dec = null;
         private System.Drawing.Bitmap InColorbmp;
         private bool bLoad180x180Image = false;
         private bool bLoad360x360Image = false;

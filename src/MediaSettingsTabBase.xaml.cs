@@ -1,21 +1,10 @@
-using Gma.System.MouseKeyHook;
-using GfxUI.HelperClasses;
 using ServiceLibrary;
-using ServiceLibrary.Logger;
-using ServiceLibrary.Utils;
 using System;
-using System.IO;
-using System.Security.Permissions;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
-using Intel.UI.Util.Logger;
 using Microsoft.Win32;
-using ServiceLibrary.Media;
 using GfxUI.MediaLivePreview;
 
 
@@ -88,7 +77,7 @@ namespace GfxUI
             // nothing.
             if (wndParent != null && wndParent.m_gfxFunc.m_builder.profilesList != null)
             {
-                wndParent.m_gfxFunc.m_builder.profilesList.ProfileCategory = (ServiceLibrary.Utils.CUI_PROFILE_CATEGORY)Utils.CUI_PROFILE_CATEGORY.CUI_PROFILE_CATEGORY_MEDIA;
+                wndParent.m_gfxFunc.m_builder.profilesList.ProfileCategory = (ServiceLibrary.Utils.CUI_PROFILE_CATEGORY)Utils.CUI_PROFILE_CATEGORY.PROFILE_CATEGORY_MEDIA;
                 wndParent.m_gfxFunc.m_builder.profilesList.IsServiceReq = 1;
                 wndParent.m_gfxFunc.m_builder.profilesList.ProfilesListInstance = wndParent.m_gfxFunc.m_builder.profilesList;
             }
@@ -751,18 +740,22 @@ namespace GfxUI
                 bool waitStatus = livePreviewResetEvent.WaitOne();
                 while (waitStatus)
                 {
-                    // if live preview window is active
-                    if (livePreviewWindow != null && (livePreviewWindow.Visibility == Visibility.Visible))
+                    // Calling Dispatcher in BeginInvoke will not block until InvokeUpdateMediaBitmap returns and will not deadlock
+                    //   because it will just queue InvokeUpdateMediaBitmap to be called sometime send in the future
+                    // The window belongs to the UI thread, so whether it is active is asked there too.
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.Send, new MediaLivePreviewDelegate(delegate
                     {
-                        //redraw the image
-                        // Calling Dispatcher in BeginInvoke will not block until InvokeUpdateMediaBitmap returns and will not deadlock
-                        //   because it will just queue InvokeUpdateMediaBitmap to be called sometime send in the future
-                        this.Dispatcher.BeginInvoke(DispatcherPriority.Send, new MediaLivePreviewDelegate(UpdateMediaBitmap));
+                        // if live preview window is active
+                        if (livePreviewWindow != null && (livePreviewWindow.Visibility == Visibility.Visible))
+                        {
+                            //redraw the image
+                            UpdateMediaBitmap();
+                        }
+                    }));
 
-                        //then reset the event
-                        livePreviewResetEvent.Reset();
-                        waitStatus = livePreviewResetEvent.WaitOne();
-                    }
+                    //then reset the event, also while the window is hidden
+                    livePreviewResetEvent.Reset();
+                    waitStatus = livePreviewResetEvent.WaitOne();
                 }
             }
         }
@@ -787,20 +780,21 @@ namespace GfxUI
                     {
                         // The settings are cloned so the algorithm works on a snapshot. Later
                         // changes to m_MediaData do not affect a pass that is already running.
-                        m_Color.m_videoColor = (videoColor)m_MediaData.cColor.Clone();
+                        m_Color.m_videoColor = (SrvMediaData.videoColor)m_MediaData.cColor.Clone();
                         //Bug 26011: Media Tab: Media tab is not taking effect after uncheck total color correction
                         // For Total Color correction Algorithm, we need to apply stde algorithm at first
                         if (m_Color.m_videoColor.cbTotalColorCorrection.bEnabled == true)
                         {
-                            // With total color correction enabled, the stde state is set up and
-                            // fed a copy of the source before the color algorithm runs. The
-                            // quality settings are then cleared again.
+                            // With total color correction enabled, the stde state is set up,
+                            // fed a copy of the source, and the skin-map pass runs before the
+                            // color algorithm. The quality settings are then cleared again.
                             initStde();
-                            m_Quality.m_videoQuality = (videoQuality)m_MediaData.cQuality.Clone();
+                            m_Quality.m_videoQuality = (SrvMediaData.videoQuality)m_MediaData.cQuality.Clone();
                             // A copy is passed, so the algorithm never changes InColorbmp, which
                             // is reused for every redraw.
                             m_Quality.Inbitmap = new System.Drawing.Bitmap(InColorbmp);
                             m_Quality.m_stde_mode = false;
+                            m_Quality.ModifyBitmap();
                             m_Quality.m_videoQuality = null;
                         }
                         //end of Bug 26011                          
@@ -836,7 +830,7 @@ namespace GfxUI
                 case 1:
                     try
                     {
-                        m_Quality.m_videoQuality = (videoQuality)m_MediaData.cQuality.Clone();
+                        m_Quality.m_videoQuality = (SrvMediaData.videoQuality)m_MediaData.cQuality.Clone();
 
                         m_Quality.Inbitmap = new System.Drawing.Bitmap(InColorbmp);//get the image to be processed
 
@@ -877,7 +871,7 @@ namespace GfxUI
                             if (cbMediaISOptions.SelectedItem == (object)Utils.LoadResource("MediaDriverSettings"))
                             {
                                 #region scaled
-                                m_Scaling.m_videoScaling = (videoScaling)m_MediaData.cScaling.Clone();
+                                m_Scaling.m_videoScaling = (SrvMediaData.videoScaling)m_MediaData.cScaling.Clone();
                                 m_Scaling.InputBitmap = new System.Drawing.Bitmap(InColorbmp);
                                 m_Scaling.ModifyBitmap();
 
@@ -964,7 +958,7 @@ namespace GfxUI
                 {
                     // Release GDI resources for memory management
                     if (localbmp != null)
-                    { RemoteDesktopPreview.DeleteObject(hBitmap); }
+                    { HelperClasses.RemoteDesktopPreview.DeleteObject(hBitmap); }
                     // A forced generation-0 collection runs on every conversion, including failed
                     // ones, to release temporary bitmap copies promptly.
                     GC.Collect(0, GCCollectionMode.Forced);
@@ -981,7 +975,7 @@ namespace GfxUI
         {
             // The current pod is recorded before any early return, so UpdateQualityDefaultControl
             // always sees the quality pod.
-            iCurrentTab = (uint)MEDIA_POD.POD_MEDIAQUALITY;
+            iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
             // When the application launched, we read the registry and update the UI
             // We should not apply the main algorithm in LivePreview dll now.
             if (false == bQualityInit)
@@ -1000,7 +994,7 @@ namespace GfxUI
         }
         private void checkBoxMediaQualityFMD_Unchecked(object sender, RoutedEventArgs e)
         {
-            iCurrentTab = (uint)MEDIA_POD.POD_MEDIAQUALITY;
+            iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
             // When the application launched, we read the registry and update the UI
             if (false == bQualityInit)
             {
@@ -1024,7 +1018,7 @@ namespace GfxUI
         /// </summary>
         private void comboMediaSharpness_SelectionChanged(object sender, RoutedEventArgs e)
         {
-            iCurrentTab = (uint)MEDIA_POD.POD_MEDIAQUALITY;
+            iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
 
             // The cast to string makes == compare values, so any equal resource text matches.
             if (Utils.LoadResource("MediaApplicationSettings") == (string)cbMediaSharpness.SelectedItem)
@@ -1092,7 +1086,7 @@ namespace GfxUI
 
         private void checkBoxMediaQualitySharpnessOverride_Checked(object sender, RoutedEventArgs e)
         {
-            iCurrentTab = (uint)MEDIA_POD.POD_MEDIAQUALITY;
+            iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
             // When Sharpness Override is checked, we grey out the combobox and the slider. And
             // set the slider value to default
             sliderMediaQualitySharpness.Value = 44;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using GfxUI.ViewModels.Wizard;
-using GfxUI.ViewModels;
 
 namespace GfxUI.Resources.UserControls
 {

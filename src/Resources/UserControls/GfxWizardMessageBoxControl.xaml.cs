@@ -1,11 +1,6 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Xml.XPath;
-using System.Windows.Threading;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation.Provider;
 using GfxUI.CustomControls.GfxDialogWindow;
 
 namespace GfxUI.Resources.UserControls

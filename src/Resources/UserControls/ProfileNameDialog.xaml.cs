@@ -204,8 +204,7 @@ namespace GfxUI.Resources.UserControls
         }
 
         /// <summary>
-        /// Nothing shown attaches this handler, and the base class hooks its own private method of
-        /// the same name.
+        /// Attached in the XAML; the base class hooks its own private method of the same name.
         /// </summary>
         private void GfxDialogWindow_Loaded(object sender, RoutedEventArgs e)
         {

@@ -1,10 +1,6 @@
-using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Media.Animation;
 using ServiceLibrary;
 
 namespace GfxUI.Resources.UserControls
@@ -404,7 +400,7 @@ namespace GfxUI.Resources.UserControls
 
                     sysCfg.DispCfg[0].Position.ITop = 0;
                     sysCfg.DispCfg[i].Position.IRight =
-                        sysCfg.DispCfg[0].Position.ILeft + sysCfg.DispCfg[i].Resolution.U16HzRes;
+                        sysCfg.DispCfg[i].Position.ILeft + sysCfg.DispCfg[i].Resolution.U16HzRes;
                     sysCfg.DispCfg[i].Position.IBottom =
                         sysCfg.DispCfg[0].Position.ITop + sysCfg.DispCfg[i].Resolution.U16VtRes;
                 }

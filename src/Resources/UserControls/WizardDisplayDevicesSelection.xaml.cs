@@ -53,7 +53,7 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         private void WizardDeviceDetection_Loaded(object sender, RoutedEventArgs e)
         {
-            if ((ServiceLibrary.eViewType.MainView == wizDataProvider.wizselTopology.OpMode.ViewType) || (ServiceLibrary.eViewType.Clone2View == wizDataProvider.wizselTopology.OpMode.ViewType))
+            if ((ServiceLibrary.eViewType.eExtendedView == wizDataProvider.wizselTopology.OpMode.ViewType) || (ServiceLibrary.eViewType.eCloneView == wizDataProvider.wizselTopology.OpMode.ViewType))
              {
                 tbDisplayDetectionSubTitle.Text = Utils.LoadResource("WizardDisplayDetectionSubTitle");
                 // A missing resource gives an empty string, and the empty text block is collapsed

@@ -1,7 +1,4 @@
-using System.Windows;
 using System.Windows.Controls;
-using GfxUI.ViewModels.Wizard;
-using GfxUI.ViewModels;
 
 namespace GfxUI.Resources.UserControls
 {

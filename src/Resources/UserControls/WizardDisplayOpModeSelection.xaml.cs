@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using GfxUI.HelperClasses;
 using ServiceLibrary;
 
@@ -206,7 +204,7 @@ namespace GfxUI.Resources.UserControls
             {
                 // Single-display mode has no count to choose, so the combo is left untouched
                 // there.
-                if (eViewType.SINGLEDISPLAY != wizDataProvider.wizselTopology.OpMode.ViewType)
+                if (eViewType.eSingleView != wizDataProvider.wizselTopology.OpMode.ViewType)
                 {
                     try
                     {
@@ -292,7 +290,7 @@ namespace GfxUI.Resources.UserControls
                     wizDataProvider.wizselTopology.OpMode.ViewType = (eViewType)OpModeOptions[cmbOpMode.SelectedIndex];
                     DeviceData.CurConfig.OpMode.ViewType = (eViewType)OpModeOptions[cmbOpMode.SelectedIndex];
                     
-                    if (eViewType.SINGLEDISPLAY == wizDataProvider.wizselTopology.OpMode.ViewType)
+                    if (eViewType.eSingleView == wizDataProvider.wizselTopology.OpMode.ViewType)
                     {
                         // Single display always uses exactly one path. Extra paths are dropped
                         // from the end, and one path is created when there are none.

@@ -1,12 +1,7 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media.Animation;
 using ServiceLibrary;
-using System.Windows.Controls.Primitives;
-using System.Windows.Threading;
 using System.Globalization;
-using MessageBox = System.Windows.MessageBox;
 
 namespace GfxUI.Resources.UserControls
 {
@@ -67,13 +62,20 @@ namespace GfxUI.Resources.UserControls
                 tbDisplayResolution.Visibility = Visibility.Collapsed;
             }
 
-            tbDisplayRefreshRateDisplayDevice1.Text = Utils.LoadResource("WizardDisplayRR");
+            // A TV keeps the TV-standard label the constructor gave it.
+            if (tbDisplayRefreshRateDisplayDevice1.Text.Equals(""))
+            {
+                tbDisplayRefreshRateDisplayDevice1.Text = Utils.LoadResource("WizardDisplayRR");
+            }
             if (tbDisplayRefreshRateDisplayDevice1.Text.Equals(""))
             {
                 tbDisplayRefreshRateDisplayDevice1.Visibility = Visibility.Collapsed;
             }
 
-            tbDisplayRefreshRateDisplayDevice2.Text = Utils.LoadResource("WizardDisplayRR");
+            if (tbDisplayRefreshRateDisplayDevice2.Text.Equals(""))
+            {
+                tbDisplayRefreshRateDisplayDevice2.Text = Utils.LoadResource("WizardDisplayRR");
+            }
             if (tbDisplayRefreshRateDisplayDevice2.Text.Equals(""))
             {
                 tbDisplayRefreshRateDisplayDevice2.Visibility = Visibility.Collapsed;
@@ -106,7 +108,7 @@ namespace GfxUI.Resources.UserControls
                 tbDisplayDeviceName1.Text = Utils.GetDeviceDisplayStrings(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[0].U32DeviceID);
                 tbDisplayDeviceName2.Text = Utils.GetDeviceDisplayStrings(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID);
                 dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.IsServiceReq = 1;
-                dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.ViewType = eViewType.CLONEDVIEW;
+                dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.ViewType = eViewType.eCloneView;
                 dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DisplayInstance = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings;
 
                 // The resolution list comes from the first of the four slots with a nonzero device
@@ -240,7 +242,8 @@ namespace GfxUI.Resources.UserControls
                 // Select the Device 1 refresh rate
                 if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[0].IsTV())
                 {
-                    // Both branches read the mask of the selected resolution.
+                    // HDTV reads the mask of the selected resolution, SDTV the current mode's mask
+                    // that filled the combo.
                     uint supportedStd;
                     if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].IsHDTV)
                     {
@@ -248,7 +251,7 @@ namespace GfxUI.Resources.UserControls
                     }
                     else
                     {
-                        supportedStd = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U32SupportedStandard;
+                        supportedStd = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32SupportedStandard;
                     }
 
                     // The preferred standard becomes a position inside the supported mask. That
@@ -465,15 +468,15 @@ namespace GfxUI.Resources.UserControls
                         comboRefreshRate1.IsEnabled = true;
                     }
 
-                    // Both branches compute the same thing. The preferred standard is placed
-                    // within the selected resolution's mask, as in PopulateSettings.
+                    // The preferred standard is placed within the mask that filled the combo, as in
+                    // PopulateSettings.
                     if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].IsHDTV)
                     {
                         selectedRR_Display1Index = Utils.GetBitIndexIn(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U32SupportedStandard, dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32PreferredStandard);
                     }
                     else
                     {
-                        selectedRR_Display1Index = Utils.GetBitIndexIn(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U32SupportedStandard, dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32PreferredStandard);
+                        selectedRR_Display1Index = Utils.GetBitIndexIn(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32SupportedStandard, dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32PreferredStandard);
                     }
                 }
                 else
@@ -528,8 +531,7 @@ namespace GfxUI.Resources.UserControls
                     }
                     else
                     {
-                        // Device 2 SDTV uses the current mode's mask here, while device 1 uses the
-                        // selected resolution's mask.
+                        // SDTV uses the current mode's mask here, as for device 1.
                         selectedRR_Display2Index = Utils.GetBitIndexIn(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].Mode.U32SupportedStandard, dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].Mode.U32PreferredStandard);
                     }
                 }

@@ -3,7 +3,6 @@ namespace GfxUI.Resources.UserControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using System.Windows.Markup;
 
     /// <summary>
     /// Interaction logic for WizardDisplayResolutionColorExtended.xaml
@@ -68,11 +67,14 @@ namespace GfxUI.Resources.UserControls
             if (tbDisplayResolutionDisplayDevice2.Text.Equals(""))
                 tbDisplayResolutionDisplayDevice2.Visibility = System.Windows.Visibility.Collapsed;
 
-            tbDisplayRefreshRateDisplayDevice1.Text = Utils.LoadResource("WizardDisplayRR");
+            // A TV keeps the TV-standard label the constructor gave it.
+            if (tbDisplayRefreshRateDisplayDevice1.Text.Equals(""))
+                tbDisplayRefreshRateDisplayDevice1.Text = Utils.LoadResource("WizardDisplayRR");
             if (tbDisplayRefreshRateDisplayDevice1.Text.Equals(""))
                 tbDisplayRefreshRateDisplayDevice1.Visibility = System.Windows.Visibility.Collapsed;
 
-            tbDisplayRefreshRateDisplayDevice2.Text = Utils.LoadResource("WizardDisplayRR");
+            if (tbDisplayRefreshRateDisplayDevice2.Text.Equals(""))
+                tbDisplayRefreshRateDisplayDevice2.Text = Utils.LoadResource("WizardDisplayRR");
             if (tbDisplayRefreshRateDisplayDevice2.Text.Equals(""))
                 tbDisplayRefreshRateDisplayDevice2.Visibility = System.Windows.Visibility.Collapsed;
         }
@@ -91,7 +93,7 @@ namespace GfxUI.Resources.UserControls
             if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.IsExtended == true)
             {
                 dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.IsServiceReq = 1;
-                dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.ViewType = ServiceLibrary.eViewType.VIEWDUAL;
+                dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.ViewType = ServiceLibrary.eViewType.eExtendedView;
                 dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DisplayInstance = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings;
 
                 #region Display 0
@@ -172,9 +174,10 @@ namespace GfxUI.Resources.UserControls
                 #endregion
 
                 #region Display 1 refresh rate and HD TV handling
-                if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID != 0
-                    && dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].IsTV())
+                if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID != 0)
                 {
+                    if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].IsTV())
+                    {
                     tbDisplayRefreshRateDisplayDevice2.Text = Utils.LoadResource("DisplayTVStd");
                     uint u32Mask = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.u32SupportedTVStds;
                     Utils.CIntStringPair[] format = null;
@@ -200,9 +203,10 @@ namespace GfxUI.Resources.UserControls
                         }
                         comboRefreshRateDisplayDevice2.IsEnabled = true;
                     }
+                    }
                     else
                     {
-                        for (int k = 0; k < dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display1Index].ScanRateList.Count; k++)
+                        for (int k = 0; k < dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display2Index].ScanRateList.Count; k++)
                         {
                             comboRefreshRateDisplayDevice2.Items.Add(dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display2Index].ScanRateList[k]);
                         }
@@ -221,7 +225,7 @@ namespace GfxUI.Resources.UserControls
                 }
                 else
                 {
-                    u32Mask = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolution_Display1Index].U32SupportedStandard;
+                    u32Mask = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32SupportedStandard;
                 }
 
                 selectedRR_Display1Index = Utils.GetBitIndexIn(u32Mask, dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U32PreferredStandard);

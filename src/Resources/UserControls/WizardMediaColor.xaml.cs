@@ -1,11 +1,8 @@
 using System;
 using System.IO;
 using System.Windows;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ServiceLibrary;
-using Intel.WiDi;
-using GfxUI.HelperClasses;
 
 namespace GfxUI.Resources.UserControls
 {
@@ -197,13 +194,13 @@ namespace GfxUI.Resources.UserControls
                 case 0:
                     // The pack resource is re-encoded as BMP into memory so GDI+ can open it as a
                     // System.Drawing.Bitmap.
-                    encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_balloons.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
+                    encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_balloons.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
                     encoder.Save(stream);
                     InColorbmp = new System.Drawing.Bitmap(stream);
                     break;
 
                 case 1:
-                    encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_girl.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
+                    encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_girl.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
                     encoder.Save(stream);
                     InColorbmp = new System.Drawing.Bitmap(stream);
                     break;

@@ -2,14 +2,8 @@ using System;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using GfxUI.HelperClasses;
-using GfxUI.ViewModels.Wizard;
 using ServiceLibrary;
-using System.IO;
-using System.Windows.Resources;
-using System.Windows.Interop;
 
 namespace GfxUI.Resources.UserControls
 {
@@ -185,14 +179,14 @@ namespace GfxUI.Resources.UserControls
                     {
                         // The WPF frame is written out as a BMP and read back as a System.Drawing
                         // bitmap, because the quality algorithm works on System.Drawing bitmaps.
-                        encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_balloons.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
+                        encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_balloons.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
                         encoder.Save(stream);
                         InColorbmp = new System.Drawing.Bitmap(stream);
                         break;
                     }
                 case 1:
                     {
-                        encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_girl.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
+                        encoder.Frames.Add(BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_girl.bmp"), BitmapCreateOptions.None, BitmapCacheOption.None));
                         encoder.Save(stream);
                         InColorbmp = new System.Drawing.Bitmap(stream);
                         break;

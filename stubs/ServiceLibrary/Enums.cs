@@ -1,0 +1,69 @@
+// Stand-in for the graphics driver's service library: the enumerations it shares with the
+// control panel (display rotation and scaling bits, view types, TV flags and formats).
+namespace ServiceLibrary
+{
+    /// <summary>
+    /// Rotation bits, as a device lists them in SupportedRotation and as U16Rotation holds one.
+    /// No rotation is 0, so every device supports it (CIntStringPair.IsSupported); the others
+    /// have the numbers of the monitor rotation flags (90 right 1, 90 left 2, 180 4).
+    /// </summary>
+    public enum ADL_DISPLAY_ROTATION : uint
+    {
+        ROTATION_000 = 0x0,
+        ROTATION_090 = 0x1,
+        ROTATION_270 = 0x2,
+        ROTATION_180 = 0x4
+    }
+
+    /// <summary>
+    /// Scaling (compensation) bits, as a device lists them in SupportedCompensation.
+    /// </summary>
+    public enum ADL_DISPLAY_SCALING : uint
+    {
+        NO_SCALING = 0x1,
+        CENTER_IMAGE = 0x2,
+        ASPEXT_RATIO = 0x4,
+        CUSTOM_SCALING = 0x8,
+        MAINTAIN_ASPECT_RATION = 0x10,
+        PANNING = 0x20
+    }
+
+    /// <summary>
+    /// Colour schemes of a display.
+    /// </summary>
+    public enum eCS : uint
+    {
+        DEFAULT = 0,
+        CUSTOM = 1
+    }
+
+    public enum eTVParamFlags : uint
+    {
+        TVPARAM_FLAGS_HD_STANDARD = 0x1,
+        TVPARAM_FLAGS_SD_STANDARD = 0x2
+    }
+
+    public enum eTvFormat : uint
+    {
+        STANDARD_TV_FORMAT = 0,
+        CUSTOM_TV_FORMAT = 1
+    }
+
+    /// <summary>
+    /// Operating modes of the displays (same numbers as the wizard's operating modes).
+    /// </summary>
+    public enum eViewType : uint
+    {
+        eSingleView = 1,
+        eCloneView = 2,
+        eExtendedView = 3
+    }
+
+    /// <summary>
+    /// The family of the graphics device, as the driver reports it.
+    /// </summary>
+    public class GRAPHICS_FAMILY_NAME
+    {
+        public uint eFamilyName;
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Globalization;
+using GfxUI;
+using Xunit;
+
+namespace GfxUI.Tests
+{
+    /// <summary>
+    /// Start-up rules of the program that run without WPF: the shipped texts and the two registry
+    /// values the mode dialog and the main window share.
+    /// </summary>
+    [Collection("stand-in")]
+    public class StartTests
+    {
+        [Fact]
+        public void LoadResource_GivesTheShippedText_AndEmptyForAnUnknownKey()
+        {
+            Assert.Equal("OK", Utils.LoadResource("OK"));
+            Assert.Equal("", Utils.LoadResource("NoSuchKey"));
+        }
+
+        // The main window matches the mode combo back by text, reads the font sizes as numbers
+        // and switches to the narrow layout for any ControlPanelWidth text.
+        [Fact]
+        public void ShippedTexts_HaveTheFormsTheMainWindowParses()
+        {
+            string basic = Utils.LoadResource("BasicApplicationMode");
+            string advanced = Utils.LoadResource("AdvancedApplicationMode");
+            string wizard = Utils.LoadResource("WizardApplicationMode");
+            Assert.NotEqual("", basic);
+            Assert.NotEqual(basic, advanced);
+            Assert.NotEqual(advanced, wizard);
+            Assert.NotEqual(basic, wizard);
+            Assert.True(Convert.ToDouble(Utils.LoadResource("FontSizeBlade")) > 0);
+            Assert.Equal("", Utils.LoadResource("ControlPanelWidth"));
+            Assert.Equal("1024 x 768", string.Format(CultureInfo.InvariantCulture, Utils.LoadResource("ResolutionFormat"), 1024, 768));
+        }
+
+        // The main window saves the mode with the three-argument overload (OK, Cancel, Apply);
+        // the mode dialog reads it with the two-argument one at the next start.
+        [Fact]
+        public void LaunchModeSavedByTheMainWindow_IsTheOneTheModeDialogReads()
+        {
+            uint mode = 0, visible = 1;
+            ServiceLibrary.Settings.SetDriverRegDWORD("ApplicationLaunchMode", Convert.ToUInt32((AppMode?)AppMode.Wizard), 5);
+            ServiceLibrary.Settings.SetDriverRegDWORD("AppmodeSelectionDialogVisible", Convert.ToUInt32((bool?)false));
+
+            Assert.True(ServiceLibrary.Settings.GetDriverRegDWORD("ApplicationLaunchMode", ref mode));
+            Assert.Equal(AppMode.Wizard, (AppMode)mode);
+            Assert.True(ServiceLibrary.Settings.GetDriverRegDWORD("AppmodeSelectionDialogVisible", ref visible));
+            Assert.Equal(0u, visible);
+        }
+    }
+}

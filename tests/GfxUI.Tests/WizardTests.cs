@@ -1,0 +1,193 @@
+using System.Linq;
+using GfxUI;
+using ServiceLibrary;
+using Xunit;
+
+namespace GfxUI.Tests
+{
+    /// <summary>
+    /// The wizard's requests as its pages make them (src/Resources/UserControls/Wizard*.xaml.cs), through the main
+    /// window's gfxFunc and the stand-in; the pages' WPF controls are left out.
+    /// </summary>
+    [Collection("stand-in")]
+    public class WizardTests
+    {
+        // GCPAMainWindow.CreateDelegates / StatesChanged without the window; the wizard reads through the main window's gfxFunc.
+        static gfxFunc Func()
+        {
+            gfxFunc f = new gfxFunc();
+            f.m_builder.DisplaySettings.StatesChanged += o => f.callServiceLayer(ref o);
+            return f;
+        }
+
+        // WizardFramework.ApplyCurrentPage: the display data read again after a display step.
+        static CDeviceData ReadDevices(gfxFunc f)
+        {
+            f.m_builder.DisplaySettings.DeviceData.IsServiceReq = 1;
+            f.m_builder.DisplaySettings.DisplayInstance = f.m_builder.DisplaySettings;
+            return f.m_builder.DisplaySettings.DeviceData;
+        }
+
+        static CDisplayConfig.CSystemConfig Current()
+        {
+            CDisplayConfig.CSystemConfig config = new CDisplayConfig.CSystemConfig();
+            new CDisplayConfig().GetConfiguration(ref config);
+            return config;
+        }
+
+        // WizardDisplayOpModeSelection: cmbOpMode / cmbNumOfDev / device rows (:283-420), then ApplyChanges (:637-655).
+        static bool ApplyOpMode(gfxFunc f, eViewType view, ushort count, uint second = 0)
+        {
+            CDisplayConfig.CTopology topology = new CDisplayConfig.CTopology();
+            new CDisplayConfig().GetConfiguration(ref topology);
+            CDeviceData data = ReadDevices(f);
+            topology.OpMode.ViewType = view;
+            topology.OpMode.U16NActiveDevices = count;
+            topology.U32NumOfPaths = count;
+            data.CurConfig.OpMode.ViewType = view;
+            data.CurConfig.OpMode.U16NActiveDevices = count;
+            if (topology.PathInfo.Count < count)
+            {
+                topology.addPaths((uint)(count - topology.PathInfo.Count));
+            }
+            data.AvailableConfigs.MakeConfigValid(ref data.CurConfig, 0);
+            if (0 != second)
+            {
+                // deviceCombo_SelectionChanged on the "second" row (:522-601).
+                data.CurConfig.ConfigElements.Devices[1].U32DeviceID = second;
+                data.AvailableConfigs.MakeConfigValid(ref data.CurConfig, 1);
+            }
+            for (int i = 0; i < count; i++)
+            {
+                topology.PathInfo[i].TargetDevice.U32DeviceID = data.CurConfig.ConfigElements.Devices[i].U32DeviceID;
+            }
+
+            CDisplayConfig.CSystemConfig config = new CDisplayConfig.CSystemConfig();
+            topology.AssigImpOrdinal();
+            for (int i = 0; i < topology.U32NumOfPaths; i++)
+            {
+                topology.PathInfo[i].currentMode = new CDisplayConfig.CThreePipe_CMode();
+            }
+            topology.ConvertTopology(ref config);
+            return new CDisplayConfig().SetConfiguration(config);
+        }
+
+        [Fact]
+        public void DisplayWizard_CloneOfTwo_IsSetAndReadBack()
+        {
+            CDisplayConfig.CSystemConfig before = Current();
+            gfxFunc f = Func();
+
+            Assert.True(ApplyOpMode(f, eViewType.eCloneView, 2));
+
+            CDisplayConfig.CSystemConfig after = Current();
+            Assert.True(after.OpMode.IsClone);
+            Assert.Equal(2, after.OpMode.U16NActiveDevices);
+            Assert.NotEqual(after.DispCfg[0].DisplayDev.U32DeviceID, after.DispCfg[1].DisplayDev.U32DeviceID);
+            Assert.Equal(after.DispCfg[0].Resolution.U16HzRes, after.DispCfg[1].Resolution.U16HzRes);
+            Assert.True(after.DispCfg[0].Resolution.U16HzRes > 0);
+            // WizardFramework then reads the devices again: the next page sees the clone.
+            Assert.True(ReadDevices(f).CurConfig.OpMode.IsClone);
+            new CDisplayConfig().SetConfiguration(before);
+        }
+
+        // WizardDisplayResolutionColorExtended.ApplyChanges (:267-349): per display a resolution of its own list, left to right.
+        [Fact]
+        public void ExtendedResolutionStep_PlacesTheSecondDisplayRightOfTheFirst()
+        {
+            CDisplayConfig.CSystemConfig before = Current();
+            gfxFunc f = Func();
+            Assert.True(ApplyOpMode(f, eViewType.eExtendedView, 2));
+            CDeviceData data = ReadDevices(f);
+            CDisplayConfig.CSortedModeList modes1 = new CDisplayConfig.CSortedModeList();
+            new CDisplayConfig().getGraphicsModes(data.CurConfig.ConfigElements.Devices[1], ref modes1);
+            CDisplayConfig.CSortedMode mode1 = modes1.SortedModeList.First(m => !m.ScanRateList[0].IsInterlaced);
+
+            CDisplayConfig.CSystemConfig config = Current();
+            config.DispCfg[0].Resolution.U16PixelDepth = 32;
+            config.DispCfg[0].Position.ILeft = 0;
+            config.DispCfg[0].Position.IRight = config.DispCfg[0].Position.ILeft + config.DispCfg[0].Resolution.U16HzRes;
+            config.DispCfg[1].Resolution.U16HzRes = mode1.U16HzRes;
+            config.DispCfg[1].Resolution.U16VtRes = mode1.U16VtRes;
+            config.DispCfg[1].Resolution.U16PixelDepth = 32;
+            config.DispCfg[1].Resolution.U16RefreshRate = mode1.ScanRateList[0].u16RefreshRate;
+            config.DispCfg[1].Position.ILeft = config.DispCfg[0].Position.IRight;
+            config.DispCfg[1].Position.IRight = config.DispCfg[1].Position.ILeft + config.DispCfg[1].Resolution.U16HzRes;
+            config.DispCfg[1].Position.IBottom = config.DispCfg[1].Resolution.U16VtRes;
+            Assert.True(new CDisplayConfig().SetConfiguration(config));
+
+            CDisplayConfig.CSystemConfig after = Current();
+            Assert.True(after.OpMode.IsExtended);
+            Assert.Equal(mode1.U16HzRes, after.DispCfg[1].Resolution.U16HzRes);
+            Assert.Equal(after.DispCfg[0].Position.IRight, after.DispCfg[1].Position.ILeft);
+            Assert.Equal(after.DispCfg[1].Position.ILeft + mode1.U16HzRes, after.DispCfg[1].Position.IRight);
+            new CDisplayConfig().SetConfiguration(before);
+        }
+
+        // WizardDisplayResolutionColorClone with a TV as second display: the TV-standard combo (:196-225, :252-286) and
+        // ApplyChanges (:394-405); the page reads the standard back through ResolutionData the next time.
+        [Fact]
+        public void CloneResolutionStep_SetsTheTVStandardChosenForATV()
+        {
+            CDisplayConfig.CSystemConfig before = Current();
+            gfxFunc f = Func();
+            Assert.True(ApplyOpMode(f, eViewType.eCloneView, 2, 0x201));
+            CDeviceData data = ReadDevices(f);
+            Assert.True(data.CurConfig.ConfigElements.Devices[1].IsTV());
+            CResolution tv = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
+            Assert.False(tv.IsHDTV);
+            Utils.CIntStringPair[] offered = Utils.SDTVStandards.Where(s => s.IsSupported(tv.Mode.U32SupportedStandard)).ToArray();
+            Utils.CIntStringPair chosen = offered.First(s => s.u32Value != tv.Mode.U32PreferredStandard);
+
+            CDisplayConfig.CSystemConfig config = Current();
+            config.DispCfg[1].TVParam.bIsHDTV = tv.IsHDTV;
+            config.DispCfg[1].TVParam.u32Flags = 1 << 1;
+            config.DispCfg[1].TVParam.u32TvStandard = chosen.u32Value;
+            config.DispCfg[1].TVParam.u32AvbStandard = tv.GraphicsModes.u32SupportedTVStds;
+            config.DispCfg[1].TVParam.u32TvFormat = 0xF9;
+            Assert.True(new CDisplayConfig().SetConfiguration(config));
+
+            ReadDevices(f);
+            tv = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
+            Assert.Equal(chosen.u32Value, tv.Mode.U32PreferredStandard);
+            Assert.Equal(chosen, offered[Utils.GetBitIndexIn(tv.Mode.U32SupportedStandard, tv.Mode.U32PreferredStandard)]);
+            new CDisplayConfig().SetConfiguration(before);
+        }
+
+        // WizardMediaColor and WizardMediaImageEnhancement: the check boxes, then ApplyChangesFor... (SetAllMediaInfo).
+        [Fact]
+        public void MediaWizard_CheckedOptions_ReachTheDriver()
+        {
+            SrvMediaData color = new SrvMediaData();
+            color.GetAllMediaInfo();
+            color.cColor.cbVideoColor.bEnabled = true;
+            color.cColor.sdBrightness.fValue = 25;
+            color.cColor.sdContrast.fValue = 1.2;
+            color.SetAllMediaInfo();
+
+            SrvMediaData quality = new SrvMediaData();
+            quality.GetAllMediaInfo();
+            quality.cQuality.cbSharpness.bEnabled = true;
+            quality.cQuality.sdSharpness.fValue = quality.cQuality.sdSharpness.fMax - (quality.cQuality.sdSharpness.fDefault / 2);
+            quality.SetAllMediaInfo();
+
+            SrvMediaData driver = new SrvMediaData();
+            driver.GetAllMediaInfo();
+            Assert.Equal(25, driver.cColor.sdBrightness.fValue);
+            Assert.Equal(1.2, driver.cColor.sdContrast.fValue, 6);
+            Assert.Equal(quality.cQuality.sdSharpness.fValue, driver.cQuality.sdSharpness.fValue);
+
+            // Back on the pages (each Loaded reads again), unchecking gives the driver default back.
+            color.GetAllMediaInfo();
+            color.cColor.sdBrightness.fValue = color.cColor.sdBrightness.fDefault;
+            color.cColor.sdContrast.fValue = color.cColor.sdContrast.fDefault;
+            color.SetAllMediaInfo();
+            quality.GetAllMediaInfo();
+            quality.cQuality.sdSharpness.fValue = quality.cQuality.sdSharpness.fDefault;
+            quality.SetAllMediaInfo();
+            driver.GetAllMediaInfo();
+            Assert.Equal(driver.cColor.sdBrightness.fDefault, driver.cColor.sdBrightness.fValue);
+            Assert.Equal(driver.cQuality.sdSharpness.fDefault, driver.cQuality.sdSharpness.fValue);
+        }
+    }
+}
