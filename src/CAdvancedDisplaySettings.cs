@@ -54,7 +54,7 @@ namespace GfxUI
         public List<CAdvancedDisplayDevice> GDGDeviceList = new List<CAdvancedDisplayDevice>();
         public CDevice DeviceID;
         /// <summary>
-        /// 0 none, 1 rotated right, 2 rotated left, 4 upside down (PositionOrientationFlags).
+        /// 0 none, 1 and 4 the quarter turns, 2 upside down (as the arrow tables of the tab read it).
         /// </summary>
         public uint Rotation;
         /// <summary>

@@ -1,5 +1,3 @@
-using ServiceLibrary;
-
 namespace GfxUI
 {
     /// <summary>

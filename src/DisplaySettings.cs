@@ -1,5 +1,4 @@
 using System;
-using ServiceLibrary;
 
 namespace GfxUI
 {

@@ -999,7 +999,7 @@ namespace GfxUI
         /// Re-reads device data after a topology change. A wait cursor is forced for the whole
         /// window while this runs and is restored at the end.
         /// </summary>
-        private void ReInitDisplayDevices()
+        internal void ReInitDisplayDevices()
         {
             Cursor prevCursorValue = Cursor;
             Cursor = System.Windows.Input.Cursors.Wait;

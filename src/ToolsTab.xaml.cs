@@ -110,6 +110,10 @@ namespace GfxUI
             }
             hkeySettings.IsServiceReq = 2;
             hkeySettings.HotKeyInstance = hkeySettings;
+            // Read back: the driver keeps its old key for a combination it refuses.
+            hkeySettings.IsServiceReq = 1;
+            hkeySettings.HotKeyInstance = hkeySettings;
+            BuildHotKeyRows();
         }
 
         /// <summary>

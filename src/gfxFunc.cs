@@ -488,7 +488,7 @@ namespace GfxUI
             for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < 4; i++)
             {
                 if (sysConfig.DispCfg[i].DisplayDev.U32DeviceID == device.U32DeviceID)
-                    advanced.Rotation = sysConfig.DispCfg[i].DisplayOrientation.Orientation;
+                    advanced.Rotation = AdvancedRotation(sysConfig.DispCfg[i].DisplayOrientation.Orientation);
             }
 
             Utils.Values[] monitorValues = MonitorValues(advanced.advMonitorSettings);
@@ -525,6 +525,24 @@ namespace GfxUI
                 advanced.advHDMISettings.PictureAspectRatio = pictureAspectRatio;
                 advanced.advHDMISettings.QuantizationRange = quantizationRange;
                 advanced.advHDMISettings.ITContent = bITContent;
+            }
+        }
+
+        /// <summary>
+        /// The tab's arrow tables take 2 for the half turn and 1 / 4 for the quarter turns.
+        /// </summary>
+        private static uint AdvancedRotation(uint orientation)
+        {
+            switch (orientation)
+            {
+                case (uint)ADL_DISPLAY_ROTATION.ROTATION_090:
+                    return 1;
+                case (uint)ADL_DISPLAY_ROTATION.ROTATION_180:
+                    return 2;
+                case (uint)ADL_DISPLAY_ROTATION.ROTATION_270:
+                    return 4;
+                default:
+                    return 0;
             }
         }
 

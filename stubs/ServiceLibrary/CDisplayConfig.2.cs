@@ -364,7 +364,8 @@ namespace ServiceLibrary
         }
 
         /// <summary>
-        /// The modes of one device with the TV standards it offers (the wizard's lists).
+        /// The modes of one device with the TV standards it offers (the wizard's lists). For a
+        /// device of the current clone view only the sizes every cloned device shows.
         /// </summary>
         public bool getGraphicsModes(CDevice device, ref CSortedModeList modeList)
         {
@@ -373,10 +374,15 @@ namespace ServiceLibrary
             {
                 return false;
             }
+            bool cloned = Adapter.ViewType == eViewType.eCloneView && Adapter.Active.Contains(d.Id);
             modeList = new CSortedModeList();
             modeList.u32SupportedTVStds = d.TV == null ? 0 : d.TVAvailableStandards;
             foreach (SimResolution r in Sorted(d))
             {
+                if (cloned && !Adapter.Active.TrueForAll(id => Adapter.Find(id).Find(r.H, r.V, false) != null || Adapter.Find(id).Find(r.H, r.V, true) != null))
+                {
+                    continue;
+                }
                 CSortedMode entry = modeList.SortedModeList.Find(m => m.U16HzRes == r.H && m.U16VtRes == r.V);
                 if (entry == null)
                 {

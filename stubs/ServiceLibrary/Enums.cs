@@ -4,15 +4,14 @@ namespace ServiceLibrary
 {
     /// <summary>
     /// Rotation bits, as a device lists them in SupportedRotation and as U16Rotation holds one.
-    /// No rotation is 0, so every device supports it (CIntStringPair.IsSupported); the others
-    /// have the numbers of the monitor rotation flags (90 right 1, 90 left 2, 180 4).
+    /// No rotation is 0, so every device supports it (CIntStringPair.IsSupported).
     /// </summary>
     public enum ADL_DISPLAY_ROTATION : uint
     {
         ROTATION_000 = 0x0,
         ROTATION_090 = 0x1,
-        ROTATION_270 = 0x2,
-        ROTATION_180 = 0x4
+        ROTATION_180 = 0x2,
+        ROTATION_270 = 0x4
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using GfxUI;
+using ServiceLibrary;
 using Xunit;
 
 namespace GfxUI.Tests
@@ -12,14 +13,6 @@ namespace GfxUI.Tests
     [Collection("stand-in")]
     public class AdvancedDisplayTests
     {
-        // GCPAMainWindow.CreateDelegates / StatesChanged without the window.
-        static gfxFunc Func()
-        {
-            gfxFunc f = new gfxFunc();
-            f.m_builder.advancedDisplaySettings.StatesChanged += o => f.callServiceLayer(ref o);
-            return f;
-        }
-
         static void Send(CAdvancedDisplaySettings s, uint req)
         {
             s.IsServiceReq = req;
@@ -27,9 +20,9 @@ namespace GfxUI.Tests
         }
 
         // InitAdvancedDisplayTab (.4:448-453), the combo pick (.5:308) and InitAdvancedDisplayControls (.4:506-508).
-        static CAdvancedDisplaySettings Pick(Func<CAdvancedDisplayDevice, bool> kind)
+        static CAdvancedDisplaySettings Pick(Func<CAdvancedDisplayDevice, bool> kind, gfxFunc f = null)
         {
-            CAdvancedDisplaySettings s = Func().m_builder.advancedDisplaySettings;
+            CAdvancedDisplaySettings s = (f ?? new MainWindowJoin().m_gfxFunc).m_builder.advancedDisplaySettings;
             s.IsServiceReq = 1u;
             s.bIsSupportedToBeQueried = true;
             s.AdvancedDisplayInstance = s;
@@ -39,7 +32,7 @@ namespace GfxUI.Tests
             return s;
         }
 
-        static CAdvancedDisplaySettings Monitor() { return Pick(d => d.IsMCCSSupported && !d.IsHDMISupported && !d.IsTVSettingsSupported); }
+        static CAdvancedDisplaySettings Monitor(gfxFunc f = null) { return Pick(d => d.IsMCCSSupported && !d.IsHDMISupported && !d.IsTVSettingsSupported, f); }
         static CAdvancedDisplaySettings TV() { return Pick(d => d.IsTVSettingsSupported && !d.IsHDMISupported); }
         static CAdvancedDisplaySettings Hdmi() { return Pick(d => d.IsHDMISupported); }
 
@@ -152,14 +145,8 @@ namespace GfxUI.Tests
         [Fact]
         public void Cancel_RestoresTheBackup_ThroughTheClonedObject()
         {
-            gfxFunc f = Func();
-            CAdvancedDisplaySettings s = f.m_builder.advancedDisplaySettings;
-            s.IsServiceReq = 1u;
-            s.bIsSupportedToBeQueried = true;
-            s.AdvancedDisplayInstance = s;
-            s.bIsSupportedToBeQueried = false;
-            s.DeviceID = new ServiceLibrary.CDevice(s.GDGDeviceList.First(d => d.IsMCCSSupported && !d.IsHDMISupported && !d.IsTVSettingsSupported).U32DeviceID);
-            Send(s, 1u);
+            gfxFunc f = new MainWindowJoin().m_gfxFunc;
+            CAdvancedDisplaySettings s = Monitor(f);
             CAdvancedDisplaySettings backup = (CAdvancedDisplaySettings)s.Clone();
             uint was = s.advMonitorSettings.Tilt.CurValue;
 
@@ -189,6 +176,29 @@ namespace GfxUI.Tests
             {
                 Assert.InRange(v.CurValue, v.MinValue, v.MaxValue);
                 Assert.True(v.StepValue >= 1u && (v.MaxValue - v.MinValue) % v.StepValue == 0u && (v.CurValue - v.MinValue) % v.StepValue == 0u);
+            }
+        }
+
+        [Fact]
+        public void UpsideDownDisplay_GivesTheHalfTurnOfBothArrowTables()
+        {
+            gfxFunc f = new MainWindowJoin().m_gfxFunc;
+            f.BackUpTopology();
+            try
+            {
+                CDisplayConfig.CSystemConfig cfg = new CDisplayConfig.CSystemConfig();
+                new CDisplayConfig().GetConfiguration(ref cfg);
+                cfg.DispCfg[0].DisplayOrientation.Orientation = (uint)ADL_DISPLAY_ROTATION.ROTATION_180;
+                Assert.True(new CDisplayConfig().SetConfiguration(cfg));
+                CAdvancedDisplaySettings s = f.m_builder.advancedDisplaySettings;
+                s.DeviceID = new CDevice(cfg.DispCfg[0].DisplayDev.U32DeviceID);
+                Send(s, 1u);
+                // Rotation 2: Left/Right and Up/Down trade places, no axis swap (.2.cs:174/188, .6:300/319)
+                Assert.Equal((uint)PositionOrientationFlags.MCCS_90_LEFT, s.Rotation);
+            }
+            finally
+            {
+                f.RestoreTopology();
             }
         }
 

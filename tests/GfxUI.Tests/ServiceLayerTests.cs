@@ -421,7 +421,7 @@ namespace GfxUI.Tests
             CInformation information = f.m_builder.infoSettings;
             information.IsServiceReq = 1;
             information.InformationInstance = information;
-            Assert.Contains(information.Items, item => item.Key == Utils.GetDeviceDisplayStrings(LFP));
+            Assert.Contains(information.Items, item => item.Key == Utils.GetDeviceDisplayStrings(LFP) && item.Value.StartsWith("1440 x 900"));
             Assert.DoesNotContain(information.Items, item => item.Key == Utils.GetDeviceDisplayStrings(CRT));
         }
 

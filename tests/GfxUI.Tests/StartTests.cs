@@ -50,5 +50,21 @@ namespace GfxUI.Tests
             Assert.True(ServiceLibrary.Settings.GetDriverRegDWORD("AppmodeSelectionDialogVisible", ref visible));
             Assert.Equal(0u, visible);
         }
+
+        // ToolsTab.Preference_Click writes a flag; SetInitialBladesState reads it at the next start.
+        [Fact]
+        public void PreferenceWrittenByThePreferencesPage_IsReadAtTheNextStart()
+        {
+            Preferences page = new Preferences();
+            page.getPreferencesRegistryValues();
+            page.bShowTrayIcon = false;
+            page.setPreferencesRegistryValues();
+
+            Preferences nextStart = new Preferences();
+            nextStart.getPreferencesRegistryValues();
+            Assert.False(nextStart.bShowTrayIcon);
+            page.bShowTrayIcon = true;
+            page.setPreferencesRegistryValues();
+        }
     }
 }

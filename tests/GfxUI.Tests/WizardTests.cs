@@ -98,10 +98,9 @@ namespace GfxUI.Tests
             CDisplayConfig.CSystemConfig before = Current();
             gfxFunc f = Func();
             Assert.True(ApplyOpMode(f, eViewType.eExtendedView, 2));
-            CDeviceData data = ReadDevices(f);
-            CDisplayConfig.CSortedModeList modes1 = new CDisplayConfig.CSortedModeList();
-            new CDisplayConfig().getGraphicsModes(data.CurConfig.ConfigElements.Devices[1], ref modes1);
-            CDisplayConfig.CSortedMode mode1 = modes1.SortedModeList.First(m => !m.ScanRateList[0].IsInterlaced);
+            ReadDevices(f);
+            CResolution display1 = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
+            CDisplayConfig.CSortedMode mode1 = display1.GraphicsModes.SortedModeList.First(m => !m.ScanRateList[0].IsInterlaced && m.U16HzRes != display1.Mode.U16HzRes);
 
             CDisplayConfig.CSystemConfig config = Current();
             config.DispCfg[0].Resolution.U16PixelDepth = 32;
@@ -137,7 +136,8 @@ namespace GfxUI.Tests
             CResolution tv = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
             Assert.False(tv.IsHDTV);
             Utils.CIntStringPair[] offered = Utils.SDTVStandards.Where(s => s.IsSupported(tv.Mode.U32SupportedStandard)).ToArray();
-            Utils.CIntStringPair chosen = offered.First(s => s.u32Value != tv.Mode.U32PreferredStandard);
+            uint original = tv.Mode.U32PreferredStandard;
+            Utils.CIntStringPair chosen = offered.First(s => s.u32Value != original);
 
             CDisplayConfig.CSystemConfig config = Current();
             config.DispCfg[1].TVParam.bIsHDTV = tv.IsHDTV;
@@ -151,6 +151,8 @@ namespace GfxUI.Tests
             tv = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
             Assert.Equal(chosen.u32Value, tv.Mode.U32PreferredStandard);
             Assert.Equal(chosen, offered[Utils.GetBitIndexIn(tv.Mode.U32SupportedStandard, tv.Mode.U32PreferredStandard)]);
+            config.DispCfg[1].TVParam.u32TvStandard = original;
+            new CDisplayConfig().SetConfiguration(config);
             new CDisplayConfig().SetConfiguration(before);
         }
 

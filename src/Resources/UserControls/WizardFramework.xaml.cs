@@ -135,8 +135,6 @@ namespace GfxUI.Resources.UserControls
             if (page is WizardDisplayOpModeSelection)
             {
                 ((WizardDisplayOpModeSelection)page).ApplyChanges();
-                // The later steps follow the mode chosen on this page.
-                operatingmode = (int)AppLarrabeeControlPanel.GetWizDataProvider.wizselTopology.OpMode.ViewType;
             }
             else if (page is WizardDisplayDevicesSelection)
             {
@@ -160,13 +158,15 @@ namespace GfxUI.Resources.UserControls
             }
 
             // After a new display configuration the main window's display data is read again, so
-            // the next page starts from what was applied.
+            // the next page starts from what was applied, and the later steps follow the operating
+            // mode now set.
             if (WizardDataProvider.bApplyWizard || IsWizardDeviceChange)
             {
                 bDisplayChanged = true;
                 DisplaySettings displaySettings = dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings;
                 displaySettings.DeviceData.IsServiceReq = 1;
                 displaySettings.DisplayInstance = displaySettings;
+                operatingmode = (int)displaySettings.DeviceData.CurConfig.OpMode.ViewType;
             }
         }
 
@@ -218,6 +218,11 @@ namespace GfxUI.Resources.UserControls
         {
             ccWizardPage.Content = null;
             Hide();
+            // The display steps changed the configuration: the display tab reads it afresh.
+            if (bDisplayChanged)
+            {
+                dataFetcherWnd.ReInitDisplayDevices();
+            }
             dataFetcherWnd.Show();
             dataFetcherWnd.setcomboappmode_exitingwizard();
             // As at start-up, the blades are set once the shown window has updated its visibility.
