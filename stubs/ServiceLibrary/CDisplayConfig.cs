@@ -31,7 +31,6 @@ namespace ServiceLibrary
 
         public enum PROFILETYPE_PREFERENCE : uint
         {
-            DISPLAY_PROFILE_SYSTEM = 0,
             DISPLAY_PROFILE_USER = 1
         }
 

@@ -108,11 +108,11 @@ namespace ServiceLibrary
 
     public class CColorData
     {
+        /// <summary>
+        /// COLCOMP_MAX is the number of colour components (red, green, blue).
+        /// </summary>
         public enum enumColorComponent : uint
         {
-            COLCOMP_RED = 0,
-            COLCOMP_GREEN = 1,
-            COLCOMP_BLUE = 2,
             COLCOMP_MAX = 3
         }
     }

@@ -27,24 +27,13 @@ namespace ServiceLibrary
         PANNING = 0x20
     }
 
-    /// <summary>
-    /// Colour schemes of a display.
-    /// </summary>
-    public enum eCS : uint
-    {
-        DEFAULT = 0,
-        CUSTOM = 1
-    }
-
     public enum eTVParamFlags : uint
     {
-        TVPARAM_FLAGS_HD_STANDARD = 0x1,
         TVPARAM_FLAGS_SD_STANDARD = 0x2
     }
 
     public enum eTvFormat : uint
     {
-        STANDARD_TV_FORMAT = 0,
         CUSTOM_TV_FORMAT = 1
     }
 
