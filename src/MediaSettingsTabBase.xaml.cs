@@ -335,14 +335,14 @@ namespace GfxUI
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:              
                                 // BitmapCacheOption.None defers decoding, so Save on the next line
                                 // is where the resource is actually read.
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_balloons.bmp"),
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_balloons.bmp"),
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None,
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
                                 InColorbmp = new System.Drawing.Bitmap(ms);
                             break;
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:										
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_girl.bmp"),
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_girl.bmp"),
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None,
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
@@ -359,14 +359,14 @@ namespace GfxUI
                     {
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:
                             
-									encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/360x360_balloons.bmp"),
+									encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/360x360_balloons.bmp"),
 																										System.Windows.Media.Imaging.BitmapCreateOptions.None,
 																										System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
                                 InColorbmp = new System.Drawing.Bitmap(ms);
                             break;
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:
-										encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/360x360_girl.bmp"),
+										encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/360x360_girl.bmp"),
 																										System.Windows.Media.Imaging.BitmapCreateOptions.None,
 																										System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
@@ -389,14 +389,14 @@ namespace GfxUI
                         switch (pImage)
                         {
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                   
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_balloons.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_balloons.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
                                     InColorbmp = new System.Drawing.Bitmap(ms);
                                 break;
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_girl.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_girl.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
@@ -411,14 +411,14 @@ namespace GfxUI
                         switch (pImage)
                         {
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                    
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/180x180_balloons.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/180x180_balloons.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
                                     InColorbmp = new System.Drawing.Bitmap(ms);
                                 break;
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/unicycle_balloons_180x180.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/unicycle_balloons_180x180.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
@@ -436,14 +436,14 @@ namespace GfxUI
                         switch (pImage)
                         {
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                   
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/360x360_balloons.bmp"),
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/360x360_balloons.bmp"),
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
                                     InColorbmp = new System.Drawing.Bitmap(ms);
                                 break;
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:                                    
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/360x360_girl.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/360x360_girl.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
@@ -458,14 +458,14 @@ namespace GfxUI
                         switch (pImage)
                         {
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                    
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/360x360_balloons.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/360x360_balloons.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
                                     InColorbmp = new System.Drawing.Bitmap(ms);
                                 break;
                             case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:
-                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/unicycle_balloons_360x360.bmp"), 
+                                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/unicycle_balloons_360x360.bmp"), 
                                                                                                         System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                         System.Windows.Media.Imaging.BitmapCacheOption.None));
                                     encoder.Save(ms);
@@ -486,14 +486,14 @@ namespace GfxUI
                     switch (pImage)
                     {
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/116x88_balloons.bmp"), 
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/116x88_balloons.bmp"), 
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
                                 InColorbmp = new System.Drawing.Bitmap(ms);
                             break;
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:											
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/116x88_girl.bmp"), 
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/116x88_girl.bmp"), 
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
@@ -508,14 +508,14 @@ namespace GfxUI
                     switch (pImage)
                     {
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_1:                                
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/232x176_balloons.bmp"),
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/232x176_balloons.bmp"),
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
                                 InColorbmp = new System.Drawing.Bitmap(ms);
                             break;
                         case (uint)LIVE_PREVIEW_IMAGES.IMAGE_2:											
-                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,/Resources/Images/232x176_girl.bmp"), 
+                                encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(new Uri("pack://application:,,,/Resources/Images/232x176_girl.bmp"), 
                                                                                                     System.Windows.Media.Imaging.BitmapCreateOptions.None, 
                                                                                                     System.Windows.Media.Imaging.BitmapCacheOption.None));
                                 encoder.Save(ms);
