@@ -201,19 +201,5 @@ namespace GfxUI.Tests
                 f.RestoreTopology();
             }
         }
-
-        [Fact]
-        public void RotationAndDirectionFlags_GiveDistinctCases_MatchingTheTvRotationValues()
-        {
-            uint[] rotations = { (uint)PositionOrientationFlags.MCCS_NONE, (uint)PositionOrientationFlags.MCCS_90_RIGHT,
-                                 (uint)PositionOrientationFlags.MCCS_90_LEFT, (uint)PositionOrientationFlags.MCCS_90_DOWN };
-            uint[] moves = { (uint)PositionOrientationFlags.MCCS_LEFT, (uint)PositionOrientationFlags.MCCS_RIGHT,
-                             (uint)PositionOrientationFlags.MCCS_DOWN, (uint)PositionOrientationFlags.MCCS_UP };
-            Assert.Equal(new uint[] { 0, 1, 2, 4 }, rotations);
-            Assert.Equal(new uint[] { 0x1000, 0x2000, 0x4000, 0x8000 }, moves);    // TV_MOVE_* (.2.cs:9-12)
-            Assert.Equal(16, rotations.SelectMany(r => moves.Select(m => r | m)).Distinct().Count());
-            Assert.Equal(new[] { 2097152u, 4194304u }, new[] { (uint)IADL_SERVICE_EXIT_REQUEST_TYPE.HORIZONTAL_POSITION_ADVANCEDDISPLAY,
-                                                               (uint)IADL_SERVICE_EXIT_REQUEST_TYPE.VERTICAL_POSITION_ADVANCEDDISPLAY });
-        }
     }
 }

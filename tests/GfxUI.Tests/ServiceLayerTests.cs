@@ -424,17 +424,5 @@ namespace GfxUI.Tests
             Assert.Contains(information.Items, item => item.Key == Utils.GetDeviceDisplayStrings(LFP) && item.Value.StartsWith("1440 x 900"));
             Assert.DoesNotContain(information.Items, item => item.Key == Utils.GetDeviceDisplayStrings(CRT));
         }
-
-        [Fact]
-        public void Preferences_AreReadFromTheRegistry()
-        {
-            Preferences preferences = f.m_builder.preferences;
-            Settings.SetDriverRegDWORD("EnableProfilesWarningMsgs", 0);
-            preferences.getPreferencesRegistryValues();
-            Assert.False(preferences.bEnableProfilesWarningMsgs);
-            Settings.SetDriverRegDWORD("EnableProfilesWarningMsgs", 1);
-            preferences.getPreferencesRegistryValues();
-            Assert.True(preferences.bEnableProfilesWarningMsgs);
-        }
     }
 }

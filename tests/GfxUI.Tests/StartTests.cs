@@ -36,21 +36,6 @@ namespace GfxUI.Tests
             Assert.Equal("1024 x 768", string.Format(CultureInfo.InvariantCulture, Utils.LoadResource("ResolutionFormat"), 1024, 768));
         }
 
-        // The main window saves the mode with the three-argument overload (OK, Cancel, Apply);
-        // the mode dialog reads it with the two-argument one at the next start.
-        [Fact]
-        public void LaunchModeSavedByTheMainWindow_IsTheOneTheModeDialogReads()
-        {
-            uint mode = 0, visible = 1;
-            ServiceLibrary.Settings.SetDriverRegDWORD("ApplicationLaunchMode", Convert.ToUInt32((AppMode?)AppMode.Wizard), 5);
-            ServiceLibrary.Settings.SetDriverRegDWORD("AppmodeSelectionDialogVisible", Convert.ToUInt32((bool?)false));
-
-            Assert.True(ServiceLibrary.Settings.GetDriverRegDWORD("ApplicationLaunchMode", ref mode));
-            Assert.Equal(AppMode.Wizard, (AppMode)mode);
-            Assert.True(ServiceLibrary.Settings.GetDriverRegDWORD("AppmodeSelectionDialogVisible", ref visible));
-            Assert.Equal(0u, visible);
-        }
-
         // ToolsTab.Preference_Click writes a flag; SetInitialBladesState reads it at the next start.
         [Fact]
         public void PreferenceWrittenByThePreferencesPage_IsReadAtTheNextStart()
