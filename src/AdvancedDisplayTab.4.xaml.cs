@@ -635,11 +635,12 @@ using System.Windows.Forms;
 
         /// <summary>
         /// Restores the settings saved at the last init and rebuilds the controls from them. It
-        /// does nothing if there is no current settings object or no backup.
+        /// does nothing if there is no backup (the tab was never initialised, so wndParent may
+        /// still be unset) or no current settings object.
         /// </summary>
         public void OnAdvancedDisplayCancel()
         {
-            if ((null != wndParent.m_gfxFunc.m_builder.advancedDisplaySettings) && (null != bkpUpAdvancedDisplaySettings))
+            if ((null != bkpUpAdvancedDisplaySettings) && (null != wndParent.m_gfxFunc.m_builder.advancedDisplaySettings))
             {
                 // The backup is cloned rather than assigned, so it stays unchanged and Cancel can
                 // be used more than once.

@@ -81,6 +81,9 @@ namespace GfxUI
         /// </summary>
         public static void LaunchControlPanel()
         {
+            // WPF makes the first window created MainWindow (here the mode dialog); cleared, the main
+            // window takes it in its base constructor, before its tabs, which read it, are built.
+            Application.Current.MainWindow = null;
             GCPAMainWindow mainWindow = new GCPAMainWindow();
             Application.Current.MainWindow = mainWindow;
             mainWindow.Show();

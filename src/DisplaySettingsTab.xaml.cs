@@ -509,6 +509,9 @@ namespace GfxUI
             //All the necessary nodes under the tabs
             // Populate all the controls depending on the current data
             InitDeviceControls();
+            // The main window's Loaded (raised before this one) asked for the profiles while
+            // wndParent was still null, so the list is filled now.
+            InitDisplayProfiles();
 
             //Intialize the tooltips for "GENERAL SETTINGS" tab
             IntializeToolTipsForGeneralSettings();

@@ -223,6 +223,11 @@ namespace GfxUI.Resources.UserControls
             {
                 dataFetcherWnd.ReInitDisplayDevices();
             }
+            // The media pages wrote to the driver directly: the media tab's data is read afresh.
+            CMediaSettings mediaSettings = dataFetcherWnd.m_gfxFunc.m_builder.mediaSettingsInstance;
+            mediaSettings.IsServiceReq = 1;
+            mediaSettings.curService = CMediaSettings.Service.AllMedia;
+            mediaSettings.MediaInstance = mediaSettings;
             dataFetcherWnd.Show();
             dataFetcherWnd.setcomboappmode_exitingwizard();
             // As at start-up, the blades are set once the shown window has updated its visibility.
