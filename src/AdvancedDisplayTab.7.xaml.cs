@@ -790,6 +790,10 @@ namespace GfxUI
 				pad.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 				pad.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 			}
+			up.Content = "▲";
+			left.Content = "◀";
+			right.Content = "▶";
+			down.Content = "▼";
 			PlaceInPad(pad, up, 0, 1);
 			PlaceInPad(pad, left, 1, 0);
 			PlaceInPad(pad, right, 1, 2);

@@ -14,14 +14,8 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Filled by the service layer on a read. The power blade is shown only when it is true.
+        /// Filled when the service layer (gfxFunc) is created. The power blade is shown only when it is true.
         /// </summary>
         public bool bIsChipsetMobile;
-
-        private object _powerInstance;
-        public object PowerInstance
-        {
-            set { _powerInstance = value; _StatesChanged(_powerInstance); }
-        }
     }
 }

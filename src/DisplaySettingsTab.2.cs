@@ -565,9 +565,9 @@ namespace GfxUI
 
                 if (ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.BInterlaceFlag)
                 {
-                    // For interlaced modes the stored rate is halved before lookup. A stored 60
-                    // looks for an entry of 30.
-                    comboRefreshRate.SelectedIndex = ResolutionData.GraphicsModes.SortedModeList[comboResolutions.SelectedIndex].ModeInfo.FindIndex(ModeInfo => ModeInfo.SupportedRefreshRate.u16RefreshRate == ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16RefreshRate / 2);
+                    // For interlaced modes the lookup takes the interlaced entry of the stored
+                    // rate.
+                    comboRefreshRate.SelectedIndex = ResolutionData.GraphicsModes.SortedModeList[comboResolutions.SelectedIndex].ModeInfo.FindIndex(ModeInfo => ModeInfo.SupportedRefreshRate.u16RefreshRate == ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16RefreshRate && ModeInfo.BIsInterlaced);
 
                 }
                 else

@@ -162,6 +162,7 @@ namespace GfxUI
                         // When the loaded positions differ from the current ones, the Apply button
                         // is shown so the user can commit them.
                         this.wndParent.AnimateApplyButton(Visibility.Visible);
+                        DeviceData.IsServiceReq = 2;
                     }
                 }
                 // The controls now match the profile, so the dirty flag is cleared. That way no
@@ -722,12 +723,9 @@ namespace GfxUI
             {
                 // prompt need to save profile option
                 string sCurProfileName = (string)profileSelector.comboProfileSelector.SelectedItem;
-                // Profile data is fetched before the null check on the name, so
-                // GetDisplayProfileData may receive null.
-                CProfilesData displayProfileData = GetDisplayProfileData(sCurProfileName);
                 if ((null != sCurProfileName) &&
                     (LastAppliedDisplayProfileName == sCurProfileName) &&
-                    (true == CompareProfileDataWithCurrentData(displayProfileData)) &&
+                    (true == CompareProfileDataWithCurrentData(GetDisplayProfileData(sCurProfileName))) &&
                     (Utils.LoadResource("ProfileComboDefault") != sCurProfileName) &&
                     (false == IsSystemProfile(sCurProfileName)))
                 {

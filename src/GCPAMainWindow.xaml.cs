@@ -426,6 +426,10 @@ namespace GfxUI
                 {
                     Animations.Fader(tabcontrolMediaImageScaling, System.Windows.Visibility.Visible);
                 }
+                if (!Utils.LoadResource("MainWindowMediaGamutMapping").Equals(""))
+                {
+                    Animations.Fader(tabcontrolMediaImageGamut, System.Windows.Visibility.Visible);
+                }
 
                 AppLarrabeeControlPanel.previousappMode = AppLarrabeeControlPanel.appMode;
                 if (!bWizardRetain)
@@ -657,9 +661,9 @@ namespace GfxUI
                     case AppMode.Wizard: { comboAppMode.SelectedItem = Utils.LoadResource("WizardApplicationMode"); } break;
                 }
 
-            // The media blade starts collapsed. It is shown again only by the assignment below,
-            // and only if it passes the visibility checks there.
-            VideoTab.Visibility = System.Windows.Visibility.Collapsed;
+            // The media blade starts visible. The visibility checks below hide it when its
+            // features are not offered.
+            VideoTab.Visibility = System.Windows.Visibility.Visible;
 
             // Counts the sub-tabs hidden because their resource text is empty. When all five
             // display sub-tabs are hidden, the blade itself is hidden.
@@ -1444,8 +1448,8 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Counts the Visible children. The 3D and power panels always count as 0, so they open to
-        /// zero height.
+        /// Counts children that are not Hidden: Visible and Collapsed both count. The 3D and power
+        /// panels always count as 0, so they open to zero height.
         /// </summary>
         private int CountVisibleChildren(Panel panel)
         {
@@ -1454,7 +1458,7 @@ namespace GfxUI
             {
                 foreach (UIElement child in panel.Children)
                 {
-                    if (child.Visibility == Visibility.Visible)
+                    if (child.Visibility == Visibility.Visible || child.Visibility == System.Windows.Visibility.Collapsed)
                     {
                         numVisible++;
                     }

@@ -27,7 +27,7 @@ namespace GfxUI
         keyCode = value;
       }
     }
-    // Modifiers that go with KeyCode: both are set only when a key is accepted.
+    // Modifiers that go with KeyCode: both are set when a key is accepted and cleared with the gesture.
     public ModifierKeys KeyModifiers { get; set; }
 
     public HotKeyTextBox()
@@ -163,6 +163,8 @@ namespace GfxUI
         Gesture = new KeyGesture(Key.None);
         _hotkeyKey = Key.None;
         Modifiers = ModifierKeys.None;
+        KeyCode = Key.None;
+        KeyModifiers = ModifierKeys.None;
       }
       return keyOk;
     }

@@ -59,11 +59,6 @@ namespace GfxUI
             {
                 ServeThreeD((ThreeDSettings)aService);
             }
-            else if (aService is CPower)
-            {
-                if (1 == ((CPower)aService).IsServiceReq)
-                    ((CPower)aService).bIsChipsetMobile = Settings.IsMobileChipset();
-            }
             else if (aService is CInformation)
             {
                 if (1 == ((CInformation)aService).IsServiceReq)

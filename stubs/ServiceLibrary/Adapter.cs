@@ -116,6 +116,7 @@ namespace ServiceLibrary
         public Dictionary<TVParam.eTVControl, SimTVValue> TV;
         public uint TVStandard;
         public uint TVAvailableStandards;
+        public bool TVComposite;
         public bool TVIsHDTV;
         public uint TVFormat;
         public bool TVFullScreen;
@@ -163,8 +164,7 @@ namespace ServiceLibrary
         }
 
         /// <summary>
-        /// True when the device lists the mode: size, rate (an interlaced mode may give its field
-        /// rate, twice the listed frame rate), depth, rotation and scaling.
+        /// True when the device lists the mode: size, rate, depth, rotation and scaling.
         /// </summary>
         public bool Supports(CDisplayConfig.CThreePipe_CMode mode)
         {
@@ -189,7 +189,7 @@ namespace ServiceLibrary
         {
             foreach (ushort listed in r.Rates)
             {
-                if (listed == rate || (r.Interlaced && listed * 2 == rate))
+                if (listed == rate)
                 {
                     return true;
                 }
@@ -333,6 +333,7 @@ namespace ServiceLibrary
             tv.MaxPixelClock = 40;
             tv.TVStandard = 1u << 0;
             tv.TVAvailableStandards = 0x1FF;
+            tv.TVComposite = true;
             tv.TV = new Dictionary<TVParam.eTVControl, SimTVValue>();
             foreach (TVParam.eTVControl p in Enum.GetValues(typeof(TVParam.eTVControl)))
             {
@@ -434,12 +435,6 @@ namespace ServiceLibrary
                 CDisplayConfig.CThreePipe_CMode mode = new CDisplayConfig.CThreePipe_CMode();
                 CDisplayConfig.CThreePipe_CMode requested = modes[i];
                 mode.copyMode(ref requested, ref mode);
-                SimResolution r = d.Find(mode.U16HzRes, mode.U16VtRes, mode.BInterlaceFlag);
-                if (r.Interlaced && Array.IndexOf(r.Rates, mode.U16RefreshRate) >= 0)
-                {
-                    // Interlaced modes are kept with their field rate.
-                    mode.U16RefreshRate = (ushort)(mode.U16RefreshRate * 2);
-                }
                 d.Mode = mode;
                 int width;
                 int height;

@@ -3,6 +3,7 @@
 // each answered from the simulated adapter (Adapter.cs).
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 namespace ServiceLibrary
 {
@@ -189,7 +190,7 @@ namespace ServiceLibrary
                     cfg.Resolution.U32SupportedStandard = d.TVAvailableStandards;
                     cfg.TVParam.bIsHDTV = d.TVIsHDTV;
                     cfg.TVParam.u32TvStandard = d.TVStandard;
-                    cfg.TVParam.u32AvbStandard = d.TVAvailableStandards;
+                    cfg.TVParam.u32AvbStandard = TVParam.GetAvailBits(d.TVStandard, d.TVComposite);
                     cfg.TVParam.u32TvFormat = d.TVFormat;
                     cfg.TVParam.u32OverScanX = d.TV[TVParam.eTVControl.HorizontalSize].Cur;
                     cfg.TVParam.u32OverScanY = d.TV[TVParam.eTVControl.VerticalSize].Cur;
@@ -217,10 +218,25 @@ namespace ServiceLibrary
             return true;
         }
 
+        private const uint WM_DISPLAYCHANGE = 0x007E;
+
+        private delegate bool EnumThreadWndProc(IntPtr hWnd, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool EnumThreadWindows(uint threadId, EnumThreadWndProc callback, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam);
+
+        [DllImport("kernel32.dll")]
+        private static extern uint GetCurrentThreadId();
+
         /// <summary>
         /// Sets the configuration when the devices, view and modes fit (see Adapter.Apply) and
         /// the TV standards asked for are ones the TV offers; otherwise nothing changes and the
-        /// answer is false.
+        /// answer is false. When the configuration changes, WM_DISPLAYCHANGE is posted to the
+        /// calling thread's top-level windows, as Windows does after a driver's change (on
+        /// Windows only).
         /// </summary>
         public bool SetConfiguration(CSystemConfig sysConfig)
         {
@@ -276,6 +292,7 @@ namespace ServiceLibrary
                 modes.Add(mode);
                 positions.Add(cfg.Position);
             }
+            string before = State();
             if (!Adapter.Apply(sysConfig.OpMode.ViewType, ids, modes, positions))
             {
                 return false;
@@ -291,12 +308,38 @@ namespace ServiceLibrary
                     d.TVFormat = tv.u32TvFormat;
                 }
             }
+            if (State() != before && Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                SimDevice first = Adapter.Find(Adapter.Active[0]);
+                int width;
+                int height;
+                first.DesktopSize(out width, out height);
+                IntPtr wParam = (IntPtr)first.Mode.U16PixelDepth;
+                IntPtr lParam = (IntPtr)(width | (height << 16));
+                EnumThreadWindows(GetCurrentThreadId(), (hWnd, unused) => { PostMessage(hWnd, WM_DISPLAYCHANGE, wParam, lParam); return true; }, IntPtr.Zero);
+            }
             return true;
         }
 
         /// <summary>
+        /// The view, the active devices in order and what each shows (mode, place, TV standard).
+        /// </summary>
+        private static string State()
+        {
+            string state = Adapter.ViewType.ToString();
+            foreach (uint id in Adapter.Active)
+            {
+                SimDevice d = Adapter.Find(id);
+                state += string.Join(",", id, d.Mode.U16HzRes, d.Mode.U16VtRes, d.Mode.U16RefreshRate, d.Mode.BInterlaceFlag, d.Mode.U16PixelDepth, d.Mode.U16Rotation,
+                    d.Mode.compensationArgs.U16Compensation, d.Mode.compensationArgs.U16CustomX, d.Mode.compensationArgs.U16CustomY, d.Left, d.Top, d.TVStandard, d.TVIsHDTV, d.TVFormat) + ";";
+            }
+            return state;
+        }
+
+        /// <summary>
         /// The modes of the path marked PLSPARSE. In the clone view only the sizes every active
-        /// device of the topology can show are listed.
+        /// device of the topology can show are listed, with the depths and rotations they all
+        /// take, and the largest mode they all list is the optimal one.
         /// </summary>
         public bool getGraphicsModes(ref CTopology topology, ref CThreePipe_CSortedModeList modeList)
         {
@@ -307,21 +350,22 @@ namespace ServiceLibrary
                 return false;
             }
             modeList = new CThreePipe_CSortedModeList();
+            List<SimDevice> clone = new List<SimDevice>();
+            ushort depthMask = d.DepthMask;
+            ushort rotationMask = d.RotationMask;
+            foreach (CPathInfo other in topology.OpMode.IsClone ? topology.PathInfo : new List<CPathInfo>())
+            {
+                SimDevice o = Adapter.Find(other.TargetDevice.U32DeviceID);
+                if (o != null)
+                {
+                    clone.Add(o);
+                    depthMask &= o.DepthMask;
+                    rotationMask &= o.RotationMask;
+                }
+            }
             foreach (SimResolution r in Sorted(d))
             {
-                bool shared = true;
-                if (topology.OpMode.IsClone)
-                {
-                    foreach (CPathInfo other in topology.PathInfo)
-                    {
-                        SimDevice o = Adapter.Find(other.TargetDevice.U32DeviceID);
-                        if (o != null && o != d && o.Find(r.H, r.V, false) == null && o.Find(r.H, r.V, true) == null)
-                        {
-                            shared = false;
-                        }
-                    }
-                }
-                if (!shared)
+                if (!clone.TrueForAll(o => o.Find(r.H, r.V, false) != null || o.Find(r.H, r.V, true) != null))
                 {
                     modeList.u32flags = 2;
                     continue;
@@ -345,12 +389,12 @@ namespace ServiceLibrary
                     details.SupportedRefreshRate.u16RefreshRate = rate;
                     details.SupportedRefreshRate.IsInterlaced = r.Interlaced;
                     details.BIsInterlaced = r.Interlaced;
-                    details.U16PixelDepth = d.DepthMask;
+                    details.U16PixelDepth = depthMask;
                     details.SupportedCompensation.U16Compensation = d.ScalingMask;
                     // A custom scaling starts from the device's current one (100 percent if none).
                     details.SupportedCompensation.U16CustomX = d.Mode.compensationArgs.U16CustomX == 0 ? (ushort)100 : d.Mode.compensationArgs.U16CustomX;
                     details.SupportedCompensation.U16CustomY = d.Mode.compensationArgs.U16CustomY == 0 ? (ushort)100 : d.Mode.compensationArgs.U16CustomY;
-                    details.SupportedRotation = d.RotationMask;
+                    details.SupportedRotation = rotationMask;
                     if (r.H != d.NativeH || r.V != d.NativeV)
                     {
                         details.PreferredCompensation = new CCompensation();
@@ -360,6 +404,13 @@ namespace ServiceLibrary
                 }
             }
             modeList.optimalMode = Optimal(d);
+            CMode common = clone.Count > 0 ? CommonMode(clone) : null;
+            if (common != null)
+            {
+                modeList.optimalMode.U16OptimalHzRes = common.U16HzRes;
+                modeList.optimalMode.U16OptimalVtRes = common.U16VtRes;
+                modeList.optimalMode.U16OptimalRefreshRate = common.U16RefreshRate;
+            }
             return true;
         }
 

@@ -31,11 +31,11 @@ namespace ServiceLibrary
 
         /// <summary>
         /// Sets a hot key (key 0 switches it off). Refused when another hot key already has the
-        /// same combination, or when a key comes without a modifier.
+        /// same combination.
         /// </summary>
         public static bool SetHotKey(int index, uint key, uint keyModifiers)
         {
-            if (index < 0 || index >= names.Length || (key != 0 && keyModifiers == 0))
+            if (index < 0 || index >= names.Length)
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace ServiceLibrary
                 return false;
             }
             videoParameter.bIsHDTV = d.TVIsHDTV;
-            videoParameter.bIsComposite = true;
+            videoParameter.bIsComposite = d.TVComposite;
             videoParameter.u32TVStandard = d.TVStandard;
             videoParameter.u32AvailableTVStandard = d.TVAvailableStandards;
             videoParameter.u32OverScanX = d.TV[eTVControl.HorizontalSize].Cur;

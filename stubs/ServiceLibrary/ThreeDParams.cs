@@ -15,7 +15,7 @@ namespace ServiceLibrary
         public uint Anisotropic;
         public uint VSync;
         public uint BasicDef = 1;
-        public uint VertexProcessingDef;
+        public uint VertexProcessingDef = 1;
         public uint TextureQualityDef = 1;
         public uint AnisotropicDef;
         public uint VSyncDef;

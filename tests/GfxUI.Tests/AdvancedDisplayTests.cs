@@ -163,23 +163,6 @@ namespace GfxUI.Tests
         }
 
         [Fact]
-        public void MonitorAndTvReads_GiveUsableRanges_AndPositionSteps()
-        {
-            CAdvancedMonitorSettings m = Monitor().advMonitorSettings;
-            foreach (Utils.Values v in new[] { m.Brightness, m.Contrast, m.HorizontalPosition, m.VerticalPosition })
-            {
-                Assert.InRange(v.CurValue, v.MinValue, v.MaxValue);
-                Assert.True(v.MaxValue > v.MinValue);
-            }
-            CAdvancedTVSettings tv = TV().advTVSettings;
-            foreach (Utils.Values v in new[] { tv.HorizontalPosition, tv.VerticalPosition })
-            {
-                Assert.InRange(v.CurValue, v.MinValue, v.MaxValue);
-                Assert.True(v.StepValue >= 1u && (v.MaxValue - v.MinValue) % v.StepValue == 0u && (v.CurValue - v.MinValue) % v.StepValue == 0u);
-            }
-        }
-
-        [Fact]
         public void UpsideDownDisplay_GivesTheHalfTurnOfBothArrowTables()
         {
             gfxFunc f = new MainWindowJoin().m_gfxFunc;

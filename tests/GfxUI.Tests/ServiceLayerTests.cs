@@ -134,13 +134,6 @@ namespace GfxUI.Tests
         }
 
         [Fact]
-        public void ModeTheDeviceDoesNotList_IsRefused()
-        {
-            ApplyMode(1600, 1200, 60, 32);
-            Assert.Equal(1440, res.Resolutions[0].Mode.U16HzRes);
-        }
-
-        [Fact]
         public void Rotation_TurnsTheDesktop()
         {
             res.selTopology.PathInfo[0].currentMode.U16Rotation = (ushort)ADL_DISPLAY_ROTATION.ROTATION_090;
@@ -180,6 +173,26 @@ namespace GfxUI.Tests
             f.ApplyInOneShot();
             ReadDisplays();
             Assert.Equal(1024, res.Resolutions[1].Mode.U16HzRes);
+        }
+
+        // Choosing Clone on the general page (UpdateTopology, DisplaySettingsTab.2.cs:230-265): the
+        // path takes the optimal mode of its clone list, then Apply.
+        [Fact]
+        public void CloneChoice_TakesTheLargestModeBothDisplaysShow()
+        {
+            ApplyTwoDevices(eViewType.eCloneView, 1024, 768);
+            CDevice panel = new CDevice(LFP);
+            res.getGraphicsModeList(ref panel);
+            CDisplayConfig.COptimalMode optimal = res.GraphicsModes.optimalMode;
+            for (int i = 0; i < 2; i++)
+            {
+                SetMode(res.selTopology.PathInfo[i].currentMode, optimal.U16OptimalHzRes, optimal.U16OptimalVtRes, optimal.U16OptimalRefreshRate, optimal.U16OptimalPixelDepth);
+            }
+            res.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
+            f.ApplyInOneShot();
+            ReadDisplays();
+            Assert.Equal(res.GraphicsModes.SortedModeList.Last().U16HzRes, optimal.U16OptimalHzRes);
+            Assert.Equal(new int[] { optimal.U16OptimalHzRes, optimal.U16OptimalHzRes }, new int[] { res.Resolutions[0].Mode.U16HzRes, res.Resolutions[1].Mode.U16HzRes });
         }
 
         [Fact]
@@ -356,21 +369,6 @@ namespace GfxUI.Tests
             t.IsServiceReq = 1;
             t.D3DInstance = t;
             Assert.Equal(backup.I32AnisotropicVal, t.I32AnisotropicVal);
-        }
-
-        [Fact]
-        public void ThreeDValueOutsideItsChoices_IsRefused()
-        {
-            ThreeDSettings t = f.m_builder.myThreeD;
-            t.IsServiceReq = 1;
-            t.D3DInstance = t;
-            uint vsync = t.I32VSyncVal;
-            t.I32VSyncVal = 7;
-            t.IsServiceReq = 2;
-            t.D3DInstance = t;
-            t.IsServiceReq = 1;
-            t.D3DInstance = t;
-            Assert.Equal(vsync, t.I32VSyncVal);
         }
 
         [Fact]

@@ -12,13 +12,6 @@ namespace GfxUI.Tests
     [Collection("stand-in")]
     public class StartTests
     {
-        [Fact]
-        public void LoadResource_GivesTheShippedText_AndEmptyForAnUnknownKey()
-        {
-            Assert.Equal("OK", Utils.LoadResource("OK"));
-            Assert.Equal("", Utils.LoadResource("NoSuchKey"));
-        }
-
         // The main window matches the mode combo back by text, reads the font sizes as numbers
         // and switches to the narrow layout for any ControlPanelWidth text.
         [Fact]

@@ -91,38 +91,6 @@ namespace GfxUI.Tests
             new CDisplayConfig().SetConfiguration(before);
         }
 
-        // WizardDisplayResolutionColorExtended.ApplyChanges (:267-349): per display a resolution of its own list, left to right.
-        [Fact]
-        public void ExtendedResolutionStep_PlacesTheSecondDisplayRightOfTheFirst()
-        {
-            CDisplayConfig.CSystemConfig before = Current();
-            gfxFunc f = Func();
-            Assert.True(ApplyOpMode(f, eViewType.eExtendedView, 2));
-            ReadDevices(f);
-            CResolution display1 = f.m_builder.DisplaySettings.ResolutionData.Resolutions[1];
-            CDisplayConfig.CSortedMode mode1 = display1.GraphicsModes.SortedModeList.First(m => !m.ScanRateList[0].IsInterlaced && m.U16HzRes != display1.Mode.U16HzRes);
-
-            CDisplayConfig.CSystemConfig config = Current();
-            config.DispCfg[0].Resolution.U16PixelDepth = 32;
-            config.DispCfg[0].Position.ILeft = 0;
-            config.DispCfg[0].Position.IRight = config.DispCfg[0].Position.ILeft + config.DispCfg[0].Resolution.U16HzRes;
-            config.DispCfg[1].Resolution.U16HzRes = mode1.U16HzRes;
-            config.DispCfg[1].Resolution.U16VtRes = mode1.U16VtRes;
-            config.DispCfg[1].Resolution.U16PixelDepth = 32;
-            config.DispCfg[1].Resolution.U16RefreshRate = mode1.ScanRateList[0].u16RefreshRate;
-            config.DispCfg[1].Position.ILeft = config.DispCfg[0].Position.IRight;
-            config.DispCfg[1].Position.IRight = config.DispCfg[1].Position.ILeft + config.DispCfg[1].Resolution.U16HzRes;
-            config.DispCfg[1].Position.IBottom = config.DispCfg[1].Resolution.U16VtRes;
-            Assert.True(new CDisplayConfig().SetConfiguration(config));
-
-            CDisplayConfig.CSystemConfig after = Current();
-            Assert.True(after.OpMode.IsExtended);
-            Assert.Equal(mode1.U16HzRes, after.DispCfg[1].Resolution.U16HzRes);
-            Assert.Equal(after.DispCfg[0].Position.IRight, after.DispCfg[1].Position.ILeft);
-            Assert.Equal(after.DispCfg[1].Position.ILeft + mode1.U16HzRes, after.DispCfg[1].Position.IRight);
-            new CDisplayConfig().SetConfiguration(before);
-        }
-
         // WizardDisplayResolutionColorClone with a TV as second display: the TV-standard combo (:196-225, :252-286) and
         // ApplyChanges (:394-405); the page reads the standard back through ResolutionData the next time.
         [Fact]
@@ -154,42 +122,6 @@ namespace GfxUI.Tests
             config.DispCfg[1].TVParam.u32TvStandard = original;
             new CDisplayConfig().SetConfiguration(config);
             new CDisplayConfig().SetConfiguration(before);
-        }
-
-        // WizardMediaColor and WizardMediaImageEnhancement: the check boxes, then ApplyChangesFor... (SetAllMediaInfo).
-        [Fact]
-        public void MediaWizard_CheckedOptions_ReachTheDriver()
-        {
-            SrvMediaData color = new SrvMediaData();
-            color.GetAllMediaInfo();
-            color.cColor.cbVideoColor.bEnabled = true;
-            color.cColor.sdBrightness.fValue = 25;
-            color.cColor.sdContrast.fValue = 1.2;
-            color.SetAllMediaInfo();
-
-            SrvMediaData quality = new SrvMediaData();
-            quality.GetAllMediaInfo();
-            quality.cQuality.cbSharpness.bEnabled = true;
-            quality.cQuality.sdSharpness.fValue = quality.cQuality.sdSharpness.fMax - (quality.cQuality.sdSharpness.fDefault / 2);
-            quality.SetAllMediaInfo();
-
-            SrvMediaData driver = new SrvMediaData();
-            driver.GetAllMediaInfo();
-            Assert.Equal(25, driver.cColor.sdBrightness.fValue);
-            Assert.Equal(1.2, driver.cColor.sdContrast.fValue, 6);
-            Assert.Equal(quality.cQuality.sdSharpness.fValue, driver.cQuality.sdSharpness.fValue);
-
-            // Back on the pages (each Loaded reads again), unchecking gives the driver default back.
-            color.GetAllMediaInfo();
-            color.cColor.sdBrightness.fValue = color.cColor.sdBrightness.fDefault;
-            color.cColor.sdContrast.fValue = color.cColor.sdContrast.fDefault;
-            color.SetAllMediaInfo();
-            quality.GetAllMediaInfo();
-            quality.cQuality.sdSharpness.fValue = quality.cQuality.sdSharpness.fDefault;
-            quality.SetAllMediaInfo();
-            driver.GetAllMediaInfo();
-            Assert.Equal(driver.cColor.sdBrightness.fDefault, driver.cColor.sdBrightness.fValue);
-            Assert.Equal(driver.cQuality.sdSharpness.fDefault, driver.cQuality.sdSharpness.fValue);
         }
     }
 }

@@ -4,13 +4,12 @@ using System.Windows.Controls;
 namespace GfxUI.Resources.UserControls
 {
     /// <summary>
-    /// Minimize and close buttons of a borderless window; the window acts on the events.
+    /// Minimize, maximize/restore and close buttons of a borderless window; the window acts on the events.
     /// </summary>
     public partial class MinMaxClose : UserControl
     {
         public event RoutedEventHandler Click_Close;
         public event RoutedEventHandler Click_Min;
-        // No button raises it: the windows that use the bar cannot be resized.
         public event RoutedEventHandler Click_Restore;
 
         public MinMaxClose()
@@ -29,6 +28,14 @@ namespace GfxUI.Resources.UserControls
             if (Click_Min != null)
             {
                 Click_Min(this, e);
+            }
+        }
+
+        private void maximize_button_Click(object sender, RoutedEventArgs e)
+        {
+            if (Click_Restore != null)
+            {
+                Click_Restore(this, e);
             }
         }
 

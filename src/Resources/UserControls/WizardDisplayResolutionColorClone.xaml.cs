@@ -349,8 +349,8 @@ namespace GfxUI.Resources.UserControls
                 if (dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[0].U32DeviceID != 0 &&
                     dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID != 0)
                 {
-                    // Both displays take their size from the list of slot 0. A clone needs one
-                    // shared resolution, so slot 1's list is not consulted.
+                    // Every display of the clone takes its size from the list of slot 0. A clone
+                    // needs one shared resolution, so the other slots' lists are not consulted.
                     sysConfig.DispCfg[0].Resolution.U16HzRes = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U16HzRes;
                     sysConfig.DispCfg[0].Resolution.U16VtRes = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U16VtRes;
                     // The colour depth is always 32 bits per pixel, whatever the current depth is.
@@ -358,6 +358,12 @@ namespace GfxUI.Resources.UserControls
                     sysConfig.DispCfg[1].Resolution.U16HzRes = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U16HzRes;
                     sysConfig.DispCfg[1].Resolution.U16VtRes = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].U16VtRes;
                     sysConfig.DispCfg[1].Resolution.U16PixelDepth = 32;
+                    for (int i = 2; i < sysConfig.OpMode.U16NActiveDevices; i++)
+                    {
+                        sysConfig.DispCfg[i].Resolution.U16HzRes = sysConfig.DispCfg[0].Resolution.U16HzRes;
+                        sysConfig.DispCfg[i].Resolution.U16VtRes = sysConfig.DispCfg[0].Resolution.U16VtRes;
+                        sysConfig.DispCfg[i].Resolution.U16PixelDepth = 32;
+                    }
 
                     // Device 1
                     if (sysConfig.DispCfg[0].DisplayDev.IsTV())
@@ -386,9 +392,10 @@ namespace GfxUI.Resources.UserControls
                     }
                     else
                     {
-                        // This needs a selected refresh rate. An index of -1, or one past the end
-                        // of the list, throws an exception here.
+                        // This needs a selected refresh rate; the selection handler falls back to
+                        // the first one.
                         sysConfig.DispCfg[0].Resolution.U16RefreshRate = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList[selectedRR_Display1Index].u16RefreshRate;
+                        sysConfig.DispCfg[0].Resolution.BInterlaceFlag = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList[selectedRR_Display1Index].IsInterlaced;
                     }
 
                     // Device 2
@@ -411,6 +418,7 @@ namespace GfxUI.Resources.UserControls
                         // This is indexed into the list of slot 1 at the shared resolution
                         // position, which is the same list that filled comboRefreshRate2.
                         sysConfig.DispCfg[1].Resolution.U16RefreshRate = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList[selectedRR_Display2Index].u16RefreshRate;
+                        sysConfig.DispCfg[1].Resolution.BInterlaceFlag = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList[selectedRR_Display2Index].IsInterlaced;
                     }
                 }
 
@@ -487,8 +495,12 @@ namespace GfxUI.Resources.UserControls
                     }
 
                     // The refresh rate of the current mode is kept when the new resolution offers
-                    // it. Otherwise the result is -1, and the combo shows no selection.
+                    // it. Otherwise the first rate is selected.
                     selectedRR_Display1Index = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList.FindIndex(sRate => sRate.u16RefreshRate == dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.U16RefreshRate && sRate.IsInterlaced == dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].Mode.BInterlaceFlag); // Select the index which matches with that of Mode
+                    if (selectedRR_Display1Index == -1)
+                    {
+                        selectedRR_Display1Index = 0;
+                    }
                 }
             }
 
@@ -543,6 +555,10 @@ namespace GfxUI.Resources.UserControls
                     }
 
                     selectedRR_Display2Index = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolutionIndex].ScanRateList.FindIndex(sRate => sRate.u16RefreshRate == dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].Mode.U16RefreshRate && sRate.IsInterlaced == dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].Mode.BInterlaceFlag); // Select the index which matches with that of Mode
+                    if (selectedRR_Display2Index == -1)
+                    {
+                        selectedRR_Display2Index = 0;
+                    }
                 }
             }
 

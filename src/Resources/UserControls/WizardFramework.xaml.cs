@@ -33,7 +33,6 @@ namespace GfxUI.Resources.UserControls
 
         UserControl[] wizardPages;
         int currentStep = STEP_OPMODE;
-        bool bDisplayChanged = false;
 
         public WizardFramework()
         {
@@ -62,7 +61,6 @@ namespace GfxUI.Resources.UserControls
             operatingmode = (int)wizDataProvider.wizselTopology.OpMode.ViewType;
 
             wizardPages = new UserControl[STEP_MEDIA_IE + 1];
-            bDisplayChanged = false;
             ShowStep(STEP_OPMODE);
             Show();
             Activate();
@@ -162,7 +160,6 @@ namespace GfxUI.Resources.UserControls
             // mode now set.
             if (WizardDataProvider.bApplyWizard || IsWizardDeviceChange)
             {
-                bDisplayChanged = true;
                 DisplaySettings displaySettings = dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings;
                 displaySettings.DeviceData.IsServiceReq = 1;
                 displaySettings.DisplayInstance = displaySettings;
@@ -218,11 +215,9 @@ namespace GfxUI.Resources.UserControls
         {
             ccWizardPage.Content = null;
             Hide();
-            // The display steps changed the configuration: the display tab reads it afresh.
-            if (bDisplayChanged)
-            {
-                dataFetcherWnd.ReInitDisplayDevices();
-            }
+            // The display steps may have changed the configuration, and the op-mode and devices
+            // pages edit the display tab's data: the display tab reads it afresh.
+            dataFetcherWnd.ReInitDisplayDevices();
             // The media pages wrote to the driver directly: the media tab's data is read afresh.
             CMediaSettings mediaSettings = dataFetcherWnd.m_gfxFunc.m_builder.mediaSettingsInstance;
             mediaSettings.IsServiceReq = 1;
