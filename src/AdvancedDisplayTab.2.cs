@@ -122,18 +122,19 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Center restores both positions to their defaults without a service request, unlike the
-        /// arrow buttons.
+        /// Center restores both positions to their defaults and hands a service request over, like
+        /// the arrow buttons.
         /// </summary>
         private void btnTVSettingsCenter_Clicked(object sender, RoutedEventArgs e)
         {
             if (false == bAdvDisplayInit)
             {
-                // Center restores both positions to their defaults without sending a service
-                // request, unlike the arrow buttons; the new position is stored only, and the
-                // buttons are re-checked afterwards.
+                // Center restores both positions to their defaults and sends a service request,
+                // like the arrow buttons; the buttons are re-checked afterwards.
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.HorizontalPosition.CurValue = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.HorizontalPosition.DefValue;
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.VerticalPosition.CurValue = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advTVSettings.VerticalPosition.DefValue;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 2;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings;
                 DoTVPositionButtons();
             }
         }
