@@ -41,6 +41,10 @@ namespace GfxUI
 
         void AdvancedDisplayTab_Loaded(object sender, RoutedEventArgs e)
         {
+            btnMCCSBasicLeft.Click -= new RoutedEventHandler(btnMCCSLeft_Clicked);
+            btnMCCSBasicLeft.Click -= new RoutedEventHandler(btnMCCSRight_Clicked);
+            btnMCCSBasicRight.Click -= new RoutedEventHandler(btnMCCSLeft_Clicked);
+            btnMCCSBasicRight.Click -= new RoutedEventHandler(btnMCCSRight_Clicked);
             if (this.FlowDirection == System.Windows.FlowDirection.LeftToRight)
             {
                 btnMCCSBasicLeft.Click += new RoutedEventHandler(btnMCCSLeft_Clicked);
