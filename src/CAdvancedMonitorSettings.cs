@@ -80,6 +80,16 @@ namespace GfxUI
             AdvMonitorSettings.LinearityHorizontalBalance = (Utils.Values)this.LinearityHorizontalBalance.Clone();
             AdvMonitorSettings.LinearityVertical = (Utils.Values)this.LinearityVertical.Clone();
             AdvMonitorSettings.LinearityVerticalBalance = (Utils.Values)this.LinearityVerticalBalance.Clone();
+            AdvMonitorSettings.SaturationYellow = (Utils.Values)this.SaturationYellow.Clone();
+            AdvMonitorSettings.HueBlue = (Utils.Values)this.HueBlue.Clone();
+            AdvMonitorSettings.HueGreen = (Utils.Values)this.HueGreen.Clone();
+            AdvMonitorSettings.HueRed = (Utils.Values)this.HueRed.Clone();
+            AdvMonitorSettings.HueYellow = (Utils.Values)this.HueYellow.Clone();
+            AdvMonitorSettings.HueMagenta = (Utils.Values)this.HueMagenta.Clone();
+            AdvMonitorSettings.HueCyan = (Utils.Values)this.HueCyan.Clone();
+            AdvMonitorSettings.KeystoneHorizontal = (Utils.Values)this.KeystoneHorizontal.Clone();
+            AdvMonitorSettings.KeystoneVertical = (Utils.Values)this.KeystoneVertical.Clone();
+            AdvMonitorSettings.Gamma = (Utils.Values)this.Gamma.Clone();
             // The new list already starts empty from its initializer; clearing first means it ends
             // up holding exactly the source's entries, in the same order, duplicates included.
             AdvMonitorSettings.ColorTempList.Clear();
