@@ -23,6 +23,8 @@ namespace GfxUI
             {
                 uiProfilePreference = this.uiProfilePreference,
                 uiVersion = this.uiVersion,
+                mediaData = this.mediaData,
+                IsPresetProfile = this.IsPresetProfile,
             };
             return tempObj;
         }
