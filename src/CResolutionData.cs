@@ -57,9 +57,13 @@ namespace GfxUI
                     selTopology.PathInfo[i].EModeInfoType = CDisplayConfig.ModeInfoType.SPARSE;
                 }
             }
+            if (index == -1)
+            {
+                return;
+            }
             CDisplayConfig CUIObj = new CDisplayConfig();
             CUIObj.getGraphicsModes(ref selTopology, ref GraphicsModes);
-            // index is still -1 when no path matches the device, and this indexing then throws.
+            // index refers to the matched path here, since a missing device returns earlier.
             selTopology.PathInfo[index].EModeInfoType = CDisplayConfig.ModeInfoType.FLAGSPARSE;
         }
     }
