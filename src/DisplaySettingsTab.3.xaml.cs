@@ -363,7 +363,7 @@ namespace GfxUI
             this.comboCustomHorpolarity.SelectedIndex = Convert.ToInt32(CustomModeData.AdvCustomMode.AdvMode.BHSyncPolarity);
             this.comboCustomVerpolarity.SelectedIndex = Convert.ToInt32(CustomModeData.AdvCustomMode.AdvMode.BVSyncPolarity);
             this.textboxCustomModeHorScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DHScanRate.ToString();
-            this.textboxCustomModeVerScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DVScanRate.ToString(CultureInfo.InvariantCulture);
+            this.textboxCustomModeVerScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DVScanRate.ToString(WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
             this.textboxCustomModeHorTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32HTotal.ToString(CultureInfo.InvariantCulture);
             this.textboxCustomModeVerTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32VTotal.ToString(CultureInfo.InvariantCulture);
             this.chkAdvInterlaced.IsChecked = Convert.ToBoolean(CustomModeData.AdvCustomMode.AdvMode.BScanType);
