@@ -18,9 +18,11 @@ namespace Intel.GfxUI.Resources.Animations
       TimeSpan time = TimeSpan.FromMilliseconds(350);
 
       // If the control is already visible and stays 
-      // visible, there no reason to animate it
+      // visible, there no reason to animate it; a fade-out
+      // still pending is stopped so it cannot hide the control
       if (Visibility.Visible == vis && Visibility.Visible == fe.Visibility)
       {
+        fe.BeginAnimation(FrameworkElement.OpacityProperty, null);
         return;
       }
 
