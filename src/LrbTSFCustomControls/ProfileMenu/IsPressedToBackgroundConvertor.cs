@@ -21,9 +21,9 @@ namespace LrbTSFCustomControls.ProfileMenu
             {
                 throw new NotSupportedException();
             }
-            string buttonUrl = "pack://application:,,/Resources/Styles/MenuBar/Images/" + split[0];
-            string buttonHoveredUrl = "pack://application:,,/Resources/Styles/MenuBar/Images/" + split[1];
-            string buttonPressedUrl = "pack://application:,,/Resources/Styles/MenuBar/Images/" + split[2];
+            string buttonUrl = "pack://application:,,,/Resources/Styles/MenuBar/Images/" + split[0];
+            string buttonHoveredUrl = "pack://application:,,,/Resources/Styles/MenuBar/Images/" + split[1];
+            string buttonPressedUrl = "pack://application:,,,/Resources/Styles/MenuBar/Images/" + split[2];
             
             //Default button is Enabled
             if (values[0].Equals(false)
