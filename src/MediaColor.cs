@@ -258,18 +258,18 @@ namespace GfxUI
             }
 
             //Brightness
-            if (m_videoColor.sdBrightness.fValue > 0)
+            if (m_videoColor.sdBrightness.fValue > m_videoColor.sdBrightness.fDefault)
             {
                 den = m_videoColor.sdBrightness.fMax - m_videoColor.sdBrightness.fDefault;
                 num = 100;
                 val = m_videoColor.sdBrightness.fValue - m_videoColor.sdBrightness.fDefault;
                 dBrightness = 0 + val * (num / den);
             }
-            else if (m_videoColor.sdBrightness.fValue == 0)
+            else if (m_videoColor.sdBrightness.fValue == m_videoColor.sdBrightness.fDefault)
             {
                 dBrightness = 0;
             }
-            else if (m_videoColor.sdBrightness.fValue < 0)
+            else if (m_videoColor.sdBrightness.fValue < m_videoColor.sdBrightness.fDefault)
             {
                 den = m_videoColor.sdBrightness.fDefault - m_videoColor.sdBrightness.fMin;
                 num = 100;
