@@ -790,9 +790,9 @@ namespace GfxUI
             // Pixels with a distance inside TH minus this value get full weight.
             int logNorm_diamond = MediaUtils.MAX_BITS_VALUE(m_DiamondMargin);
 
-            for (i = 0; i < m_Height; i++)
+            for (i = 0; i < m_Width; i++)
             {
-                for (j = 0; j < m_Width; j++)
+                for (j = 0; j < m_Height; j++)
                 {
                     Y = (int)m_DetailYUVOut[i, j].lY;
                     U = (int)m_DetailYUVOut[i, j].lU;
@@ -1427,32 +1427,33 @@ namespace GfxUI
             m_skinPixels = 0;
             int k = 0;
             m_HistNumPixels = 0;
+            Array.Clear(m_Histogram, 0, m_Histogram.Length);
             m_HistAverage = 0;
 
             for (int j = YMin; j <= YMax; j += m_RowSample)
             {
                 for (int i = XMin + k; i <= XMax; i += m_PixSample)
                 {
-                    int Y_temp = (int)m_StdeYUVOut[j, i].lY;
+                    int Y_temp = (int)m_StdeYUVOut[i, j].lY;
                     int Y;
 
                     if (bitShiftMin > 0)
                     {
                         int temp1 = 1 << bitShiftMin - 1;
-                        Y_temp = (int)m_StdeYUVOut[j, i].lY + temp1 >> bitShiftMin;
+                        Y_temp = (int)m_StdeYUVOut[i, j].lY + temp1 >> bitShiftMin;
                     }
                     else if (bitShiftMin < 0)
                     {
                         // For 8-bit input, bitShiftMin is -2, so the skin luma extremes are
                         // tracked at 10-bit scale (Y<<2). That matches the 10-bit ACE curve points
                         // they are later compared with.
-                        Y_temp = (int)m_StdeYUVOut[j, i].lY << -bitShiftMin;
+                        Y_temp = (int)m_StdeYUVOut[i, j].lY << -bitShiftMin;
                     }
 
                     int roundOffset = 1 << bitShiftInY - 1;
                     // Maps 8-bit luma to the 128 histogram bins by halving with rounding. Y = 255
                     // becomes (255 + 1)>>1 = 128, which the clip folds into bin 127.
-                    int Ychroma0 = (int)m_StdeYUVOut[j, i].lY + roundOffset >> bitShiftInY;
+                    int Ychroma0 = (int)m_StdeYUVOut[i, j].lY + roundOffset >> bitShiftInY;
                     Y = MediaUtils.CLIP_VAL(Ychroma0, 0, 127);
 
                     if (m_Histogram[Y] < maxPixelsPerBin)
@@ -1463,11 +1464,11 @@ namespace GfxUI
                     int val_temp = 0;
                     if (MediaSettingsTab.m_STE_dec != null)
                     {
-                        val_temp = (m_StdEnable == true) ? (int)MediaSettingsTab.m_STE_dec[j, i].lR : 0;
+                        val_temp = (m_StdEnable == true) ? (int)MediaSettingsTab.m_STE_dec[i, j].lR : 0;
                     }
                     else if (WizardMediaImageEnhancement.m_STE_dec != null)
                     {
-                        val_temp = (m_StdEnable == true) ? (int)WizardMediaImageEnhancement.m_STE_dec[j, i].lR : 0;
+                        val_temp = (m_StdEnable == true) ? (int)WizardMediaImageEnhancement.m_STE_dec[i, j].lR : 0;
                     }
 
                     if (val_temp >= m_StdThresh)
@@ -1565,9 +1566,9 @@ namespace GfxUI
             int minPixVal = m_Y_min << bitShift;
             int maxPixVal = m_Y_max << bitShift;
 
-            for (int i = 0; i < m_Height; i++)
+            for (int i = 0; i < m_Width; i++)
             {
-                for (int j = 0; j < m_Width; j++)
+                for (int j = 0; j < m_Height; j++)
                 {
                     int t0 = (int)m_StdeYUVOut[i, j].lY;
                     // Only luma strictly inside (16, 235) goes through the curve. Values at or
@@ -2442,7 +2443,7 @@ namespace GfxUI
             double offset = 0.0;
 
             // rangeOld and rangeNew are equal on both sides, so the ratio is 1. Above default, the
-            // strength is fDefault plus the offset; below default, it is fMin plus a negative
+            // strength is fDefault plus the offset; below default, it is fDefault plus a negative
             // offset.
             if (m_videoQuality.sdSharpness.fValue > m_videoQuality.sdSharpness.fDefault)
             {
@@ -2460,7 +2461,7 @@ namespace GfxUI
                 rangeNew = (double)(m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin);
                 rangeOld = (double)(m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin);
                 offset = (double)(m_videoQuality.sdSharpness.fValue - m_videoQuality.sdSharpness.fDefault);
-                ctrb = (double)m_videoQuality.sdSharpness.fMin + offset * (rangeOld / rangeNew);
+                ctrb = (double)m_videoQuality.sdSharpness.fDefault + offset * (rangeOld / rangeNew);
             }
 
             for (y = 1; y <= video_width; y++)
@@ -2480,11 +2481,11 @@ namespace GfxUI
                         scale = tmp3;
                     }
 
-                    tempVar_1 = sharpen5x5(y, x);
+                    tempVar_1 = sharpen5x5(y - 1, x - 1);
 
-                    min = min3x3(y, x);
+                    min = min3x3(y - 1, x - 1);
 
-                    max1 = max3x3(y, x);
+                    max1 = max3x3(y - 1, x - 1);
 
                     // Sharpening gain is slider × edge class × Laplacian, divided by 128 × (8 +
                     // local 3×3 range). High-contrast neighbourhoods get proportionally less
