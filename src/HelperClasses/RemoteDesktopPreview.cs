@@ -68,6 +68,9 @@ namespace GfxUI.HelperClasses
         public static extern IntPtr CopyIcon(IntPtr hIcon);
 
         [DllImport("user32.dll")]
+        public static extern bool DestroyIcon(IntPtr hIcon);
+
+        [DllImport("user32.dll")]
         public static extern bool GetIconInfo(IntPtr hIcon, out ICONINFO piconinfo);
 
         [DllImport("user32.dll")]

@@ -165,13 +165,15 @@ namespace GfxUI.RemoteDesktopPreview
                 // copied out.
                 RemoteDesktopPreview.SelectObject(pMemDC, pOldBmp);
                 RemoteDesktopPreview.DeleteDC(pMemDC);
-                RemoteDesktopPreview.ReleaseDC(RemoteDesktopPreview.GetDesktopWindow(), pDC);
+                RemoteDesktopPreview.DeleteDC(pDC);
                 // FromHbitmap makes its own copy, so the GDI bitmap can be deleted right after.
                 System.Drawing.Bitmap bmp = System.Drawing.Image.FromHbitmap(ptrBitmap);
                 RemoteDesktopPreview.DeleteObject(ptrBitmap);
                 GC.Collect();
                 return bmp;
             }
+            RemoteDesktopPreview.DeleteDC(pMemDC);
+            RemoteDesktopPreview.DeleteDC(pDC);
             return null; 
         }
 
@@ -206,9 +208,13 @@ namespace GfxUI.RemoteDesktopPreview
                         y = ci.ptScreenPos.y - ((int)icInfo.yHotspot);
                         System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(hicon);
                         bitmap = icon.ToBitmap();
+                        RemoteDesktopPreview.DeleteObject(icInfo.hbmMask);
+                        RemoteDesktopPreview.DeleteObject(icInfo.hbmColor);
+                        RemoteDesktopPreview.DestroyIcon(hicon);
                         return bitmap;
 
                     }
+                    RemoteDesktopPreview.DestroyIcon(hicon);
                 }
             }
             return null;
@@ -292,11 +298,8 @@ namespace GfxUI.RemoteDesktopPreview
                 else
                     cursorX = pos.X - p2Left;
 
-                // The same rule applies vertically with the first display's height.
-                if (0 < p2Top)
-                    cursorY = pos.Y - SysConfig.DispCfg[0].Resolution.U16VtRes;
-                else
-                    cursorY = pos.Y - p2Top;
+                // Vertically the position is taken relative to the second display's top edge.
+                cursorY = pos.Y - p2Top;
             }
             else
                 bIsCursorOnSecondary = false;
