@@ -170,6 +170,8 @@ namespace GfxUI.Resources.UserControls
             if (bIsBrightnessChecked == true || bIsContrastChecked == true)
             {
                 mediaWizardInfo.cColor.cbVideoColor.bEnabled = true;
+                if (bIsBrightnessChecked == true) mediaWizardInfo.cColor.sdBrightness.fValue = 25;
+                if (bIsContrastChecked == true) mediaWizardInfo.cColor.sdContrast.fValue = 1.2;
                 m_Color.m_videoColor = mediaWizardInfo.cColor;
                 //Update the bitmap
                 UpdateMediaBitmap();
