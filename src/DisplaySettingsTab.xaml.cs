@@ -490,6 +490,7 @@ namespace GfxUI
                 RotationScalingData = wndParent.m_gfxFunc.m_builder.DisplaySettings.RotationScalingData;
                 colorData = wndParent.m_gfxFunc.m_builder.DisplaySettings.colorData;
                 CustomModeData = wndParent.m_gfxFunc.m_builder.DisplaySettings.CustomModes;
+                this.SelectionChanged -= new SelectionChangedEventHandler(TabControlDisplaySettings_SelectionChanged);
                 this.SelectionChanged += new SelectionChangedEventHandler(TabControlDisplaySettings_SelectionChanged);
                 // Setting SelectedIndex after hooking SelectionChanged makes the handler run for
                 // the initial tab as well.

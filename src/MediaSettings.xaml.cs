@@ -892,7 +892,9 @@ namespace GfxUI
         private void TabControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Handlers are added in Loaded, which WPF can raise more than once, for example after
-            // re-parenting; each extra Loaded event adds another subscription.
+            // re-parenting; they are removed first so each is subscribed once.
+            this.SelectionChanged -= new SelectionChangedEventHandler(TabControlMediaSettings_SelectionChanged);
+            this.IsVisibleChanged -= new DependencyPropertyChangedEventHandler(TabControlMediaSettings_VisibilityChanged);
             this.SelectionChanged += new SelectionChangedEventHandler(TabControlMediaSettings_SelectionChanged);
             this.IsVisibleChanged += new DependencyPropertyChangedEventHandler(TabControlMediaSettings_VisibilityChanged);
 
