@@ -11,8 +11,8 @@ namespace GfxUI.Resources.Styles.Slider {
 			// Only Maximum is used, so Minimum is ignored. E.g. Maximum 10, TickFrequency 2 gives
 			// 5 steps and 6 ticks.
 			int steps = (int)(this.Maximum / this.TickFrequency);
-			BitmapImage sml = new BitmapImage(new System.Uri("pack://application:,,/Resources/Styles/Slider/Images/SYVOLIA_SLI_TKM_SML.png"));
-			BitmapImage big = new BitmapImage(new System.Uri("pack://application:,,/Resources/Styles/Slider/Images/SYVOLIA_SLI_TKM_LRG.png"));
+			BitmapImage sml = new BitmapImage(new System.Uri("pack://application:,,,/Resources/Styles/Slider/Images/SYVOLIA_SLI_TKM_SML.png"));
+			BitmapImage big = new BitmapImage(new System.Uri("pack://application:,,,/Resources/Styles/Slider/Images/SYVOLIA_SLI_TKM_LRG.png"));
 
 			for (int i = 0; i <= steps; ++i) {
 				if (i == 0 || i == steps) {
