@@ -192,6 +192,25 @@ namespace GfxUI.Tests
             Assert.NotEqual(off, Pixels(q.Outbitmap));
         }
 
+        // Just below its default the sharpness slider sharpens almost as much as at the default.
+        [Fact]
+        public void Sharpness_JustBelowTheDefault_StillSharpens()
+        {
+            MediaQuality q = Quality();
+            q.m_videoQuality = Driver().cQuality;
+            q.ModifyBitmap();
+            int[] off = Pixels(q.Outbitmap);
+            q.m_videoQuality.cbSharpness.bEnabled = true;
+            q.m_videoQuality.sdSharpness.fValue = q.m_videoQuality.sdSharpness.fDefault;
+            q.ModifyBitmap();
+            int[] atDefault = Pixels(q.Outbitmap);
+            q.m_videoQuality.sdSharpness.fValue = q.m_videoQuality.sdSharpness.fDefault - 1;
+            q.ModifyBitmap();
+            int[] below = Pixels(q.Outbitmap);
+
+            Assert.True(below.Zip(atDefault, (a, b) => a != b).Count(d => d) < below.Zip(off, (a, b) => a != b).Count(d => d));
+        }
+
         // Slip mended at MediaSettingsTabBase.xaml.cs:803: the skin-map pass before TCC now runs.
         [Fact]
         public void SkinMapPass_FillsTheMap_AndTheNextPassIsComplete()
