@@ -19,7 +19,7 @@ namespace GfxUI.Tests
             s.AdvancedDisplayInstance = s;
         }
 
-        // InitAdvancedDisplayTab (.4:448-453), the combo pick (.5:308) and InitAdvancedDisplayControls (.4:506-508).
+        // InitAdvancedDisplayTab, the combo pick (ComboBox_AdvancedDisplaySelectionChanged) and InitAdvancedDisplayControls.
         static CAdvancedDisplaySettings Pick(Func<CAdvancedDisplayDevice, bool> kind, gfxFunc f = null)
         {
             CAdvancedDisplaySettings s = (f ?? new MainWindowJoin().m_gfxFunc).m_builder.advancedDisplaySettings;
@@ -131,7 +131,7 @@ namespace GfxUI.Tests
             Assert.Equal(new[] { tv.Hue.CurValue, tv.DotCrawl.CurValue, tv.HorizontalPosition.CurValue, tv.HorizontalSize.CurValue },
                          new[] { read.Hue.CurValue, read.DotCrawl.CurValue, read.HorizontalPosition.CurValue, read.HorizontalSize.CurValue });
 
-            // btnTVRestoreDefauls_Clicked (.5:262)
+            // btnTVRestoreDefauls_Clicked
             foreach (Utils.Values v in new[] { tv.Hue, tv.DotCrawl, tv.HorizontalPosition, tv.HorizontalSize })
             {
                 v.CurValue = v.DefValue;
@@ -152,10 +152,10 @@ namespace GfxUI.Tests
 
             s.advMonitorSettings.Tilt.CurValue = Other(s.advMonitorSettings.Tilt);
             s.advMonitorSettings.Tilt.bIsChanged = true;
-            backup.advMonitorSettings.Tilt.bIsChanged = true;      // BackupCurrentFlagSettings (.5:104)
+            backup.advMonitorSettings.Tilt.bIsChanged = true;      // BackupCurrentFlagSettings
             Send(s, 2u);
 
-            // OnAdvancedDisplayCancel (.4:644-648): backup | 2 = 3, write then read
+            // OnAdvancedDisplayCancel: backup | 2 = 3, write then read
             f.m_builder.advancedDisplaySettings = (CAdvancedDisplaySettings)backup.Clone();
             f.m_builder.advancedDisplaySettings.IsServiceReq |= 2u;
             f.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = f.m_builder.advancedDisplaySettings;
@@ -176,7 +176,7 @@ namespace GfxUI.Tests
                 CAdvancedDisplaySettings s = f.m_builder.advancedDisplaySettings;
                 s.DeviceID = new CDevice(cfg.DispCfg[0].DisplayDev.U32DeviceID);
                 Send(s, 1u);
-                // Rotation 2: Left/Right and Up/Down trade places, no axis swap (.2.cs:174/188, .6:300/319)
+                // Rotation 2: Left/Right and Up/Down trade places, no axis swap (DoTVPositionAndOrientation, DoMCCSPositionAndOrientation)
                 Assert.Equal((uint)PositionOrientationFlags.MCCS_90_LEFT, s.Rotation);
             }
             finally

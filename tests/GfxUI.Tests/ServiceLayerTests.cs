@@ -94,7 +94,7 @@ namespace GfxUI.Tests
             ReadDisplays();
         }
 
-        // UpdateTopology (DisplaySettingsTab.2.cs): the op-mode and device combos, then Apply
+        // UpdateTopology (DisplaySettingsTab.ModesAndDevices.cs): the op-mode and device combos, then Apply
         void ApplyTwoDevices(eViewType view, ushort h, ushort v)
         {
             res.selTopology.OpMode.ViewType = view;
@@ -175,7 +175,7 @@ namespace GfxUI.Tests
             Assert.Equal(1024, res.Resolutions[1].Mode.U16HzRes);
         }
 
-        // Choosing Clone on the general page (UpdateTopology, DisplaySettingsTab.2.cs:230-265): the
+        // Choosing Clone on the general page (UpdateTopology, DisplaySettingsTab.ModesAndDevices.cs): the
         // path takes the optimal mode of its clone list, then Apply.
         [Fact]
         public void CloneChoice_TakesTheLargestModeBothDisplaysShow()
@@ -198,7 +198,7 @@ namespace GfxUI.Tests
         [Fact]
         public void Brightness_ChangesTheGammaRampAtOnce()
         {
-            // colour handlers of DisplaySettingsTab.5.xaml.cs
+            // colour handlers of DisplaySettingsTab.ScalingAndColor.cs
             CColor color = ds.colorData.colors[0];
             ushort[] before = (ushort[])color.gammaRamp.Red.Clone();
             int[] was = (int[])color.Brightness.I32CurrentValues.Clone();
@@ -216,7 +216,7 @@ namespace GfxUI.Tests
             Assert.Equal(before, color.gammaRamp.Red);
         }
 
-        // btnAddBasicMode_Click / ShowBasicModes / btnRemoveMode_Click (DisplaySettingsTab.cs, .3.xaml.cs)
+        // btnAddBasicMode_Click / ShowBasicModes / btnRemoveMode_Click (DisplaySettingsTab.cs, .CustomModes.cs)
         uint AddBasicMode(uint device, uint h, uint v, bool force)
         {
             CCustomModes custom = ds.CustomModes;
@@ -278,7 +278,7 @@ namespace GfxUI.Tests
             RemoveBasicMode(ds.CustomModes.BasicCustomMode.AddedModes.FindIndex(m => m.U32HActive == 1400));
         }
 
-        // GetDisplayProfileData (DisplaySettingsTab.3.cs)
+        // GetDisplayProfileData (DisplaySettingsTab.ColorAndProfiles.cs)
         CProfilesData GetDisplayProfile(string name)
         {
             CProfilesData p = f.m_builder.profilesData;
@@ -291,7 +291,7 @@ namespace GfxUI.Tests
             return p;
         }
 
-        // GetProfilesList (DisplaySettingsTab.3.cs)
+        // GetProfilesList (DisplaySettingsTab.ColorAndProfiles.cs)
         string[] DisplayProfileNames()
         {
             CProfilesList list = f.m_builder.profilesList;
