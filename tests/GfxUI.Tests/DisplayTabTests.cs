@@ -42,7 +42,7 @@ namespace GfxUI.Tests
             ReadDisplays();
         }
 
-        // InitDeviceControls (.4.xaml.cs)
+        // InitDeviceControls (DisplaySettingsTab.ToolTips.cs)
         void ReadDisplays()
         {
             ds.DeviceData.IsServiceReq = 1;
@@ -50,8 +50,8 @@ namespace GfxUI.Tests
             res.getCurTopology();
         }
 
-        // The general page's handlers leave the flag set; Apply reads it (and the tab's selector no
-        // longer clears it, .2.cs comboDisplayDeviceSelectorSelectionChanged).
+        // The general page's handlers leave the flag set, and the tab's selector
+        // (comboDisplayDeviceSelectorSelectionChanged) leaves it as it is; Apply reads it.
         [Fact]
         public void ModeEdit_IsAppliedOnlyWhilePending()
         {
@@ -68,7 +68,7 @@ namespace GfxUI.Tests
             Assert.Equal(16, res.selTopology.PathInfo[0].currentMode.U16PixelDepth);
         }
 
-        // comboScalingSelectionChanged and the two scaling sliders (.5.xaml.cs)
+        // comboScalingSelectionChanged and the two scaling sliders (DisplaySettingsTab.ScalingAndColor.cs)
         [Fact]
         public void CustomScaling_KeepsItsXAndY()
         {
@@ -83,7 +83,7 @@ namespace GfxUI.Tests
             Assert.Equal(new[] { (int)ADL_DISPLAY_SCALING.CUSTOM_SCALING, 40, 60 }, new int[] { applied.U16Compensation, applied.U16CustomX, applied.U16CustomY });
         }
 
-        // checkboxTVFullScreen_Checked (.5.xaml.cs, mended) and chkxvYCCClicked
+        // checkboxTVFullScreen_Checked and chkxvYCCClicked (DisplaySettingsTab.ScalingAndColor.cs)
         [Fact]
         public void TVFullScreenAndXvYcc_AreAppliedAtApply()
         {
@@ -99,7 +99,7 @@ namespace GfxUI.Tests
             Assert.True(ds.RotationScalingData.RotationScaling[2].Scaling.bisTVFullScreenEnabled);
         }
 
-        // comboPrimaryDevice_SelectionChanged -> DeviceSelectionChanged / UpdateTopology (.2.cs)
+        // comboPrimaryDevice_SelectionChanged -> DeviceSelectionChanged / UpdateTopology (DisplaySettingsTab.ModesAndDevices.cs)
         [Fact]
         public void ChosenPrimaryDevice_KeepsItsRole_AndIsApplied()
         {
@@ -136,8 +136,8 @@ namespace GfxUI.Tests
             Assert.Equal(new[] { CRT, second }, ds.DeviceData.CurConfig.ConfigElements.Devices.Take(2).Select(d => d.U32DeviceID));
         }
 
-        // sliderDisplayHue / sliderDisplaySaturation / sliderColorProcessing (.3.cs, .5.xaml.cs),
-        // then btnColorRestoreDefaults_Click (.3.cs)
+        // sliderDisplayHue / sliderDisplaySaturation / sliderColorProcessing (DisplaySettingsTab.ColorAndProfiles.cs, .ScalingAndColor.cs),
+        // then btnColorRestoreDefaults_Click
         [Fact]
         public void HueSaturationAndGamut_AreLive_AndRestoreDefaultsResetsThem()
         {

@@ -24,7 +24,7 @@ namespace GfxUI.Tests
             return f;
         }
 
-        // GetAllMediaData / SetMediaData (MediaSettingsTab.4.xaml.cs).
+        // GetAllMediaData / SetMediaData (MediaSettingsTab.MediaData.cs).
         static void Send(CMediaSettings m, uint req, CMediaSettings.Service service)
         {
             m.IsServiceReq = req;
@@ -57,7 +57,7 @@ namespace GfxUI.Tests
             Assert.Equal(m.cColor.sdBrightness.fValue, Driver().cColor.sdBrightness.fValue);
         }
 
-        // GetProfilesList (MediaSettingsTab.xaml.cs:164).
+        // GetProfilesList (MediaSettingsTab.xaml.cs).
         static string[] List(gfxFunc f, bool user)
         {
             f.m_builder.profilesList.ProfileCategory = global::ServiceLibrary.Utils.CUI_PROFILE_CATEGORY.PROFILE_CATEGORY_MEDIA;
@@ -66,7 +66,7 @@ namespace GfxUI.Tests
             return (user ? f.m_builder.profilesList.userProfiles : f.m_builder.profilesList.systemProfiles) ?? new string[0];
         }
 
-        // GetMediaProfileData (MediaSettingsTab.2.xaml.cs:520), for a stored profile.
+        // GetMediaProfileData (MediaSettingsTab.ProfileData.cs), for a stored profile.
         static SrvMediaData Query(gfxFunc f, string name, ProfilesCenter.Preference preference)
         {
             CProfilesData p = f.m_builder.profilesData;
@@ -111,14 +111,14 @@ namespace GfxUI.Tests
             m.cColor.sdHue.fValue = 42;
             Send(m, 2u, CMediaSettings.Service.Color);
 
-            Request(f, eProfileOps.Create, "Media H6", null);
-            Assert.Contains("Media H6", List(f, true));
-            Assert.Equal(42, Query(f, "Media H6", ProfilesCenter.Preference.Custom).cColor.sdHue.fValue);
+            Request(f, eProfileOps.Create, "Evening movie", null);
+            Assert.Contains("Evening movie", List(f, true));
+            Assert.Equal(42, Query(f, "Evening movie", ProfilesCenter.Preference.Custom).cColor.sdHue.fValue);
 
-            Request(f, eProfileOps.Rename, "Media H6", "Media H6b");
-            Assert.Equal(new[] { "Media H6b" }, List(f, true).Where(n => n.StartsWith("Media H6")));
-            Request(f, eProfileOps.Delete, "Media H6b", null);
-            Assert.DoesNotContain("Media H6b", List(f, true));
+            Request(f, eProfileOps.Rename, "Evening movie", "Evening movie 2");
+            Assert.Equal(new[] { "Evening movie 2" }, List(f, true).Where(n => n.StartsWith("Evening movie")));
+            Request(f, eProfileOps.Delete, "Evening movie 2", null);
+            Assert.DoesNotContain("Evening movie 2", List(f, true));
         }
 
         [Fact]
@@ -211,7 +211,7 @@ namespace GfxUI.Tests
             Assert.True(below.Zip(atDefault, (a, b) => a != b).Count(d => d) < below.Zip(off, (a, b) => a != b).Count(d => d));
         }
 
-        // Slip mended at MediaSettingsTabBase.xaml.cs:803: the skin-map pass before TCC now runs.
+        // UpdateMediaBitmap (MediaSettingsTabBase.xaml.cs) runs the skin-map pass before TCC.
         [Fact]
         public void SkinMapPass_FillsTheMap_AndTheNextPassIsComplete()
         {
@@ -236,8 +236,7 @@ namespace GfxUI.Tests
             Assert.Equal(denoised, Pixels(q.Outbitmap));
         }
 
-        // Slip mended at MediaSettingsTab.xaml.cs:37: the tab's map starts null, not as 16x8 nulls,
-        // so the wizard's enhancement preview with skin tone on uses its own map.
+        // The tab's map starts null (MediaSettingsTab.xaml.cs), so the wizard's enhancement preview with skin tone on uses its own map.
         [Fact]
         public void WizardSkinTone_UsesItsOwnMap_WhileTheTabsIsNull()
         {
