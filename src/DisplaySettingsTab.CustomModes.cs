@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Windows.Input;
 
-using GfxImage = System.Windows.Media.Imaging.BitmapImage;
 using Point = System.Drawing.Point;
 using Button = System.Windows.Controls.Button;
 using TextBox = System.Windows.Controls.TextBox;
@@ -363,7 +362,7 @@ namespace GfxUI
             this.comboCustomHorpolarity.SelectedIndex = Convert.ToInt32(CustomModeData.AdvCustomMode.AdvMode.BHSyncPolarity);
             this.comboCustomVerpolarity.SelectedIndex = Convert.ToInt32(CustomModeData.AdvCustomMode.AdvMode.BVSyncPolarity);
             this.textboxCustomModeHorScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DHScanRate.ToString();
-            this.textboxCustomModeVerScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DVScanRate.ToString(WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
+            this.textboxCustomModeVerScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DVScanRate.ToString(Thread.CurrentThread.CurrentCulture);
             this.textboxCustomModeHorTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32HTotal.ToString(CultureInfo.InvariantCulture);
             this.textboxCustomModeVerTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32VTotal.ToString(CultureInfo.InvariantCulture);
             this.chkAdvInterlaced.IsChecked = Convert.ToBoolean(CustomModeData.AdvCustomMode.AdvMode.BScanType);
@@ -679,14 +678,14 @@ namespace GfxUI
                 if (this.textboxCustomModeVerScanRate.Text != string.Empty)
                 {
                     // Parses the vertical scan rate with the culture that
-                    // WPFFontSizeBinding.GetCultureInfo.CurrentCulture returns. Every other field
+                    // Thread.CurrentThread.CurrentCulture returns. Every other field
                     // is parsed with the invariant culture, so this is the one box where a locale
                     // decimal separator is expected. OnPreviewTextInput lets separator keystrokes
                     // into this box only.
-                    CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(this.textboxCustomModeVerScanRate.Text, WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
+                    CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(this.textboxCustomModeVerScanRate.Text, Thread.CurrentThread.CurrentCulture);
                     // Converts the value just parsed a second time. The result is the same double,
                     // so dropping this line changes no stored value.
-                    CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(CustomModeData.AdvCustomMode.AdvMode.DVScanRate, WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
+                    CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(CustomModeData.AdvCustomMode.AdvMode.DVScanRate, Thread.CurrentThread.CurrentCulture);
                 }
                 else
                 {
@@ -703,8 +702,8 @@ namespace GfxUI
                 // stops without a further change.
                 this.textboxCustomModeHorScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DHScanRate.ToString();
                 this.textboxCustomModeAdvPixelClock.Text = CustomModeData.AdvCustomMode.AdvMode.DPixelClock.ToString();
-                this.textboxCustomModeHorTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32HTotal.ToString(WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
-                this.textboxCustomModeVerTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32VTotal.ToString(WPFFontSizeBinding.GetCultureInfo.CurrentCulture);
+                this.textboxCustomModeHorTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32HTotal.ToString(Thread.CurrentThread.CurrentCulture);
+                this.textboxCustomModeVerTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32VTotal.ToString(Thread.CurrentThread.CurrentCulture);
             }
             catch (Exception)
             {
