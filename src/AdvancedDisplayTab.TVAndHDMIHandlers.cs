@@ -452,14 +452,14 @@ namespace GfxUI
             if (null != wndParent.m_gfxFunc.m_builder.advancedDisplaySettings && false == bAdvDisplayInit)
             {
                 CAdvancedHDMISettings advHDMISettings = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advHDMISettings;
-                int tmpVal = cmbBoxAdvancedHDMIQRange.SelectedIndex;
+                int selectedIndex = cmbBoxAdvancedHDMIQRange.SelectedIndex;
                 // A SelectedIndex of -1 means nothing is selected, for example while the list is
                 // cleared, and is ignored so it is never cast to uint.
-                if (null != advHDMISettings && -1 != tmpVal)
+                if (null != advHDMISettings && -1 != selectedIndex)
                 {
                     // The combo box index is stored directly, so the item order in the list must
                     // match the quantization range values.
-                    advHDMISettings.QuantizationRange = (uint)tmpVal;
+                    advHDMISettings.QuantizationRange = (uint)selectedIndex;
                     wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified = true;
                 }
             }
@@ -474,13 +474,13 @@ namespace GfxUI
             if (null != wndParent.m_gfxFunc.m_builder.advancedDisplaySettings && false == bAdvDisplayInit)
             {
                 CAdvancedHDMISettings advHDMISettings = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advHDMISettings;
-                int tmpVal = cmbBoxAdvancedHDMIPAR.SelectedIndex;
-                if (null != advHDMISettings && -1 != tmpVal)
+                int selectedIndex = cmbBoxAdvancedHDMIPAR.SelectedIndex;
+                if (null != advHDMISettings && -1 != selectedIndex)
                 {
                     // The stored aspect ratio is one more than the index: index 0 stores 1, index
                     // 1 stores 2. Reordering the combo items or storing the raw index would shift
                     // every choice by one.
-                    advHDMISettings.PictureAspectRatio = (uint)(tmpVal + 1);
+                    advHDMISettings.PictureAspectRatio = (uint)(selectedIndex + 1);
                     wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsModified = true;
                 }
             }

@@ -83,7 +83,7 @@ namespace GfxUI
             
             // Closing by the window frame leaves bQuit_Flag true, so this handler shuts the
             // application down.
-            Closing += new System.ComponentModel.CancelEventHandler(btnAppModeSelectionQuit_click);
+            Closing += new System.ComponentModel.CancelEventHandler(AppModeSelection_Closing);
         }
 
         private void GfxDialogWindow_Loaded(object sender, RoutedEventArgs e)
@@ -220,10 +220,9 @@ namespace GfxUI
         }
 
         /// <summary>
-        /// Same name as the Cancel handler but takes CancelEventArgs; this is the overload attached
-        /// to Closing.
+        /// Attached to Closing.
         /// </summary>
-        private void btnAppModeSelectionQuit_click(object sender, CancelEventArgs e)
+        private void AppModeSelection_Closing(object sender, CancelEventArgs e)
         {
             if (bQuit_Flag)
             {

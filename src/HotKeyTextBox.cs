@@ -138,21 +138,21 @@ namespace GfxUI
         }
         catch (System.NotSupportedException)
         {
-          string oops = Utils.LoadResource("HotkeyErrorMessage");
-          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, oops, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
+          string errorMessage = Utils.LoadResource("HotkeyErrorMessage");
+          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, errorMessage, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
           keyOk = false;
         }
         catch (System.ComponentModel.InvalidEnumArgumentException)
         {
-          string oops = Utils.LoadResource("HotkeyErrorMessage");
-          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, oops, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
+          string errorMessage = Utils.LoadResource("HotkeyErrorMessage");
+          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, errorMessage, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
 
           keyOk = false;
         }
         catch (Exception)
         {
-          string oops = Utils.LoadResource("HotkeyErrorMessage");
-          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, oops, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
+          string errorMessage = Utils.LoadResource("HotkeyErrorMessage");
+          GfxUI.Resources.UserControls.GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, errorMessage, Utils.LoadResource("ApplicationName"), GfxUI.Resources.UserControls.GfxMessageBoxImage.Error, GfxUI.Resources.UserControls.GfxMessageBoxButton.Ok);
           keyOk = false;
         }
       }

@@ -309,7 +309,7 @@ namespace GfxUI.HelperClasses
         /// On success the ref argument receives the value; on failure it keeps what the caller
         /// passed. Any non-zero DWORD reads as true.
         /// </summary>
-        static private bool GetBoolValue(RegistryKey rk, string strValueName, ref bool bDefault)
+        static private bool GetBoolValue(RegistryKey rk, string strValueName, ref bool bValue)
         {
             bool bSuccess = true;
             try
@@ -317,9 +317,9 @@ namespace GfxUI.HelperClasses
                 // A missing value returns null and the int cast throws, as does a string or other
                 // non-int value.
                 if ((int)rk.GetValue(strValueName) == 0)
-                    bDefault = false;
+                    bValue = false;
                 else
-                    bDefault = true;
+                    bValue = true;
             }
             catch (Exception ex)
             {

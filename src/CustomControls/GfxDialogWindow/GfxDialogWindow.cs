@@ -66,9 +66,9 @@ namespace GfxUI.CustomControls.GfxDialogWindow
             base.OnApplyTemplate();
             this.Loaded += new RoutedEventHandler(GfxDialogWindow_Loaded);
             // The drag area is optional. Without it the window simply cannot be dragged.
-            var x = Template.FindName("stackpanelDragArea", this) as System.Windows.Controls.StackPanel;
-            if (x != null)
-                x.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(DragMoveHelper);
+            var dragArea = Template.FindName("stackpanelDragArea", this) as System.Windows.Controls.StackPanel;
+            if (dragArea != null)
+                dragArea.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(DragMoveHelper);
         }
 
         void GfxDialogWindow_Click_Restore(object sender, RoutedEventArgs e)
@@ -124,9 +124,9 @@ namespace GfxUI.CustomControls.GfxDialogWindow
             // 300 also becomes 301, so the overlays never fall short of the grid.
             double actualHeight = Math.Round(mainGrid.ActualHeight + 0.5);
 
-            System.Windows.Controls.Image ColsePicture = this.Template.FindName("imgGlare", this) as System.Windows.Controls.Image;
-            ColsePicture.Width = actualWIdth;
-            ColsePicture.Height = actualHeight;
+            System.Windows.Controls.Image glareImage = this.Template.FindName("imgGlare", this) as System.Windows.Controls.Image;
+            glareImage.Width = actualWIdth;
+            glareImage.Height = actualHeight;
 
             System.Windows.Controls.Image reflectionOverlay = new System.Windows.Controls.Image();
             reflectionOverlay.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(@"pack://application:,,,/GfxUI;component/Themes/GfxDialogWindow/Images/SAMPLE_WARNING_OVR_REF.png"));

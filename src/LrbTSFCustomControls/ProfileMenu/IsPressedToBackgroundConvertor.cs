@@ -14,9 +14,9 @@ namespace LrbTSFCustomControls.ProfileMenu
         {
             // The parameter must be "normal;hovered;pressed" file names, e.g. "a.png;b.png;c.png";
             // any other count of parts throws.
-            string wizaradButtonUrl = parameter as string;
+            string imageFileNames = parameter as string;
             // A null parameter throws here.
-            string[] split = wizaradButtonUrl.Split(new string[] { ";" }, StringSplitOptions.None);
+            string[] split = imageFileNames.Split(new string[] { ";" }, StringSplitOptions.None);
             if (split.Length != 3)
             {
                 throw new NotSupportedException();
