@@ -93,15 +93,13 @@ namespace GfxUI
             // The new list already starts empty from its initializer; clearing first means it ends
             // up holding exactly the source's entries, in the same order, duplicates included.
             AdvMonitorSettings.ColorTempList.Clear();
-            string str;
             // An empty source list leaves the copy empty. A null entry would make string.Copy
             // throw ArgumentNullException.
             foreach (string s in this.ColorTempList)
             {
                 // string.Copy returns a new string instance with the same text, so the two lists
                 // share no string objects.
-                str = string.Copy(s);
-                AdvMonitorSettings.ColorTempList.Add(str);
+                AdvMonitorSettings.ColorTempList.Add(string.Copy(s));
             }
             // The plain flags are value types and are copied by assignment.
             AdvMonitorSettings.IsDegaussRequired = this.IsDegaussRequired;

@@ -19,14 +19,13 @@ namespace GfxUI
 
         public object Clone()
         {
-            CProfilesMediaSettings tempObj = new CProfilesMediaSettings()
+            return new CProfilesMediaSettings()
             {
                 uiProfilePreference = this.uiProfilePreference,
                 uiVersion = this.uiVersion,
                 mediaData = this.mediaData,
                 IsPresetProfile = this.IsPresetProfile,
             };
-            return tempObj;
         }
     }
 

@@ -28,9 +28,7 @@ namespace GfxUI
         /// </summary>
         public void getCurTopology()
         {
-            CDisplayConfig.CTopology paths = new CDisplayConfig.CTopology();
-            CDisplayConfig h = new CDisplayConfig();
-            h.GetConfiguration(ref selTopology);
+            new CDisplayConfig().GetConfiguration(ref selTopology);
             curTopology=CDisplayConfig.CTopology.DeepCopy(selTopology);
         }
         /// <summary>
@@ -61,8 +59,7 @@ namespace GfxUI
             {
                 return;
             }
-            CDisplayConfig CUIObj = new CDisplayConfig();
-            CUIObj.getGraphicsModes(ref selTopology, ref GraphicsModes);
+            new CDisplayConfig().getGraphicsModes(ref selTopology, ref GraphicsModes);
             // index refers to the matched path here, since a missing device returns earlier.
             selTopology.PathInfo[index].EModeInfoType = CDisplayConfig.ModeInfoType.FLAGSPARSE;
         }

@@ -17,8 +17,7 @@ namespace GfxUI
         /// </summary>
         public object Clone()
         {
-            ThreeDSettings clone = (ThreeDSettings)this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
         /// <summary>
         /// Each quality setting is kept as a pair: a Val field for the current value and a Def

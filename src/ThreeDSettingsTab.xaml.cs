@@ -497,8 +497,7 @@ namespace GfxUI
 
             // IsSnapToTickEnabled keeps the value whole within 0 to 2, so the cast does not lose a
             // fraction.
-            UInt32 u32Val = (UInt32)(uint)slider3dBasicSettings.Value;           
-            wndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = u32Val;
+            wndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal = (uint)slider3dBasicSettings.Value;
 
             UpdateThreeDSettings();
         }
@@ -512,8 +511,7 @@ namespace GfxUI
         {
             if (!bInitialise)
             {
-                UInt32 val = (uint)slider3dBasicSettings.Value;
-                switch (val)
+                switch ((uint)slider3dBasicSettings.Value)
                 {
                     case (uint)GfxUI.GfxTabInterface.CTL_3D_BASIC.CTL_3D_BASIC_PERFORMANCE://0
                         wndParent.m_gfxFunc.m_builder.myThreeD.I32BasicVal
