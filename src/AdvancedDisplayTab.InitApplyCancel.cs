@@ -320,7 +320,7 @@ using System.Windows.Forms;
 
                     // Dot crawl is an on/off setting. Only a current value of exactly 1 checks the
                     // box; any other nonzero value leaves it unchecked.
-                    if (1 == TVSettings.DotCrawl.CurValue)
+                    if ((uint)BoolValue.GFX_TRUE == TVSettings.DotCrawl.CurValue)
                     {
                         tvAdvDotCrawl.IsChecked = true;
                     }

@@ -47,7 +47,7 @@ namespace GfxUI
 						// This assigns IsServiceReq rather than combining it with the current
 						// value. If both horizontal and vertical positions differ, the vertical
 						// branch below runs later and its value is the one left in place.
-						this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 2097152u;
+						this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = (uint)IADL_SERVICE_EXIT_REQUEST_TYPE.HORIZONTAL_POSITION_ADVANCEDDISPLAY;
 					}
                     if (this.bkpUpAdvancedDisplaySettings.advMonitorSettings.HorizontalSize != null)
                         this.bkpUpAdvancedDisplaySettings.advMonitorSettings.HorizontalSize.bIsChanged = this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advMonitorSettings.HorizontalSize.bIsChanged;
@@ -111,7 +111,7 @@ namespace GfxUI
 					if ((this.bkpUpAdvancedDisplaySettings.advMonitorSettings.VerticalPosition != null) && (this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advMonitorSettings.VerticalPosition.CurValue != this.bkpUpAdvancedDisplaySettings.advMonitorSettings.VerticalPosition.CurValue))
 					{
 						this.bkpUpAdvancedDisplaySettings.advMonitorSettings.VerticalPosition.bIsChanged = true;
-						this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 4194304u;
+						this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = (uint)IADL_SERVICE_EXIT_REQUEST_TYPE.VERTICAL_POSITION_ADVANCEDDISPLAY;
 					}
                     if (this.bkpUpAdvancedDisplaySettings.advMonitorSettings.VerticalSize != null)
                         this.bkpUpAdvancedDisplaySettings.advMonitorSettings.VerticalSize.bIsChanged = this.wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.advMonitorSettings.VerticalSize.bIsChanged;
@@ -192,7 +192,7 @@ namespace GfxUI
             {
                 // Each handler sets the request code first and then assigns
                 // AdvancedDisplayInstance. Keep this order when adding requests.
-                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = 33554434u;
+                wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.IsServiceReq = gfxFunc.MCCS_FACTORY_RESET_REQUEST;
                 wndParent.m_gfxFunc.m_builder.advancedDisplaySettings.AdvancedDisplayInstance = wndParent.m_gfxFunc.m_builder.advancedDisplaySettings;
                 // When factory defaults are unsupported, only an information box is shown, and no
                 // timer or reload follows.
@@ -220,7 +220,6 @@ namespace GfxUI
                 // may never have been started.
                 this.Cursor = this.currentCursor;
                 Mouse.OverrideCursor = this.Cursor;
-                bool blog = Utils.bShowExceptoin;
             }
         }
 
@@ -254,7 +253,6 @@ namespace GfxUI
                 // reload.
                 this.Cursor = this.currentCursor;
                 Mouse.OverrideCursor = this.Cursor;
-                bool blog = Utils.bShowExceptoin;
             }
         }
 

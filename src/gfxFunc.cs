@@ -19,7 +19,7 @@ namespace GfxUI
         /// <summary>
         /// Factory defaults of the monitor: handled before the write bit it also carries.
         /// </summary>
-        private const uint MCCS_FACTORY_RESET_REQUEST = 0x02000002;
+        internal const uint MCCS_FACTORY_RESET_REQUEST = 0x02000002;
 
         public gfxFunc()
         {
@@ -98,7 +98,7 @@ namespace GfxUI
         #region Display
         private void ServeDisplay(DisplaySettings ds)
         {
-            if (2 == ds.colorData.IsServiceReq)
+            if (MODE_UPDATE_STATE.UPDATE_REQUEST == ds.colorData.IsServiceReq)
             {
                 foreach (CColor color in ds.colorData.colors)
                 {
@@ -112,7 +112,7 @@ namespace GfxUI
                     color.IsHLSServiceReq = 0;
                     color.IsWGServiceReq = 0;
                 }
-                ds.colorData.IsServiceReq = 0;
+                ds.colorData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
             }
 
             CCustomModes custom = ds.CustomModes;
@@ -149,7 +149,7 @@ namespace GfxUI
             if (1 == ds.DeviceData.IsServiceReq)
             {
                 ReadDisplays(ds);
-                ds.DeviceData.IsServiceReq = 0;
+                ds.DeviceData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
             }
             if (1 == ds.ResolutionData.IsServiceReq)
             {
@@ -169,7 +169,7 @@ namespace GfxUI
             m_displayConfig.GetAvailableConfigs(ref ds.DeviceData.AvailableConfigs);
             ds.DeviceData.AvailableDevices = m_displayConfig.GetAvailableDevices();
             ds.CustomModes.DeviceList.Clear();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CDevice device = ActiveDevice(sysConfig, i);
                 Rect position = new Rect();
@@ -204,7 +204,7 @@ namespace GfxUI
         {
             CDisplayConfig.CSystemConfig sysConfig = new CDisplayConfig.CSystemConfig();
             m_displayConfig.GetConfiguration(ref sysConfig);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CResolution resolution = resolutionData.Resolutions[i];
                 CDevice device = ActiveDevice(sysConfig, i);
@@ -237,7 +237,7 @@ namespace GfxUI
         {
             CDisplayConfig.CSystemConfig sysConfig = new CDisplayConfig.CSystemConfig();
             m_displayConfig.GetConfiguration(ref sysConfig);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CRotationScaling rotationScaling = rotationScalingData.RotationScaling[i];
                 CDisplayConfig.CDispCfg cfg = sysConfig.DispCfg[i];
@@ -274,12 +274,12 @@ namespace GfxUI
             DisplaySettings ds = m_builder.DisplaySettings;
             CResolutionData resolutionData = ds.ResolutionData;
             bool bModes = MODE_UPDATE_STATE.UPDATE_REQUEST == resolutionData.IsServiceReq;
-            bool bDevices = 2 == ds.DeviceData.IsServiceReq;
+            bool bDevices = MODE_UPDATE_STATE.UPDATE_REQUEST == ds.DeviceData.IsServiceReq;
             if (bModes || bDevices)
             {
                 CDisplayConfig.CSystemConfig sysConfig = new CDisplayConfig.CSystemConfig();
                 resolutionData.selTopology.ConvertTopology(ref sysConfig);
-                for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < 4; i++)
+                for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < CDisplayConfig.MAX_TARGETS; i++)
                 {
                     // Positions only count in the extended view; a slot the layout never sized
                     // keeps the left-to-right place.
@@ -305,14 +305,14 @@ namespace GfxUI
             }
             foreach (CRotationScaling rotationScaling in ds.RotationScalingData.RotationScaling)
             {
-                if (2 == rotationScaling.IsServiceReq)
+                if (MODE_UPDATE_STATE.UPDATE_REQUEST == rotationScaling.IsServiceReq)
                 {
                     TVParam.SetTVFullScreen(rotationScaling.DisplayDev, rotationScaling.Scaling.bisTVFullScreenEnabled);
-                    rotationScaling.IsServiceReq = 0;
+                    rotationScaling.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
                 }
             }
             resolutionData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
-            ds.DeviceData.IsServiceReq = 0;
+            ds.DeviceData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace GfxUI
             m_backUpData = new CBackUpDisplayData();
             m_displayConfig.GetConfiguration(ref m_backUpData.BackUpSysConfig);
             m_displayConfig.GetConfiguration(ref m_backUpData.BackupTopology);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 uint colorimetryType = 0;
                 CDevice device = ActiveDevice(m_backUpData.BackUpSysConfig, i);
@@ -336,7 +336,7 @@ namespace GfxUI
         public void RestoreTopology()
         {
             m_displayConfig.SetConfiguration(m_backUpData.BackUpSysConfig);
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CDevice device = ActiveDevice(m_backUpData.BackUpSysConfig, i);
                 if (m_backUpData.MBMSettings[i].bSupported)
@@ -403,7 +403,7 @@ namespace GfxUI
             information.Items.Clear();
             information.Items.Add(new KeyValuePair<string, string>(Utils.LoadResource("InformationChipset"), string.Format("0x{0:X}", GetChipsetID())));
             information.Items.Add(new KeyValuePair<string, string>(Utils.LoadResource("InformationOperatingSystem"), System.Environment.OSVersion.VersionString));
-            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < 4; i++)
+            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CDisplayConfig.CMode mode = sysConfig.DispCfg[i].Resolution;
                 information.Items.Add(new KeyValuePair<string, string>(Utils.GetDeviceDisplayStrings(sysConfig.DispCfg[i].DisplayDev.U32DeviceID),
@@ -480,7 +480,7 @@ namespace GfxUI
             CDisplayConfig.CSystemConfig sysConfig = new CDisplayConfig.CSystemConfig();
             m_displayConfig.GetConfiguration(ref sysConfig);
             advanced.Rotation = 0;
-            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < 4; i++)
+            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 if (sysConfig.DispCfg[i].DisplayDev.U32DeviceID == device.U32DeviceID)
                     advanced.Rotation = AdvancedRotation(sysConfig.DispCfg[i].DisplayOrientation.Orientation);
@@ -676,7 +676,7 @@ namespace GfxUI
             copy.uiProfilePreference = source.uiProfilePreference;
             copy.bIsValueChanged = source.bIsValueChanged;
             copy.sysConfig = (CDisplayConfig.CSystemConfig)source.sysConfig.Clone();
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 if (null != source.colorData[i])
                     copy.colorData[i] = (CColor)((CColor)source.colorData[i]).Clone();
@@ -690,7 +690,7 @@ namespace GfxUI
         private bool FitsAttachedDisplays(CDisplayConfig.CSystemConfig sysConfig)
         {
             uint attached = m_displayConfig.GetAvailableDevices();
-            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < 4; i++)
+            for (int i = 0; i < sysConfig.OpMode.U16NActiveDevices && i < CDisplayConfig.MAX_TARGETS; i++)
             {
                 CDevice device = sysConfig.DispCfg[i].DisplayDev;
                 if (0 == device.Kind || 0 == (attached & (1u << (int)(device.Kind - 1))))
