@@ -58,11 +58,9 @@ namespace GfxUI
         {          
             // The inverse of the conversion above, in 8-bit fixed point with rounding by +128;
             // out-of-range results are clipped to 0..255.
-            long temp = 298*(lY-16);
-            lR = (temp + 409*(lV - 128) + 128) >>8;
+            lR = (298*(lY-16) + 409*(lV - 128) + 128) >>8;
             lG = (298*(lY - 16)+ -100*(lU - 128) +-208*(lV - 128) + 128) >>8;
-            long tempB = 298 * (lY - 16) + 516 * (lU - 128);
-            lB = (tempB + 128) >> 8;
+            lB = (298 * (lY - 16) + 516 * (lU - 128) + 128) >> 8;
             ClampRGB();
         }
     }

@@ -35,7 +35,7 @@ namespace GfxUI
         /// <summary>
         /// 1.0 in the 7-bit fixed-point saturation format, so 128 leaves chroma unchanged.
         /// </summary>
-        public uint SAT_FACTOR_UNIT = 1 << 7;
+        public uint SAT_FACTOR_UNIT = 1 << (int)SAT_FACTOR_BITS;
         public const uint ALPHA_BITS = 8;
         public const uint SAT_FACTOR_BITS = 7;                   /* number of fractional bits representing saturation factor              */
         public const uint COLOR_TRANS_SLOPE_BITS = 16;           /* number of fractional bits representing slope                          */
@@ -46,7 +46,7 @@ namespace GfxUI
         /// Holds 2^(8+9)/(256+i) for i = 0..255, clamped to 511; for example, entry 0 is 131072/256
         /// = 512, which is clamped to 511.
         /// </summary>
-        private int[] m_DivTable = new int[1 << 8];
+        private int[] m_DivTable = new int[1 << (int)DIV_TABLE_SIZE_BITS];
 
         /// <summary>
         /// Internal control variables
@@ -384,8 +384,8 @@ namespace GfxUI
             // For 8-bit data, 128 << 0 = 128, which removes the chroma bias; shift is then -2, so
             // U and V are scaled up to a 10-bit range for angle estimation.
             int offsetCorrection = 128 << (m_srcBitPrec - 8);
-            // An upper clip of 255 for 8-bit data (2*128 - 1), despite the name.
-            int uvLowLimit = 2 * offsetCorrection - 1;
+            // An upper clip of 255 for 8-bit data (2*128 - 1).
+            int uvMax = 2 * offsetCorrection - 1;
             int shift = m_srcBitPrec - 10;
 
             int roundFactor = 0;
@@ -431,8 +431,8 @@ namespace GfxUI
                     PixelVal_10bit.lU = ((PixelVal_10bit.lU + offsetCorrection));
                     PixelVal_10bit.lV = ((PixelVal_10bit.lV + offsetCorrection));
 
-                    m_TccYUVOut[col, row].lU = MediaUtils.CLIP_VAL((int)PixelVal_10bit.lU, 0, uvLowLimit);
-                    m_TccYUVOut[col, row].lV = MediaUtils.CLIP_VAL((int)PixelVal_10bit.lV, 0, uvLowLimit);
+                    m_TccYUVOut[col, row].lU = MediaUtils.CLIP_VAL((int)PixelVal_10bit.lU, 0, uvMax);
+                    m_TccYUVOut[col, row].lV = MediaUtils.CLIP_VAL((int)PixelVal_10bit.lV, 0, uvMax);
                 }
             }
             return;
@@ -542,7 +542,7 @@ namespace GfxUI
                         tempD *= alpha;
                     }
                 }
-                saturation = (int)(normalizedSaturationUnit + tempD);
+                saturation = normalizedSaturationUnit + tempD;
             }
 
             // Cuts are applied in full, but each factor is pulled toward 1.0 by the STE weight;
@@ -617,8 +617,8 @@ namespace GfxUI
 
             uint uabs = (uint)(Math.Abs(U));
             uint vabs = (uint)(Math.Abs(V));
-            uint v0 = (uint)(Math.Min(uabs, vabs));
-            uint v1 = (uint)(Math.Max(uabs, vabs));
+            uint v0 = Math.Min(uabs, vabs);
+            uint v1 = Math.Max(uabs, vabs);
 
             // Gives the ratio min/max in 7 fractional bits, 0..128, which a quadratic then maps to
             // an octant angle of 0..128.
@@ -712,52 +712,52 @@ namespace GfxUI
             int saturation;
             int c0Sat, c1Sat;
             int colorBias;
-            int comparison;
-            eTCT tempClr1ct = eTCT.ctBlue;
-            eTCT tempClr2ct;
+            int blendWeight;
+            eTCT lowerColor = eTCT.ctBlue;
+            eTCT upperColor;
             // Keeps the last colour whose centre is at or below the angle; an angle below 145
             // keeps ctBlue and wraps around.
             for (int ct = 0; ct < (int)eTCT.ctColorCount; ct++)
             {
                 if (m_BasicColors[ct] <= colorAngle)
                 {
-                    tempClr1ct = (eTCT)ct;
+                    lowerColor = (eTCT)ct;
                 }
             }
 
             // The next colour after blue wraps around to magenta.
-            Math.DivRem((int)tempClr1ct + 1, (int)eTCT.ctColorCount, out int result);
-            tempClr2ct = (eTCT)result;
+            Math.DivRem((int)lowerColor + 1, (int)eTCT.ctColorCount, out int result);
+            upperColor = (eTCT)result;
 
             int diffC0 = -1;
-            if ((int)tempClr1ct <= (int)eTCT.ctCyan)
+            if ((int)lowerColor <= (int)eTCT.ctCyan)
             {
-                diffC0 = colorAngle - m_BasicColors[(int)tempClr1ct];
+                diffC0 = colorAngle - m_BasicColors[(int)lowerColor];
             }
-            else if (tempClr1ct == eTCT.ctBlue)
+            else if (lowerColor == eTCT.ctBlue)
             {
-                if (colorAngle < m_BasicColors[(int)tempClr1ct])
+                if (colorAngle < m_BasicColors[(int)lowerColor])
                 {
                     const int R0 = 1024;
-                    diffC0 = colorAngle + R0 - m_BasicColors[(int)tempClr1ct];
+                    diffC0 = colorAngle + R0 - m_BasicColors[(int)lowerColor];
                 }
                 else
                 {
-                    diffC0 = colorAngle - m_BasicColors[(int)tempClr1ct];
+                    diffC0 = colorAngle - m_BasicColors[(int)lowerColor];
                 }
             }
 
             const int alpha = 8;
             const int round_alpha = 1 << (alpha - 1);
-            int out_C0 = m_ColorTransitSlopes[(int)tempClr1ct];
+            int out_C0 = m_ColorTransitSlopes[(int)lowerColor];
             // The slope scales distance into a 0..255 blend weight; the bias delays the transition
             // away from red.
-            comparison = (diffC0 * out_C0 + round_alpha) >> alpha;
-            comparison -= m_ColorBiases[(int)tempClr1ct];
-            comparison = Math.Min(Math.Max(comparison, 0), 255); //clamp
-            c0Sat = m_ColorSaturation[(int)tempClr1ct];
-            c1Sat = m_ColorSaturation[(int)tempClr2ct];
-            saturation = MediaUtils.IP_AlphaBlendRound(c1Sat, c0Sat, comparison, 8);
+            blendWeight = (diffC0 * out_C0 + round_alpha) >> alpha;
+            blendWeight -= m_ColorBiases[(int)lowerColor];
+            blendWeight = Math.Min(Math.Max(blendWeight, 0), 255); //clamp
+            c0Sat = m_ColorSaturation[(int)lowerColor];
+            c1Sat = m_ColorSaturation[(int)upperColor];
+            saturation = MediaUtils.IP_AlphaBlendRound(c1Sat, c0Sat, blendWeight, ALPHA_BITS);
 
             return saturation;
         }

@@ -108,10 +108,10 @@ namespace GfxUI
         private bool m_useBrightYLut_Only;
         private int m_HW_ValidationMode;
 
-        private int[] m_SatTable = new int[65536];
-        private int[] m_HueTable = new int[65536];
-        private int[] m_SatDarkTable = new int[65536];
-        private int[] m_HueDarkTable = new int[65536];
+        private int[] m_SatTable = new int[STE_TABLE_SIZE];
+        private int[] m_HueTable = new int[STE_TABLE_SIZE];
+        private int[] m_SatDarkTable = new int[STE_TABLE_SIZE];
+        private int[] m_HueDarkTable = new int[STE_TABLE_SIZE];
         private int[] m_yLineLowerTable = new int[256];
         private int[] m_yLineUpperTable = new int[256];
         private int[] m_VY_lowelLinePoints = new int[4];
@@ -132,13 +132,13 @@ namespace GfxUI
         private int[] m_Hue_pnt_Dark = new int[4];
         private int[] m_Hue_bias_Dark = new int[4];
         private int[] m_Hue_slp_Dark = new int[4];
-        private int[] m_Histogram = new int[128];
-        private int[] m_HistForAnalysis = new int[128];
+        private int[] m_Histogram = new int[HIST_SIZE];
+        private int[] m_HistForAnalysis = new int[HIST_SIZE];
         private int[] m_HistDarkPnt = new int[5];
         private int[] m_DestDarkPnt = new int[5];
         private int[] m_HistPnt = new int[5];
         private int[] m_DestPnt = new int[5];
-        private int[] m_OutLut = new int[65536];
+        private int[] m_OutLut = new int[YLUT_SIZE];
         private int[] m_HistX = new int[3];
         private int[] m_HistY = new int[3];
         private int[] m_HistDarkX = new int[3];
@@ -974,13 +974,13 @@ namespace GfxUI
                             int satSamples_modified = newU + sat_max_loc;
                             int hueSamples_modified = newV + hue_max_loc;
 
-                            newU_diamond = (int)m_SatTable[Math.Abs(satSamples_modified)];
-                            newV_diamond = (int)m_HueTable[Math.Abs(hueSamples_modified)];
+                            newU_diamond = m_SatTable[Math.Abs(satSamples_modified)];
+                            newV_diamond = m_HueTable[Math.Abs(hueSamples_modified)];
 
                             if (m_treatDarkSkin == 1)
                             {
-                                newU_diamond_dark = (int)m_SatDarkTable[Math.Abs(satSamples_modified)];
-                                newV_diamond_dark = (int)m_HueDarkTable[Math.Abs(hueSamples_modified)];
+                                newU_diamond_dark = m_SatDarkTable[Math.Abs(satSamples_modified)];
+                                newV_diamond_dark = m_HueDarkTable[Math.Abs(hueSamples_modified)];
 
                                 int minBorder = m_skinTypes_thresh - m_skinTypes_margin;
                                 int maxBorder = m_skinTypes_thresh + m_skinTypes_margin;
@@ -1085,9 +1085,9 @@ namespace GfxUI
         //=====================================================================================
         private void UpORDownToLineWithDivider(int[] yLineTable, int xVal, int yVal, int marginDevider, char up_down, ref int res)
         {
-            int logMaxPix = MediaUtils.MAX_BITS_VALUE(8);
-            if (xVal > logMaxPix + 1)
-                xVal = logMaxPix; //maximum Y is 255
+            int maxPixelValue = MediaUtils.MAX_BITS_VALUE(8);
+            if (xVal > maxPixelValue + 1)
+                xVal = maxPixelValue; //maximum Y is 255
 
 
             res = 0;
@@ -1129,12 +1129,12 @@ namespace GfxUI
             // The table covers inputs from pnt[0] to -pnt[0]. With pnt[0] = -31 that gives 63
             // entries, 0..62, where entry i stands for input value i + pnt[0]. The size is capped
             // at STE_TABLE_SIZE - 1 so a large |pnt[0]| cannot overrun the arrays.
-            int logComp = 2 * (-pnt[0]);
+            int lastIndex = 2 * (-pnt[0]);
 
-            if (logComp >= MediaQuality.STE_TABLE_SIZE)
-                logComp = MediaQuality.STE_TABLE_SIZE - 1;
+            if (lastIndex >= MediaQuality.STE_TABLE_SIZE)
+                lastIndex = MediaQuality.STE_TABLE_SIZE - 1;
 
-            for (int i = 0; i <= logComp; i++)
+            for (int i = 0; i <= lastIndex; i++)
             {
                 int tempVal = i + pnt[0];
 
@@ -1417,7 +1417,7 @@ namespace GfxUI
 
             // Caps each bin at 2^18 - 1 = 262143 (MAX_BIN_SIZE_BITS) so a bin cannot grow without
             // limit on very large images.
-            int maxPixelsPerBin = (1 << 18) - 1;
+            int maxPixelsPerBin = (1 << MAX_BIN_SIZE_BITS) - 1;
             int bitShiftInY = m_SrcBitPrec - 7;
             int bitShiftMin = m_SrcBitPrec - 10;
 
@@ -1700,7 +1700,7 @@ namespace GfxUI
             AlphaBlendWithHistory_10bit();
         }
         //=====================================================================================
-        private void AnalyzeHist_andSkinInfo(int[] m_Histogram)
+        private void AnalyzeHist_andSkinInfo(int[] histogram)
         {
             //extract params
             int x_lo = 0;
@@ -1727,10 +1727,10 @@ namespace GfxUI
                 // Restores the scale from the earlier >>2, then caps each bin at
                 // m_MaxPixels_In_Bin_SW (25000). This stops one dominant grey level from pulling
                 // the cumulative break points.
-                m_Histogram[i] <<= 2;
-                if (m_Histogram[i] > m_MaxPixels_In_Bin_SW)
+                histogram[i] <<= 2;
+                if (histogram[i] > m_MaxPixels_In_Bin_SW)
                 {
-                    m_Histogram[i] = m_MaxPixels_In_Bin_SW;
+                    histogram[i] = m_MaxPixels_In_Bin_SW;
                 }
             }
             m_HistNumPixels = 0;
@@ -1744,7 +1744,7 @@ namespace GfxUI
             int i_temp_low = 0;
             for (i_temp_low = 0; i_temp_low < HIST_SIZE; i_temp_low = i_temp_low + 1)
             {
-                temp_low3 = m_Histogram[i_temp_low];
+                temp_low3 = histogram[i_temp_low];
                 temp_low1 = temp_low1 + temp_low3;
                 // Bin i covers 8-bit luma 2i..2i+1, so 2*i is its lower edge. Adding N/2
                 // afterwards moves every pixel to the bin centre, 2i + 1. The division then
@@ -1790,24 +1790,24 @@ namespace GfxUI
 
         }
         //=====================================================================================
-        private void FindHistogramPoint(int[] m_Histogram, int[] m_HistX, int[] m_HistY,
-                     int[] m_HistPnt, int[] m_DestPnt)
+        private void FindHistogramPoint(int[] histogram, int[] histX, int[] histY,
+                     int[] histPnt, int[] destPnt)
         {
             int f_target = 0;
 
-            m_HistPnt[0] = m_Y_min;
-            m_HistPnt[m_NoOfAcePoints - 1] = m_Y_max;
+            histPnt[0] = m_Y_min;
+            histPnt[m_NoOfAcePoints - 1] = m_Y_max;
 
             for (int i = 1; i < m_NoOfAcePoints - 1; ++i)
             {
                 // The cumulative target for each inner point is N*HistX/256, rounded. HistX of 80,
                 // 145 and 192 put the points at about 31%, 57% and 75% of the pixels.
-                int thresh = (m_HistNumPixels * m_HistX[i - 1] + (HIST_SIZE)) >> 8;
+                int thresh = (m_HistNumPixels * histX[i - 1] + (HIST_SIZE)) >> 8;
                 int accum_hist = 0;
                 int prev_accum_hist = 0;
                 for (int j = 0; j < HIST_SIZE; ++j)
                 {
-                    int hist_j = m_Histogram[j];
+                    int hist_j = histogram[j];
                     accum_hist += hist_j;
                     int temp_val;
                     if (accum_hist > thresh)
@@ -1816,17 +1816,17 @@ namespace GfxUI
                         int diff_down, diff_exact, diff_up;
                         int min_diff;
                         // Sub-bin calculation
-                        temp_val = m_Histogram[0] >> 1;
+                        temp_val = histogram[0] >> 1;
                         f_target_down = 0;
                         f_target_up = 0;
-                        f_target_exact = prev_accum_hist + (m_Histogram[j] >> 1);  //calculating threshold point at the middle of bin
+                        f_target_exact = prev_accum_hist + (histogram[j] >> 1);  //calculating threshold point at the middle of bin
                         if (j > 0)
                         {
-                            temp_val = prev_accum_hist - (m_Histogram[j - 1] >> 1);
+                            temp_val = prev_accum_hist - (histogram[j - 1] >> 1);
                         }
                         if (j < HIST_SIZE - 1)
                         {
-                            f_target_up = prev_accum_hist + m_Histogram[j] + (m_Histogram[j + 1] >> 1);
+                            f_target_up = prev_accum_hist + histogram[j] + (histogram[j + 1] >> 1);
                         }
                         diff_down = thresh - temp_val;
                         diff_exact = Math.Abs(thresh - f_target_exact);
@@ -1853,32 +1853,32 @@ namespace GfxUI
 
                 // Converts the bin index back to 8-bit luma at the bin centre: bin j becomes 2j +
                 // 1.
-                m_HistPnt[i] = 2 * f_target + 1;
+                histPnt[i] = 2 * f_target + 1;
 
-                if (m_HistPnt[i] < m_HistPnt[0])
+                if (histPnt[i] < histPnt[0])
                 {
-                    m_HistPnt[i] = m_HistPnt[0];
+                    histPnt[i] = histPnt[0];
                 }
 
-                if (m_HistPnt[i] > m_HistPnt[m_NoOfAcePoints - 1])
+                if (histPnt[i] > histPnt[m_NoOfAcePoints - 1])
                 {
-                    m_HistPnt[i] = m_HistPnt[m_NoOfAcePoints - 1];
+                    histPnt[i] = histPnt[m_NoOfAcePoints - 1];
                 }
             }
             // Forces the inner points to be non-decreasing, so the resulting curve never folds
             // back.
             for (int i = 0; i < m_NoOfAcePoints - 2; ++i)
             {
-                if (m_HistPnt[i + 1] < m_HistPnt[i])
+                if (histPnt[i + 1] < histPnt[i])
                 {
-                    m_HistPnt[i + 1] = m_HistPnt[i];
+                    histPnt[i + 1] = histPnt[i];
                 }
             }
-            m_DestPnt[0] = m_Y_min;
-            m_DestPnt[m_NoOfAcePoints - 1] = m_Y_max;
-            m_DestPnt[1] = m_HistY[0];
-            m_DestPnt[2] = m_HistY[1];
-            m_DestPnt[3] = m_HistY[2];
+            destPnt[0] = m_Y_min;
+            destPnt[m_NoOfAcePoints - 1] = m_Y_max;
+            destPnt[1] = histY[0];
+            destPnt[2] = histY[1];
+            destPnt[3] = histY[2];
         }
         //=====================================================================================
         private void CalcBrightFactor()
@@ -2139,7 +2139,7 @@ namespace GfxUI
         }
         //=====================================================================================
 
-        private void Find_Y_of_Yin(int m_Yin_Skin, int Y_ind, int[] XVals, int[] YVals, ref int Y_of_Yin_Skin)
+        private void Find_Y_of_Yin(int skinLuma, int Y_ind, int[] XVals, int[] YVals, ref int Y_of_Yin_Skin)
         {
             int Yin_Ind = Y_ind;
             int Yin_Xval = 0;
@@ -2155,7 +2155,7 @@ namespace GfxUI
             {
                 int Yin_slp = MediaUtils.IP_Division10bit(Yin_Yval, Yin_Xval, 10);
 
-                int t_temp = Yin_slp * (m_Yin_Skin - XVals[Yin_Ind]) + (1 << 10 - 1) >> 10;
+                int t_temp = Yin_slp * (skinLuma - XVals[Yin_Ind]) + (1 << 10 - 1) >> 10;
 
                 Y_of_Yin_Skin = YVals[Yin_Ind] + t_temp;
                 return;
@@ -2293,8 +2293,8 @@ namespace GfxUI
             int ind_lin_pnt;
             int j;
             int Y_ypnt_lin;
-            int XACE_bound_low;
-            int XACE_bound_upp;
+            int segStartX;
+            int segStartY;
 
             for (i = 0; i < m_NoOfAcePoints - 2; i++)   // to correct m_AceLut _y_1, _y_2, _y_3
             {
@@ -2308,12 +2308,12 @@ namespace GfxUI
                 Y_ypnt_lin = -1;        // simple init!
                 if (0 <= ind_lin_pnt && ind_lin_pnt <= m_NoOfAcePoints - 2)
                 {
-                    XACE_bound_low = m_AceLutSTD.x[ind_lin_pnt - 1];
-                    XACE_bound_upp = m_AceLutSTD.y[ind_lin_pnt - 1];
+                    segStartX = m_AceLutSTD.x[ind_lin_pnt - 1];
+                    segStartY = m_AceLutSTD.y[ind_lin_pnt - 1];
                     int slp_temp = Slopes[ind_lin_pnt];
-                    int temp = slp_temp * (XAceLut - XACE_bound_low) + (1 << 10 - 1) >> 10;
+                    int temp = slp_temp * (XAceLut - segStartX) + (1 << 10 - 1) >> 10;
 
-                    Y_ypnt_lin = XACE_bound_upp + temp;
+                    Y_ypnt_lin = segStartY + temp;
                 }
                 else
                 {
@@ -2447,21 +2447,21 @@ namespace GfxUI
             // offset.
             if (m_videoQuality.sdSharpness.fValue > m_videoQuality.sdSharpness.fDefault)
             {
-                rangeNew = (double)(m_videoQuality.sdSharpness.fMax - m_videoQuality.sdSharpness.fDefault);
-                rangeOld = (double)(m_videoQuality.sdSharpness.fMax - m_videoQuality.sdSharpness.fDefault);
-                offset = (double)(m_videoQuality.sdSharpness.fValue - m_videoQuality.sdSharpness.fDefault);
-                ctrb = (double)m_videoQuality.sdSharpness.fDefault + offset * (rangeOld / rangeNew);
+                rangeNew = m_videoQuality.sdSharpness.fMax - m_videoQuality.sdSharpness.fDefault;
+                rangeOld = m_videoQuality.sdSharpness.fMax - m_videoQuality.sdSharpness.fDefault;
+                offset = m_videoQuality.sdSharpness.fValue - m_videoQuality.sdSharpness.fDefault;
+                ctrb = m_videoQuality.sdSharpness.fDefault + offset * (rangeOld / rangeNew);
             }
             else if (m_videoQuality.sdSharpness.fValue == m_videoQuality.sdSharpness.fDefault)
             {
-                ctrb = (double)m_videoQuality.sdSharpness.fDefault;
+                ctrb = m_videoQuality.sdSharpness.fDefault;
             }
             else if (m_videoQuality.sdSharpness.fValue < m_videoQuality.sdSharpness.fDefault)
             {
-                rangeNew = (double)(m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin);
-                rangeOld = (double)(m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin);
-                offset = (double)(m_videoQuality.sdSharpness.fValue - m_videoQuality.sdSharpness.fDefault);
-                ctrb = (double)m_videoQuality.sdSharpness.fDefault + offset * (rangeOld / rangeNew);
+                rangeNew = m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin;
+                rangeOld = m_videoQuality.sdSharpness.fDefault - m_videoQuality.sdSharpness.fMin;
+                offset = m_videoQuality.sdSharpness.fValue - m_videoQuality.sdSharpness.fDefault;
+                ctrb = m_videoQuality.sdSharpness.fDefault + offset * (rangeOld / rangeNew);
             }
 
             for (y = 1; y <= video_width; y++)
@@ -2677,7 +2677,7 @@ namespace GfxUI
             // Maps the slider value from 0..NoiseFactorMax (64) onto low..high with integer
             // division. For example, a value of 20 with range 0..32 gives 20*32/64 = 10. This
             // works as unsigned arithmetic, so high must not be below low.
-            return (uint)(low + ((x * (high - low)) / (NoiseFactorMax)));
+            return low + ((x * (high - low)) / (NoiseFactorMax));
         }
 
         /// <summary>
