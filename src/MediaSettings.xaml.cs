@@ -119,7 +119,7 @@ namespace GfxUI
                     {
                         // Zero only when the name equals the default entry exactly, case included,
                         // so a clash with the default entry is turned away as invalid data below.
-                        int selectedIndex = string.Compare(strNewProfileName,Utils.LoadResource("ProfileComboDefault"), false);
+                        int compareWithDefault = string.Compare(strNewProfileName,Utils.LoadResource("ProfileComboDefault"), false);
                         if (!IsSystemProfile(strNewProfileName))
                         {
                             // Within this branch the first test is always false, so the condition
@@ -128,7 +128,7 @@ namespace GfxUI
                             // from an existing one only by case is rejected.
                             if (((!IsMediaProfileNameWithCaseInversion(strNewProfileName)) ||
                                 (IsMediaProfileNameWithoutCaseInversion(strNewProfileName))) &&
-                                (selectedIndex != 0))
+                                (compareWithDefault != 0))
                             {
                                 
                                 // When the name came straight from the combo, the user is
@@ -178,9 +178,9 @@ namespace GfxUI
                                 GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                                     strMsg, Utils.LoadResource("ApplicationName"),
                                                                             GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
-                                // Zero is taken as the result of closing the Ok box, and the save
+                                // Cancel is taken as the result of closing the Ok box, and the save
                                 // is retried so the user can enter another name.
-                                if (0 == (int)result)
+                                if (GfxMessageBoxResult.Cancel == result)
                                 {
                                     ValidateAndCreateNewMediaProfile();
                                 }
@@ -189,7 +189,7 @@ namespace GfxUI
                         }
                         else
                         {
-                            //If they entered a name of a system profile, which we are now disabling the Save for the same. In that case, prompt to enter different name.
+                            // A built-in profile's name cannot be saved over; ask for another name.
                             string strMsg = Utils.LoadResource("ProfilesErrorInvalidOperation");
                             GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                                 strMsg, Utils.LoadResource("ApplicationName"),
@@ -197,7 +197,7 @@ namespace GfxUI
                             // Same retry rule as for invalid data: after the warning the save flow
                             // starts again and reaches the name dialog, since the combo still
                             // holds a built-in name.
-                            if (0 == (int)result)
+                            if (GfxMessageBoxResult.Cancel == result)
                             {
                                 ValidateAndCreateNewMediaProfile();
                             }
@@ -285,32 +285,32 @@ namespace GfxUI
                     // A new name that differs from the old one only in case is rejected as invalid
                     // data below rather than treated as a rename; for example renaming "Movie" to
                     // "MOVIE" is refused.
-                    bool bIsCaseInsensitive = strOldProfileName.Equals(strNewProfileName,
+                    bool bSameNameIgnoringCase = strOldProfileName.Equals(strNewProfileName,
                                         StringComparison.OrdinalIgnoreCase);
                     // This check is case-sensitive, unlike the case-insensitive clash checks.
                     bool isDefaultProfile = strNewProfileName.Equals(Utils.LoadResource("ProfileComboDefault"));
 
-                    //If they entered a name of a system profile, which we are now disabling the Save for the same. In that case, prompt to enter different name.
+                    // A profile cannot be renamed to a built-in profile's name; ask for another name.
                     if (IsSystemProfile(strNewProfileName))
                     {
                         string strMsg = Utils.LoadResource("ProfilesErrorInvalidOperation");
                         GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                             strMsg, Utils.LoadResource("ApplicationName"),
                                                                     GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
-                        if (0 == (int)result)
+                        if (GfxMessageBoxResult.Cancel == result)
                         {
                             ValidateAndRenameMediaProfile();
                         }
                     }
                     else if (((IsMediaProfileNameWithCaseInversion(strNewProfileName)) &&
                                 (!IsMediaProfileNameWithoutCaseInversion(strNewProfileName))) ||
-                                (bIsCaseInsensitive || isDefaultProfile))
+                                (bSameNameIgnoringCase || isDefaultProfile))
                     {
                         string strMsg = Utils.LoadResource("ProfilesErrorInvalidData");
                         GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                             strMsg, Utils.LoadResource("ApplicationName"),
                                                                     GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
-                        if (0 == (int)result)
+                        if (GfxMessageBoxResult.Cancel == result)
                         {
                             ValidateAndRenameMediaProfile();
                         }
@@ -664,9 +664,9 @@ namespace GfxUI
             {
                 ValidateAndCreateNewMediaProfile();
             }
-            catch (Exception eDel)
+            catch (Exception ex)
             {
-                Console.WriteLine(eDel.Message);
+                Console.WriteLine(ex.Message);
                 string strResource = Utils.LoadResource("ProfilesErrorAdd");
                 GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                     strResource , Utils.LoadResource("ApplicationName"),
@@ -683,9 +683,9 @@ namespace GfxUI
             {
                 ValidateAndRenameMediaProfile();
             }
-            catch (Exception eDel)
+            catch (Exception ex)
             {
-                Console.WriteLine(eDel.Message);
+                Console.WriteLine(ex.Message);
                 string strResource = Utils.LoadResource("ProfilesErrorRename");
                 GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner,
                                                     strResource, Utils.LoadResource("ApplicationName"),
@@ -707,16 +707,16 @@ namespace GfxUI
                     //To check the selected item is not the default item.
                     if (profileSelector.comboProfileSelector.Items.IndexOf(Utils.LoadResource("ProfileComboDefault")) != profileSelector.comboProfileSelector.SelectedIndex)
                     {
-                        bool bIsConfirmed = false;
-                        bool Cancel = false;
+                        bool bAskConfirmation = false;
+                        bool bDeleteConfirmed = false;
                         // The confirmation box appears only when profile warnings are on in
                         // preferences; with them off the delete goes ahead straight away.
                         if (wndParent.m_gfxFunc.m_builder.preferences.bEnableProfilesWarningMsgs)
                         {
-                            bIsConfirmed = true;
+                            bAskConfirmation = true;
                         }
 
-                        if (bIsConfirmed)
+                        if (bAskConfirmation)
                         {
                             GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(
                                                                             (GCPAMainWindow)Application.Current.MainWindow, 
@@ -727,13 +727,12 @@ namespace GfxUI
                                                                             GfxMessageBoxButton.YesNo, false, 0);
                             if (GfxMessageBoxResult.Yes == result)
                             {
-                                // Despite its name, this flag means the user confirmed the delete
-                                // with Yes.
-                                Cancel = true;
+                                // The user confirmed the delete with Yes.
+                                bDeleteConfirmed = true;
                             }
                         }
 
-                        if (!bIsConfirmed || Cancel)
+                        if (!bAskConfirmation || bDeleteConfirmed)
                         {
                             try
                             {

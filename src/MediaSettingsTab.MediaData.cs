@@ -626,11 +626,11 @@ namespace GfxUI
                         // uses sample 1.
                         if (!Utils.LoadResource("MediaSample1").Equals(""))
                         {
-                            LoadLivePreviewBitmaps(0);//load new images
+                            LoadLivePreviewBitmaps((uint)LIVE_PREVIEW_IMAGES.IMAGE_1);//load new images
                         }
 
 
-                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = 0;
+                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = (int)LIVE_PREVIEW_IMAGES.IMAGE_1;
                         UpdateMediaBitmap();
 
                         try
@@ -658,11 +658,11 @@ namespace GfxUI
 
                         if (!Utils.LoadResource("MediaSample2").Equals(""))
                         {
-                            LoadLivePreviewBitmaps(1);//load new images
+                            LoadLivePreviewBitmaps((uint)LIVE_PREVIEW_IMAGES.IMAGE_2);//load new images
                         }
 
 
-                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = 1;
+                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = (int)LIVE_PREVIEW_IMAGES.IMAGE_2;
                         UpdateMediaBitmap();
                         try
                         {
@@ -685,10 +685,10 @@ namespace GfxUI
                         CalculateLPWindowAndImageSize();//calculate height and width on current settings
                         if (!Utils.LoadResource("MediaSample1").Equals(""))
                         {
-                            LoadLivePreviewBitmaps(0);//load new images
+                            LoadLivePreviewBitmaps((uint)LIVE_PREVIEW_IMAGES.IMAGE_1);//load new images
                         }
 
-                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = 0;
+                        livePreviewWindow.cmbBoxLivePreviewSampleImages.SelectedIndex = (int)LIVE_PREVIEW_IMAGES.IMAGE_1;
                         UpdateMediaBitmap();
                         try
                         {

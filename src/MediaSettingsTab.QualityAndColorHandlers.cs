@@ -153,7 +153,7 @@ namespace GfxUI
             iCurrentTab = (uint)MEDIA_PAGE.MEDIA_IMAGE_ENHANCEMENT_PAGE;
 
             float fLocalSdDenoiseLumaValue = (float)m_MediaData.cQuality.sdDenoiseLuma.fValue;
-            float fsdDenoiseLumaValue = (float)sliderMediaQualityDenoise.Value;
+            float fSliderValue = (float)sliderMediaQualityDenoise.Value;
             float fsdDenoiseLumaAndChromaValue = (float)m_MediaData.cQuality.sdDenoiseLumaAndChroma.fValue;
 
             if (false == bQualityInit)
@@ -162,7 +162,7 @@ namespace GfxUI
                 // unlike the other quality handlers, which call it every time.
                 if (0 == m_MediaData.cQuality.uiNoiseReductionType)
                 {
-                    if (fLocalSdDenoiseLumaValue != fsdDenoiseLumaValue)
+                    if (fLocalSdDenoiseLumaValue != fSliderValue)
                     {
                         m_MediaData.cQuality.sdDenoiseLuma.fValue = sliderMediaQualityDenoise.Value;
                         SetMediaData();
@@ -180,7 +180,7 @@ namespace GfxUI
                 {
                     // In luma and chroma mode both stored values take the slider value, so
                     // switching back to luma keeps the level the user just chose.
-                    if (fsdDenoiseLumaAndChromaValue != fsdDenoiseLumaValue)
+                    if (fsdDenoiseLumaAndChromaValue != fSliderValue)
                     {
                         m_MediaData.cQuality.sdDenoiseLuma.fValue = sliderMediaQualityDenoise.Value;
                         m_MediaData.cQuality.sdDenoiseLumaAndChroma.fValue = sliderMediaQualityDenoise.Value;

@@ -16,7 +16,7 @@ namespace GfxUI
         /// </summary>
         private void serviceColorRestoreDefault()
         {
-            iCurrentTab = 0;
+            iCurrentTab = (uint)MEDIA_PAGE.MEDIA_COLOR_CONTROL_PAGE;
             // Restore default
             m_MediaData.cColor.cbVideoColor.bEnabled = m_MediaData.cColor.cbVideoColor.bDefault;
             m_MediaData.cColor.cbTotalColorCorrection.bEnabled = m_MediaData.cColor.cbTotalColorCorrection.bDefault;
@@ -318,15 +318,13 @@ namespace GfxUI
             {
                 // Example: with min 0.11, max 0.75 and value 0.43, (0.43 - 0.11) * 100 / 0.64 =
                 // 50, so the slider lands at 50.
-                double temp = (m_MediaData.cScaling.sdHLinearRegion.fValue - m_MediaData.cScaling.sdHLinearRegion.fMin) * 100 / (m_MediaData.cScaling.sdHLinearRegion.fMax - m_MediaData.cScaling.sdHLinearRegion.fMin);
-                sliderMediaScalingHorizontal.Value = MediaUtils.round(temp);
+                sliderMediaScalingHorizontal.Value = MediaUtils.round(((m_MediaData.cScaling.sdHLinearRegion.fValue - m_MediaData.cScaling.sdHLinearRegion.fMin) * 100 / (m_MediaData.cScaling.sdHLinearRegion.fMax - m_MediaData.cScaling.sdHLinearRegion.fMin)));
             }
             catch (Exception) { sliderMediaScalingHorizontal.Value = 0; }
 
             try
             {
-                double temp = (m_MediaData.cScaling.sdNonLinearCrop.fValue - m_MediaData.cScaling.sdNonLinearCrop.fMin) * 100 / (m_MediaData.cScaling.sdNonLinearCrop.fMax - m_MediaData.cScaling.sdNonLinearCrop.fMin);
-                sliderMediaScalingDistortion.Value = MediaUtils.round(temp);
+                sliderMediaScalingDistortion.Value = MediaUtils.round(((m_MediaData.cScaling.sdNonLinearCrop.fValue - m_MediaData.cScaling.sdNonLinearCrop.fMin) * 100 / (m_MediaData.cScaling.sdNonLinearCrop.fMax - m_MediaData.cScaling.sdNonLinearCrop.fMin)));
             }
             catch (Exception) { sliderMediaScalingDistortion.Value = 0; }
 
@@ -617,7 +615,7 @@ namespace GfxUI
         /// 0–64, sharpness 0–256, brightness -100–100, contrast 0–10, hue -180–180, saturation
         /// 0–10, and the scaling ranges below.
         /// </summary>
-        private void test()
+        private void FillMediaDataWithFixedCaps()
         {
             /**** Quality page ****/
             // Denoise

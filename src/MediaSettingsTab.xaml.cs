@@ -309,28 +309,28 @@ namespace GfxUI
             {
                 foreach (string systemProfile in wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles)
                 {
-                    string resourceKey = "";
+                    string displayName = "";
                     if (systemProfile.Equals("Brighten Movie"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileBrightenMovie");
+                        displayName = Utils.LoadResource("MediaColorProfileBrightenMovie");
                     }
                     else if (systemProfile.Equals("Darken Movie"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileDarkenMovie");
+                        displayName = Utils.LoadResource("MediaColorProfileDarkenMovie");
                     }
                     else if (systemProfile.Equals("Default Profile"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileDefault");
+                        displayName = Utils.LoadResource("MediaColorProfileDefault");
                     }
                     else if (systemProfile.Equals("Vivid Colors"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileVividColors");
+                        displayName = Utils.LoadResource("MediaColorProfileVividColors");
                     }
                     else
                     {
-                        resourceKey = systemProfile;
+                        displayName = systemProfile;
                     }
-                    if (profileName.Equals(resourceKey))
+                    if (profileName.Equals(displayName))
                     {
                         bRetValue = true;
                     }
@@ -350,28 +350,28 @@ namespace GfxUI
             {
                 foreach (string systemProfile in wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles)
                 {
-                    string resourceKey = "";
+                    string displayName = "";
                     if (systemProfile.Equals("Brighten Movie"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileBrightenMovie");
+                        displayName = Utils.LoadResource("MediaColorProfileBrightenMovie");
                     }
                     else if (systemProfile.Equals("Darken Movie"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileDarkenMovie");
+                        displayName = Utils.LoadResource("MediaColorProfileDarkenMovie");
                     }
                     else if (systemProfile.Equals("Default Profile"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileDefault");
+                        displayName = Utils.LoadResource("MediaColorProfileDefault");
                     }
                     else if (systemProfile.Equals("Vivid Colors"))
                     {
-                        resourceKey = Utils.LoadResource("MediaColorProfileVividColors");
+                        displayName = Utils.LoadResource("MediaColorProfileVividColors");
                     }
                     else
                     {
-                        resourceKey = systemProfile;
+                        displayName = systemProfile;
                     }
-                    if (profileName.Equals(resourceKey, StringComparison.OrdinalIgnoreCase))
+                    if (profileName.Equals(displayName, StringComparison.OrdinalIgnoreCase))
                     {
                         bRetValue = true;
                     }
@@ -394,8 +394,7 @@ namespace GfxUI
                 {
                     // The third argument true makes Compare ignore case using the current culture,
                     // unlike the ordinal comparison used for presets.
-                    int cmprisonResult = string.Compare(profileName, userProfile, true);
-                    if (0 == cmprisonResult)
+                    if (0 == string.Compare(profileName, userProfile, true))
                     {
                         bRetValue = true;
                     }
@@ -407,8 +406,7 @@ namespace GfxUI
             }
             if (false == bRetValue)
             {
-                int cmprisonResult = string.Compare(profileName, Utils.LoadResource("ProfileComboDefault"), true);
-                if (0 == cmprisonResult)
+                if (0 == string.Compare(profileName, Utils.LoadResource("ProfileComboDefault"), true))
                 {
                     bRetValue = true;
                 }
@@ -439,8 +437,7 @@ namespace GfxUI
             }
             if (false == bRetValue)
             {
-                int cmprisonResult = string.Compare(profileName, Utils.LoadResource("ProfileComboDefault"), false);
-                if (0 == cmprisonResult)
+                if (0 == string.Compare(profileName, Utils.LoadResource("ProfileComboDefault"), false))
                 {
                     bRetValue = true;
                 }

@@ -77,7 +77,7 @@ namespace GfxUI
             // nothing.
             if (wndParent != null && wndParent.m_gfxFunc.m_builder.profilesList != null)
             {
-                wndParent.m_gfxFunc.m_builder.profilesList.ProfileCategory = (ServiceLibrary.Utils.CUI_PROFILE_CATEGORY)Utils.CUI_PROFILE_CATEGORY.PROFILE_CATEGORY_MEDIA;
+                wndParent.m_gfxFunc.m_builder.profilesList.ProfileCategory = Utils.CUI_PROFILE_CATEGORY.PROFILE_CATEGORY_MEDIA;
                 wndParent.m_gfxFunc.m_builder.profilesList.IsServiceReq = 1;
                 wndParent.m_gfxFunc.m_builder.profilesList.ProfilesListInstance = wndParent.m_gfxFunc.m_builder.profilesList;
             }
@@ -245,7 +245,7 @@ namespace GfxUI
             // The choice is stored as a DWORD 1 or 0 under HKCU, so it survives a restart.
             // UpdateLivePreviewCheckBoxState reads it back.
             bShowLivePreviewWindow = true;
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", (int)Convert.ToInt32(bShowLivePreviewWindow), RegistryValueKind.DWord);
+            Registry.SetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", Convert.ToInt32(bShowLivePreviewWindow), RegistryValueKind.DWord);
             
         }
 
@@ -254,7 +254,7 @@ namespace GfxUI
             // Unchecking hides the window but does not close it, so it can be shown again without
             // being rebuilt.
             bShowLivePreviewWindow = false;
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", (int)Convert.ToInt32(bShowLivePreviewWindow), RegistryValueKind.DWord);
+            Registry.SetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", Convert.ToInt32(bShowLivePreviewWindow), RegistryValueKind.DWord);
             if (livePreviewWindow != null)
             {
                 livePreviewWindow.Hide();
@@ -544,7 +544,7 @@ namespace GfxUI
         {
             // If the value is missing, the default of 1 is used, so the preview checkbox starts
             // checked.
-            object tempRigVal = Registry.GetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", (int)1);
+            object tempRigVal = Registry.GetValue("HKEY_CURRENT_USER\\Software\\Intel\\Display\\igfxcui\\Media", "EnableLivePreview", 1);
             bool enableOrNot = Convert.ToBoolean(tempRigVal);
             // Only the current tab's checkbox is set. The other tabs catch up when they are
             // selected.
@@ -781,8 +781,7 @@ namespace GfxUI
                         // The settings are cloned so the algorithm works on a snapshot. Later
                         // changes to m_MediaData do not affect a pass that is already running.
                         m_Color.m_videoColor = (SrvMediaData.videoColor)m_MediaData.cColor.Clone();
-                        //Bug 26011: Media Tab: Media tab is not taking effect after uncheck total color correction
-                        // For Total Color correction Algorithm, we need to apply stde algorithm at first
+                        // Total colour correction needs the skin map, so the STDE pass runs first.
                         if (m_Color.m_videoColor.cbTotalColorCorrection.bEnabled == true)
                         {
                             // With total color correction enabled, the stde state is set up,
@@ -797,7 +796,6 @@ namespace GfxUI
                             m_Quality.ModifyBitmap();
                             m_Quality.m_videoQuality = null;
                         }
-                        //end of Bug 26011                          
 
                         m_Color.Inbitmap = new System.Drawing.Bitmap(InColorbmp);//get the image to be processed
 
