@@ -189,8 +189,8 @@ namespace GfxUI
                     break;
                 case 2:
                     // The cast to object makes this a reference comparison against the string
-                    // returned by LoadResource. The comparison at line 905 compares string values
-                    // instead.
+                    // returned by LoadResource. comboMediaISOptions_SelectionChanged compares string
+                    // values instead.
                     if (cbMediaISOptions.SelectedItem == (object)Utils.LoadResource("MediaDriverSettings"))
                     {
                         if (bLoad180x180Image)
