@@ -32,7 +32,7 @@ namespace GfxUI
             instanceColor.IsServiceReq = 2;
             instanceColor.IsHLSServiceReq = 2;
             colorData.IsServiceReq = 2;
-            RotationScalingData.IsServiceReq = 0;
+            RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
             // Needs a device selected in comboColorDeviceSelector, because its index addresses
             // LastcolorData.colors.
             LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].Hue = instanceColor.Hue;
@@ -79,7 +79,7 @@ namespace GfxUI
             instanceColor.IsServiceReq = 2;
             instanceColor.IsHLSServiceReq = 2;
             colorData.IsServiceReq = 2;
-            RotationScalingData.IsServiceReq = 0;
+            RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
             LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].Saturation = instanceColor.Saturation;
 
             dspSettings.DisplayInstance = dspSettings;
@@ -111,11 +111,9 @@ namespace GfxUI
             }
 
             // Reset gamutflag
-            if (instanceColor.gamutExpansion != null && ((CheckBoxFeature)instanceColor.gamutExpansion).bSupported == true)
+            if (instanceColor.gamutExpansion != null && instanceColor.gamutExpansion.bSupported == true)
             {
-                // 5 is the level that EnableOrDisableRestoreDefaults treats as the default; keep
-                // both in step.
-                instanceColor.gamutExpansion.GamutExpansionLevel = 5;
+                instanceColor.gamutExpansion.GamutExpansionLevel = CColor.GAMUTEXPANSIONDEFAULT;
                 LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].gamutExpansion.GamutExpansionLevel = instanceColor.gamutExpansion.GamutExpansionLevel;
             }
 
@@ -123,7 +121,7 @@ namespace GfxUI
             instanceColor.IsHLSServiceReq = 2;
             instanceColor.IsWGServiceReq = 2;
             colorData.IsServiceReq = 2;
-            RotationScalingData.IsServiceReq = 0;
+            RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 
             // Reset UI Values to defaults. Service call and ColorData Update happens in the respective slider event handler.
             dspSettings.DisplayInstance = dspSettings;
@@ -139,7 +137,7 @@ namespace GfxUI
                 sliderDisplaySaturation.Value = instanceColor.Saturation.I32DefaultValue;
             }
 
-            if (instanceColor.gamutExpansion != null && ((CheckBoxFeature)instanceColor.gamutExpansion).bSupported == true)
+            if (instanceColor.gamutExpansion != null && instanceColor.gamutExpansion.bSupported == true)
             {
                 sliderColorProcessing.Value = (double)instanceColor.gamutExpansion.GamutExpansionLevel;
             }
@@ -179,11 +177,11 @@ namespace GfxUI
                     btnColorRestoreDefaults.IsEnabled = false;
             }
 
-            if (instanceColor.gamutExpansion != null && ((CheckBoxFeature)instanceColor.gamutExpansion).bSupported == true)
+            if (instanceColor.gamutExpansion != null && instanceColor.gamutExpansion.bSupported == true)
             {
-                // Any gamut expansion level other than 5 keeps the button enabled, even when every
-                // other control is at its default.
-                if (instanceColor.gamutExpansion.GamutExpansionLevel != 5)
+                // Any gamut expansion level other than the default keeps the button enabled, even
+                // when every other control is at its default.
+                if (instanceColor.gamutExpansion.GamutExpansionLevel != CColor.GAMUTEXPANSIONDEFAULT)
                     btnColorRestoreDefaults.IsEnabled = true;
             }
         }
@@ -291,8 +289,8 @@ namespace GfxUI
                     UpdateDisplayProfilesCombo();
                     if (0 < profileSelector.comboProfileSelector.Items.Count)
                     {
-                        // It comes to take last selected profile. But the last selected Profile may have removed if the user switch from 'Mux' 
-                        // to 'Dedicated' option. To resolve this issue select the 'Default' entry in the profile combo.                
+                        // The last selected profile may be gone (e.g. after switching from 'Mux' to 'Dedicated'),
+                        // so 'Default' is selected when it is the only entry or was the last selection.
                         if (1 == profileSelector.comboProfileSelector.Items.Count || LastSelectedDisplayProfileName == GfxUI.Utils.LoadResource("ProfileComboDefault"))
                             profileSelector.comboProfileSelector.SelectedIndex = profileSelector.comboProfileSelector.Items.IndexOf(GfxUI.Utils.LoadResource("ProfileComboDefault"));
                         else if(LastSelectedDisplayProfileName != null)
@@ -334,7 +332,7 @@ namespace GfxUI
                 userProfiles = wndParent.m_gfxFunc.m_builder.profilesList.userProfiles;
                 systemProfiles = wndParent.m_gfxFunc.m_builder.profilesList.systemProfiles;
 
-                string s = GfxUI.Utils.LoadResource("ProfileComboDefault");
+                string defaultProfileName = GfxUI.Utils.LoadResource("ProfileComboDefault");
 
                 // remove any user profiles that have caputured the "Default" name
                 if (userProfiles != null)
@@ -344,9 +342,9 @@ namespace GfxUI
                     // Only the first match is removed, and systemProfiles is not fetched again.
                     for (int i = 0; i < userProfiles.GetLength(0); i++)
                     {
-                        if (userProfiles[i].CompareTo(s) == 0)
+                        if (userProfiles[i].CompareTo(defaultProfileName) == 0)
                         {
-                            DeleteProfile(s);
+                            DeleteProfile(defaultProfileName);
                             wndParent.m_gfxFunc.m_builder.profilesList.ProfileCategory = (ServiceLibrary.Utils.CUI_PROFILE_CATEGORY)0;
                             wndParent.m_gfxFunc.m_builder.profilesList.IsServiceReq = 1;
                             wndParent.m_gfxFunc.m_builder.profilesList.ProfilesListInstance = wndParent.m_gfxFunc.m_builder.profilesList;
@@ -368,7 +366,7 @@ namespace GfxUI
                 // even when there are no profiles.
                 comboBoxContents = new string[lengthUserProfiles + lengthSystemProfiles + 1];
 
-                comboBoxContents[0] = s;
+                comboBoxContents[0] = defaultProfileName;
 
                 if (lengthUserProfiles != 0 || lengthSystemProfiles != 0)
                 {
@@ -388,8 +386,7 @@ namespace GfxUI
                 {                    
                     // Any exception from emptying, fetching or refilling is shown to the user as
                     // the full exception text.
-                    int profilesIndex = profileSelector.comboProfileSelector.Items.Count;
-                    if (profilesIndex > 0)
+                    if (profileSelector.comboProfileSelector.Items.Count > 0)
                     {
                         do
                         {
@@ -512,11 +509,11 @@ namespace GfxUI
             CProfilesData profilesData = new CProfilesData();
 
             wndParent.m_gfxFunc.m_builder.profilesData.profileName = profileName;
-            wndParent.m_gfxFunc.m_builder.profilesData.uiProfileCategory = 0;
+            wndParent.m_gfxFunc.m_builder.profilesData.uiProfileCategory = (uint)ServiceLibrary.CGDIBuilder.PROFILE_CATEGORY.PROF_CAT_DISPLAY;
             wndParent.m_gfxFunc.m_builder.profilesData.uiProfileOps = 1;
 
             if (IsUserProfile(profileName))
-                wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.uiProfilePreference = 1;
+                wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.uiProfilePreference = (uint)ServiceLibrary.CDisplayConfig.PROFILETYPE_PREFERENCE.DISPLAY_PROFILE_USER;
             else if (IsSystemProfile(profileName))
                 wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.uiProfilePreference = 0;
             wndParent.m_gfxFunc.m_builder.profilesData.IsServiceReq = 1;
@@ -599,13 +596,13 @@ namespace GfxUI
                                 }
                             }
 
-                            // Aspect option 8 is the value that shows the custom scaling sliders.
+                            // Only AR_STRETCHEDFULL shows the custom scaling sliders.
                             // If the DisplayScaling resource is empty, both scaling groups are
                             // hidden instead.
-                            if (8 == profilesData.displaySettings.sysConfig.DispCfg[selectedDeviceIndex].Scaling.u32AspectOption)
+                            if ((uint)ServiceLibrary.CDisplayConfig.enumScalingType.AR_STRETCHEDFULL == profilesData.displaySettings.sysConfig.DispCfg[selectedDeviceIndex].Scaling.u32AspectOption)
                             {
-                                string isDevicePlugged = GfxUI.Utils.LoadResource("DisplayScaling");
-                                if (isDevicePlugged.Length > 0)
+                                string displayScalingLabel = GfxUI.Utils.LoadResource("DisplayScaling");
+                                if (displayScalingLabel.Length > 0)
                                 {
                                     grpCustomScaling.Visibility = Visibility.Visible;
                                     sliderHorizontalScaling.Value = profilesData.displaySettings.sysConfig.DispCfg[selectedDeviceIndex].Scaling.u32DevCurrentXX;
@@ -675,7 +672,7 @@ namespace GfxUI
                         instanceColor.IsServiceReq = 2;
                         instanceColor.IsHLSServiceReq = 2;
                         colorData.IsServiceReq = 2;
-                        RotationScalingData.IsServiceReq = 0;
+                        RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 
                         //Also update the service
                         this.dspSettings.DisplayInstance = dspSettings;

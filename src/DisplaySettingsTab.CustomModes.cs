@@ -365,7 +365,7 @@ namespace GfxUI
             this.textboxCustomModeVerScanRate.Text = CustomModeData.AdvCustomMode.AdvMode.DVScanRate.ToString(Thread.CurrentThread.CurrentCulture);
             this.textboxCustomModeHorTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32HTotal.ToString(CultureInfo.InvariantCulture);
             this.textboxCustomModeVerTotal.Text = CustomModeData.AdvCustomMode.AdvMode.U32VTotal.ToString(CultureInfo.InvariantCulture);
-            this.chkAdvInterlaced.IsChecked = Convert.ToBoolean(CustomModeData.AdvCustomMode.AdvMode.BScanType);
+            this.chkAdvInterlaced.IsChecked = CustomModeData.AdvCustomMode.AdvMode.BScanType;
 
 
             IsCMUpdateInprogress = false;
@@ -491,25 +491,25 @@ namespace GfxUI
         /// </summary>
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
         {
-            int flag = 0;
+            int allowSeparators = 0;
             if (e.OriginalSource.Equals(this.textboxCustomModeVerScanRate))
-                flag = 1;
+                allowSeparators = 1;
             // Marking the event handled discards the typed text, so only digits reach any text box
             // on this tab. The vertical scan rate box also accepts the separator keystrokes.
-            e.Handled = !AreAllValidNumericChars(e.Text, flag);
+            e.Handled = !AreAllValidNumericChars(e.Text, allowSeparators);
             base.OnPreviewTextInput(e);
         }
 
         /// <summary>
         /// Returns true when every character in str is a digit, and also for an empty str. When
-        /// flag is 1, a str equal to the current culture's currency decimal or group separator is
+        /// allowSeparators is 1, a str equal to the current culture's currency decimal or group separator is
         /// accepted as a whole. A single compose such as "5," is still rejected.
         /// </summary>
-        private bool AreAllValidNumericChars(string str, int flag)
+        private bool AreAllValidNumericChars(string str, int allowSeparators)
         {
             bool ret = true;
 
-            if (flag == 1 &&
+            if (allowSeparators == 1 &&
                 (str == System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator |
                 str == System.Globalization.NumberFormatInfo.CurrentInfo.CurrencyGroupSeparator))
             {
@@ -683,9 +683,6 @@ namespace GfxUI
                     // decimal separator is expected. OnPreviewTextInput lets separator keystrokes
                     // into this box only.
                     CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(this.textboxCustomModeVerScanRate.Text, Thread.CurrentThread.CurrentCulture);
-                    // Converts the value just parsed a second time. The result is the same double,
-                    // so dropping this line changes no stored value.
-                    CustomModeData.AdvCustomMode.AdvMode.DVScanRate = Convert.ToDouble(CustomModeData.AdvCustomMode.AdvMode.DVScanRate, Thread.CurrentThread.CurrentCulture);
                 }
                 else
                 {

@@ -25,8 +25,8 @@ namespace GfxUI
             int actual_mode_x_found = -1;
             int actual_mode_xy_found = -1;
             int actual_mode_xyc_found = -1;
-            int actual_mode_xywcr_found = -1;
-            int actual_mode_xywcrr_found = -1;
+            int scalingOptionIndex = -1;
+            int rotationOptionIndex = -1;
             // Stays 0 unless the device-ID search below finds the target device in curTopology.
             int currentpath = 0;                      /* Take first path as default*/
             int iCounter1 = 0;
@@ -116,7 +116,7 @@ namespace GfxUI
                     }
                     // -1 when the current scaling is not among the options this mode supports. It
                     // is handled below by taking the first option.
-                    actual_mode_xywcr_found = _scalingOptions.IndexOf(ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation);
+                    scalingOptionIndex = _scalingOptions.IndexOf(ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation);
 
                     // ROTATION match
                     List<UInt32> _rotationOptions = new List<uint>();
@@ -125,12 +125,12 @@ namespace GfxUI
                         if (sp.IsSupported(ResolutionData.GraphicsModes.SortedModeList[actual_mode_x_found].ModeInfo[actual_mode_xy_found].SupportedRotation))
                             _rotationOptions.Add(sp.u32Value);
                     }
-                    actual_mode_xywcrr_found = _rotationOptions.IndexOf(ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation);
+                    rotationOptionIndex = _rotationOptions.IndexOf(ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation);
 
                     // Step 1 ends only when resolution, rate and colour depth were all found.
                     if ((actual_mode_xyc_found != -1 && actual_mode_xy_found != -1 && actual_mode_x_found != -1))
                     {
-                        if (actual_mode_xywcr_found == -1)
+                        if (scalingOptionIndex == -1)
                         {
                             if (_scalingOptions.Count > 0)
                             {
@@ -146,7 +146,7 @@ namespace GfxUI
                                 }
                             }
                         }
-                        if (actual_mode_xywcrr_found == -1)
+                        if (rotationOptionIndex == -1)
                         {
                             // Index 0 is taken without checking the count, so this assumes every
                             // mode supports at least one rotation in RotationStrings.
@@ -162,8 +162,8 @@ namespace GfxUI
                 actual_mode_x_found = -1;
                 actual_mode_xy_found = -1;
                 actual_mode_xyc_found = -1;
-                actual_mode_xywcr_found = -1;
-                actual_mode_xywcrr_found = -1;
+                scalingOptionIndex = -1;
+                rotationOptionIndex = -1;
 
                 #region 1 - Matching TargetDeviceid in curTopo and selTopo path
                 // 1. Check if target device can be mapped to same path and preserve current mode - can be if clone and extended switched
@@ -399,10 +399,9 @@ namespace GfxUI
                 // If still not found, take the first mode
                 if (comboScaling.SelectedIndex == -1)
                 {
-                    // The first item is taken whatever it is. The variable name does not mean it
-                    // is panning.
-                    GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem _panning = _items[0];
-                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation = Convert.ToUInt16(((Utils.CIntStringPair)_panning.ItemObj).u32Value);
+                    // The first item is taken whatever it is.
+                    GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem firstItem = _items[0];
+                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16Compensation = Convert.ToUInt16(((Utils.CIntStringPair)firstItem.ItemObj).u32Value);
                     comboScaling.SelectedIndex = 0;
                 }
             }
@@ -482,7 +481,7 @@ namespace GfxUI
                                 // continue skips just this rotation value, not the whole loop.
                                 if(ResolutionData.selTopology.bIsIDDCRotSupported && comboDisplayDeviceSelector.SelectedIndex > 0 && ResolutionData.selTopology.OpMode.IsClone)
                                 {
-                                    if(ResolutionData.selTopology.PathInfo[0].currentMode.U16Rotation != 0 && (int)ADL_DISPLAY_ROTATION.ROTATION_180 != ResolutionData.selTopology.PathInfo[0].currentMode.U16Rotation)
+                                    if(ResolutionData.selTopology.PathInfo[0].currentMode.U16Rotation != (int)ADL_DISPLAY_ROTATION.ROTATION_000 && (int)ADL_DISPLAY_ROTATION.ROTATION_180 != ResolutionData.selTopology.PathInfo[0].currentMode.U16Rotation)
                                     {
                                         continue;
                                     }
@@ -535,8 +534,8 @@ namespace GfxUI
                 // back to the path so the stored mode stays valid.
                 if (comboRotation.SelectedIndex == -1)
                 {
-                    GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem _panning = _items[0];
-                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation = Convert.ToUInt16(((Utils.CIntStringPair)_panning.ItemObj).u32Value);
+                    GfxUI.Resources.UserControls.DisplaySettingCustomComboBoxItem firstRotationItem = _items[0];
+                    ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation = Convert.ToUInt16(((Utils.CIntStringPair)firstRotationItem.ItemObj).u32Value);
                     comboRotation.SelectedIndex = 0;
                 }
 
@@ -606,8 +605,7 @@ namespace GfxUI
                 if (0 != ((1 << i) & PixelFormats))
                 {
                     ColorDepthOptions.Add(Convert.ToUInt16(4 << i));
-                    string cdstr = string.Format(System.Globalization.CultureInfo.CurrentUICulture, Utils.LoadResource("bppFormat"), Convert.ToUInt16(4 << i));
-                    comboColorDepth.Items.Add(cdstr);
+                    comboColorDepth.Items.Add(string.Format(System.Globalization.CultureInfo.CurrentUICulture, Utils.LoadResource("bppFormat"), Convert.ToUInt16(4 << i)));
                 }
             }
 
@@ -919,13 +917,13 @@ namespace GfxUI
                 DeviceOptions[k].Clear();
                 combos[k].Items.Clear();
             }
-            int v = DeviceData.AvailableConfigs.GetIndexOf(ResolutionData.selTopology.OpMode.ViewType);
-            if (-1 != v)
+            int viewTypeIndex = DeviceData.AvailableConfigs.GetIndexOf(ResolutionData.selTopology.OpMode.ViewType);
+            if (-1 != viewTypeIndex)
             {
-                int m = DeviceData.AvailableConfigs.AvailableViewTypesList[v].GetIndexOf((ushort)count);
-                if (-1 != m)
+                int activeCountIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[viewTypeIndex].GetIndexOf((ushort)count);
+                if (-1 != activeCountIndex)
                 {
-                    foreach (var view in DeviceData.AvailableConfigs.AvailableViewTypesList[v].AvailableViewsList[m].ViewList)
+                    foreach (var view in DeviceData.AvailableConfigs.AvailableViewTypesList[viewTypeIndex].AvailableViewsList[activeCountIndex].ViewList)
                     {
                         for (int k = 0; k < count && k < combos.Length; k++)
                         {
@@ -1018,7 +1016,7 @@ namespace GfxUI
             }
             IsInternalUpdate = bInternalUpdate;
             ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
-            DeviceData.IsServiceReq = 2;
+            DeviceData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
             UpdateDirtyBitForDisplayProfiles(true);
         }
 

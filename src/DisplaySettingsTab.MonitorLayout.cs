@@ -77,8 +77,8 @@ namespace GfxUI
                     // ScaleFactor. For example, 1920 at scale 10 is 192 units.
                     adap1Monitors[j].RealRect = new Rect(positionRect.X, positionRect.Y, positionRect.Width, positionRect.Height);
                     adap1Monitors[j].Draggable = true;
-                    adap1Monitors[j].OrderIndex = (uint)j;
-                    adap1Monitors[j].Identity = ((uint)(j + 1)).ToString(CultureInfo.InvariantCulture);
+                    adap1Monitors[j].OrderIndex = j;
+                    adap1Monitors[j].Identity = (j + 1).ToString(CultureInfo.InvariantCulture);
                     // Passed unchanged to MonitorControl.
                     adap1Monitors[j].SnapTolerance = 3;
                     adap1Monitors[j].ToolTip = Utils.GetDeviceDisplayStrings(DeviceData.CurConfig.ConfigElements.Devices[j].U32DeviceID);
@@ -88,7 +88,7 @@ namespace GfxUI
 
                     Canvas.SetLeft(adap1Monitors[j], adap1Monitors[j].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[j], adap1Monitors[j].RealRect.Top / ScaleFactor);
-                    adap1Monitors[j].PositionChanged += monitor2_PositionChanged;
+                    adap1Monitors[j].PositionChanged += monitor_PositionChanged;
                     adap1Monitors[j].DragCompleted += monitor_DragCompleted;
                     adap1Monitors[j].MouseEnter += monitor_mouseEnter;
                     adap1Monitors[j].MouseLeave += monitor_mouseLeave;
@@ -194,8 +194,8 @@ namespace GfxUI
                     // the stacking loop above only changes the stored data.
                     adap1Monitors[j].RealRect = new Rect(profilesData.displaySettings.sysConfig.DispCfg[j].Position.ILeft, profilesData.displaySettings.sysConfig.DispCfg[j].Position.ITop, DeviceData.PositionData[j].Width, DeviceData.PositionData[j].Height);
                     adap1Monitors[j].Draggable = true;
-                    adap1Monitors[j].OrderIndex = (uint)j;
-                    adap1Monitors[j].Identity = ((uint)(j + 1)).ToString(CultureInfo.InvariantCulture);
+                    adap1Monitors[j].OrderIndex = j;
+                    adap1Monitors[j].Identity = (j + 1).ToString(CultureInfo.InvariantCulture);
                     adap1Monitors[j].SnapTolerance = 3;
                     adap1Monitors[j].ToolTip = Utils.GetDeviceDisplayStrings(DeviceData.CurConfig.ConfigElements.Devices[j].U32DeviceID);
 
@@ -204,7 +204,7 @@ namespace GfxUI
 
                     Canvas.SetLeft(adap1Monitors[j], adap1Monitors[j].RealRect.Left / ScaleFactor);
                     Canvas.SetTop(adap1Monitors[j], adap1Monitors[j].RealRect.Top / ScaleFactor);
-                    adap1Monitors[j].PositionChanged += monitor2_PositionChanged;
+                    adap1Monitors[j].PositionChanged += monitor_PositionChanged;
                     adap1Monitors[j].DragCompleted += monitor_DragCompleted;
                     adap1Monitors[j].MouseEnter += monitor_mouseEnter;
                     adap1Monitors[j].MouseLeave += monitor_mouseLeave;
@@ -321,7 +321,7 @@ namespace GfxUI
             MonitorControl movedMonitor = sender as MonitorControl;
             Recalculate(movedMonitor);
             // Marks that a position change is waiting to be applied.
-            DeviceData.IsServiceReq = 0x02;
+            DeviceData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 
             SetPositionWindowState(movedMonitor, MonitorState.SELECTED_FOCUS);
         }
@@ -371,7 +371,7 @@ namespace GfxUI
                 Canvas.GetTop(MovedMonitor));
             // Raised by hand because tiles moved by code do not raise PositionChanged, and
             // DeviceData.PositionData must match the final layout.
-            monitor2_PositionChanged(MovedMonitor, args);
+            monitor_PositionChanged(MovedMonitor, args);
             
         }
 
@@ -758,7 +758,7 @@ namespace GfxUI
         }
         
         // Called when a position changed event occurs.
-        private void monitor2_PositionChanged(object sender, MonitorPositionChangedEventArgs e)
+        private void monitor_PositionChanged(object sender, MonitorPositionChangedEventArgs e)
         {
             MonitorControl monitor = sender as MonitorControl;
             // Suppresses the pressed image while InitMonitors runs its first Recalculate.
@@ -877,7 +877,7 @@ namespace GfxUI
 
                 // The previous selection is kept when it still fits the new list. Otherwise a
                 // two-item list defaults to its second entry and any other list to its first.
-                int j = comboTimingStandard.SelectedIndex;
+                int previousTimingIndex = comboTimingStandard.SelectedIndex;
                 comboTimingStandard.Items.Clear();
 
                 foreach (string timingStandard in Device.SupportedStandards)
@@ -885,7 +885,7 @@ namespace GfxUI
                     comboTimingStandard.Items.Add(timingStandard);
                 }
 
-                if (-1 == j || j >= comboTimingStandard.Items.Count)
+                if (-1 == previousTimingIndex || previousTimingIndex >= comboTimingStandard.Items.Count)
                 {
                     if (comboTimingStandard.Items.Count == 2)
                     {
@@ -898,7 +898,7 @@ namespace GfxUI
                 }
                 else
                 {
-                    comboTimingStandard.SelectedIndex = j;
+                    comboTimingStandard.SelectedIndex = previousTimingIndex;
                 }
             }
 

@@ -261,7 +261,7 @@ namespace GfxUI
 
                 if (true == this.wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.bIsValueChanged)
                 {
-                    if (true == IsSystemProfile((string)LastAppliedDisplayProfileName))
+                    if (true == IsSystemProfile(LastAppliedDisplayProfileName))
                     {
                         profileSelector.comboProfileSelector.SelectedItem = Utils.LoadResource("ProfileComboDefault");
                         // force it 
@@ -309,7 +309,7 @@ namespace GfxUI
                                 }
                                 else
                                 {
-                                    GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.YesNo, false, 0);
+                                    GfxMessageBoxResult result = GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.YesNo, false, 0);
                                     if (GfxMessageBoxResult.Yes == result)
                                     {
                                         SaveDisplayProfileData(profileData.profileName);
@@ -381,7 +381,7 @@ namespace GfxUI
             {
                 System.Console.WriteLine(ex.Message);
                 string msg = Utils.LoadResource("ProfilesErrorAdd");
-                GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
             }
         }
 
@@ -411,7 +411,6 @@ namespace GfxUI
                 {
                     if (profileSelector.comboProfileSelector.Items.IndexOf(Utils.LoadResource("ProfileComboDefault")) != profileSelector.comboProfileSelector.SelectedIndex)
                     {
-                        // Bug 24960 
                         // Display warning msg - Are you sure? while deleting a user profile.
                         bool WarningMsgEnabled = false;
                         bool shouldDeleteProfile = false;
@@ -445,28 +444,28 @@ namespace GfxUI
                             {
                                 System.Console.WriteLine(ex.Message);
                                 string msg = Utils.LoadResource("ProfilesErrorDelete");
-                                GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                                GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
                             }
                         }
                     }
                     else
                     {
                         string msg = Utils.LoadResource("ProfilesErrorInvalid");
-                        GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                        GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
                         return;
                     }
                 }
                 else
                 {
                     string msg = Utils.LoadResource("ProfilesErrorNone");
-                    GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                    GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
                     return;
                 }
             }
             else
             {
                 string msg = Utils.LoadResource("ProfilesErrorGeneric");
-                GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
             }
         }
         #endregion Display Profile Delete
@@ -483,7 +482,7 @@ namespace GfxUI
             {
                 System.Console.WriteLine(ex.Message);
                 string msg = Utils.LoadResource("ProfilesErrorRename");
-                GfxMessageBoxControl.ShowDialogMe((Window)GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
+                GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, msg, Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Warning, GfxMessageBoxButton.Ok, false, 0);
             }
         }
 

@@ -26,7 +26,7 @@ namespace GfxUI
 				if (Resolution != null && false == IsInternalUpdate)
 				{
 					Resolution.MBMSettings.bEnabled = (chkMBM.IsChecked.HasValue && chkMBM.IsChecked.Value);
-					ResolutionData.IsServiceReq = 2;
+					ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 				}
 			}
 			catch (System.Exception)
@@ -43,7 +43,7 @@ namespace GfxUI
 				{
 					this.dspSettings.OnlyDispSettingsChanged = (this.dspSettings.OnlyDispSettingsChanged == 0) ? 0 : 1;
 					this.UpdateDirtyBitForDisplayProfiles(true);
-					RotationScaling.IsServiceReq = 2;
+					RotationScaling.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 					RotationScaling.Scaling.bisTVFullScreenEnabled = true;
 				}
 			}
@@ -63,7 +63,7 @@ namespace GfxUI
 
 					if (false == IsInternalUpdate)
 					{
-						RotationScaling.IsServiceReq = 2;
+						RotationScaling.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 					}
 
 					RotationScaling.Scaling.bisTVFullScreenEnabled = false;
@@ -87,7 +87,7 @@ namespace GfxUI
 
 					ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.compensationArgs.U16CustomX =
 					Convert.ToUInt16(sliderHorizontalScaling.Value);
-					ResolutionData.IsServiceReq = 2;
+					ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 				}
 			}
 			catch (System.Exception)
@@ -108,7 +108,7 @@ namespace GfxUI
 					Convert.ToUInt16(sliderVerticalScaling.Value);
 					if (false == IsInternalUpdate)
 					{
-						ResolutionData.IsServiceReq = 2;
+						ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 					}
 				}
 			}
@@ -148,7 +148,7 @@ namespace GfxUI
 							}
 							if (false == IsInternalUpdate)
 							{
-								ResolutionData.IsServiceReq = 2;
+								ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 							}
 						}
 						else
@@ -156,7 +156,7 @@ namespace GfxUI
 							ResolutionData.selTopology.PathInfo[comboDisplayDeviceSelector.SelectedIndex].currentMode.U16Rotation = Convert.ToUInt16(pair.u32Value);
 							if (false == IsInternalUpdate)
 							{
-								ResolutionData.IsServiceReq = 2;
+								ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 							}
 						}
 					}
@@ -206,7 +206,7 @@ namespace GfxUI
 
 					if (false == IsInternalUpdate)
 					{
-						ResolutionData.IsServiceReq = 2;
+						ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 					}
 				}
 			}
@@ -339,7 +339,7 @@ namespace GfxUI
 
 				// The colour processing group appears only when gamut expansion exists and reports
 				// support. The slider takes its current level.
-				if (instanceColor.gamutExpansion != null && ((CheckBoxFeature)instanceColor.gamutExpansion).bSupported)
+				if (instanceColor.gamutExpansion != null && instanceColor.gamutExpansion.bSupported)
 				{
 					grpCP.Visibility = System.Windows.Visibility.Visible;
 					sliderColorProcessing.Value = Convert.ToInt32(instanceColor.gamutExpansion.GamutExpansionLevel);
@@ -499,7 +499,7 @@ namespace GfxUI
 					// Writes to the resolution entry at the colour combo's index, not the display
 					// combo's index.
 					ResolutionData.Resolutions[i].COLORIMETRYSettings.bEnabled = (chkxvYCC.IsChecked.HasValue && chkxvYCC.IsChecked.Value);
-					ResolutionData.IsServiceReq = 2;
+					ResolutionData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
 				}
 			}
 			catch (System.Exception)
@@ -677,11 +677,11 @@ namespace GfxUI
 			// turns it on at the chosen level.
 			if (sliderColorProcessing.Maximum == sliderColorProcessing.Value)
 			{
-				((CheckBoxFeature)instanceColor.gamutExpansion).bEnabled = false;
+				instanceColor.gamutExpansion.bEnabled = false;
 			}
 			else
 			{
-				((CheckBoxFeature)instanceColor.gamutExpansion).bEnabled = true;
+				instanceColor.gamutExpansion.bEnabled = true;
 			}
 			
 			this.instanceColor.IsServiceReq = 2;
@@ -732,7 +732,7 @@ namespace GfxUI
 			instanceColor.IsServiceReq = 2;
 			this.colorData.IsServiceReq = 2;
 			// On any change related to Gamma do not call IdddGfxControl1 interface.
-			this.RotationScalingData.IsServiceReq = 0;
+			this.RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 			LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].Gamma = instanceColor.Gamma;
 			dspSettings.DisplayInstance = dspSettings;
 
@@ -783,7 +783,7 @@ namespace GfxUI
 			instanceColor.IsServiceReq = 2;
 			this.colorData.IsServiceReq = 2;
 			// On any change related to Brightness do not call IdddGfxControl1 interface.
-			this.RotationScalingData.IsServiceReq = 0;
+			this.RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 			LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].Brightness = instanceColor.Brightness;
 			dspSettings.DisplayInstance = dspSettings;
 			if (wndColorPreview != null)
@@ -833,7 +833,7 @@ namespace GfxUI
 			instanceColor.IsServiceReq = 2;
 			this.colorData.IsServiceReq = 2;
 			// On any change related to Contrast do not call IdddGfxControl1 interface.
-			this.RotationScalingData.IsServiceReq = 0;
+			this.RotationScalingData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 			LastcolorData.colors[comboColorDeviceSelector.SelectedIndex].Contrast = instanceColor.Contrast;
 			dspSettings.DisplayInstance = dspSettings;
 			if (wndColorPreview != null)

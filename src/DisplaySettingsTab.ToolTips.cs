@@ -292,7 +292,7 @@ namespace GfxUI
 				// The two flags are reset in the reverse order they were set: IsInternalUpdate
 				// first, then IsServiceReq.
 				IsInternalUpdate = false;
-				DeviceData.IsServiceReq = 0;
+				DeviceData.IsServiceReq = MODE_UPDATE_STATE.NO_UPDATE;
 			}
 		}
 

@@ -444,18 +444,18 @@ namespace GfxUI
 
             // Pasting is blocked on each custom-mode numeric field. A new input box added to the
             // basic or advanced mode needs its own line here, or it will accept pasted text.
-            DataObject.AddPastingHandler(textboxCustomModeBasicActiveHorizontalPixels, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeBasicActiveVerticalLines, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeBasicRefreshRate, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeHorFrontPorch, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeVerFrontPorch, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeHorBackPorch, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeVerBackPorch, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeHorSyncWidth, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeVerSyncWidth, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeHorActive, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeVerActive, onCancelCommand);
-            DataObject.AddPastingHandler(textboxCustomModeVerScanRate, onCancelCommand);
+            DataObject.AddPastingHandler(textboxCustomModeBasicActiveHorizontalPixels, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeBasicActiveVerticalLines, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeBasicRefreshRate, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeHorFrontPorch, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeVerFrontPorch, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeHorBackPorch, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeVerBackPorch, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeHorSyncWidth, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeVerSyncWidth, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeHorActive, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeVerActive, CancelPaste);
+            DataObject.AddPastingHandler(textboxCustomModeVerScanRate, CancelPaste);
 
             //If MSR registry value exists and has been set to 1, use the 0.01 slider settings
             try
@@ -463,12 +463,12 @@ namespace GfxUI
                 // The default value 0 comes back only when the key exists but the value is
                 // missing; if the key itself is absent GetValue returns null, which the next check
                 // handles.
-                Object o = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Intel\\display\\igfxcui\\igfxcfg", "GammaShortStepEnable", 0);
-                if (null != o)
+                Object gammaShortStepValue = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Intel\\display\\igfxcui\\igfxcfg", "GammaShortStepEnable", 0);
+                if (null != gammaShortStepValue)
                 {
                     // The unboxing cast throws if the value is not a DWORD; the empty catch then
                     // keeps the default slider step.
-                    if (1 == (int)o)
+                    if (1 == (int)gammaShortStepValue)
                     {
                         sliderDisplayGamma.TickFrequency = 0.01;
                         sliderDisplayGamma.SmallChange = 0.01;
@@ -537,7 +537,7 @@ namespace GfxUI
         /// drops every paste, so the only way into those fields is typing and whatever checks the
         /// typing path applies.
         /// </summary>
-        void onCancelCommand(object sender, DataObjectEventArgs e)
+        void CancelPaste(object sender, DataObjectEventArgs e)
         {
             e.CancelCommand();
         }
@@ -615,21 +615,21 @@ namespace GfxUI
                     // the preview matches the cancelled state.
                     wndColorPreview.PopulateGammaRamp(instanceColor.gammaRamp);    // Update Gamma values
                 }
-                int dev = comboColorDeviceSelector.SelectedIndex;
+                int deviceIndex = comboColorDeviceSelector.SelectedIndex;
                 // The colour device combo index is also used to index ResolutionData.Resolutions,
                 // so both lists have to share the same device order.
-                if (-1 != dev && ResolutionData.Resolutions[dev] != null)
+                if (-1 != deviceIndex && ResolutionData.Resolutions[deviceIndex] != null)
                 {
-                    if ((ResolutionData.Resolutions[dev].MBMSettings != null) && ResolutionData.Resolutions[dev].MBMSettings.bSupported)
+                    if ((ResolutionData.Resolutions[deviceIndex].MBMSettings != null) && ResolutionData.Resolutions[deviceIndex].MBMSettings.bSupported)
                     {
                         // A tick stands for bEnabled, as chkMBMClicked stores it.
-                        chkMBM.IsChecked = ResolutionData.Resolutions[dev].MBMSettings.bEnabled;
+                        chkMBM.IsChecked = ResolutionData.Resolutions[deviceIndex].MBMSettings.bEnabled;
                     }
-                    if ((ResolutionData.Resolutions[dev].COLORIMETRYSettings != null) &&
-                        ResolutionData.Resolutions[dev].COLORIMETRYSettings.bSupported)
+                    if ((ResolutionData.Resolutions[deviceIndex].COLORIMETRYSettings != null) &&
+                        ResolutionData.Resolutions[deviceIndex].COLORIMETRYSettings.bSupported)
                     {
                         // As MBM above; only applies when colorimetry is supported.
-                        chkxvYCC.IsChecked = ResolutionData.Resolutions[dev].COLORIMETRYSettings.bEnabled;
+                        chkxvYCC.IsChecked = ResolutionData.Resolutions[deviceIndex].COLORIMETRYSettings.bEnabled;
                     }
                 }
             }

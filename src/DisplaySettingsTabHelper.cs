@@ -162,7 +162,7 @@ namespace GfxUI
                         // When the loaded positions differ from the current ones, the Apply button
                         // is shown so the user can commit them.
                         this.wndParent.AnimateApplyButton(Visibility.Visible);
-                        DeviceData.IsServiceReq = 2;
+                        DeviceData.IsServiceReq = MODE_UPDATE_STATE.UPDATE_REQUEST;
                     }
                 }
                 // The controls now match the profile, so the dirty flag is cleared. That way no
@@ -182,8 +182,8 @@ namespace GfxUI
             {
                 CProfilesData profile = new CProfilesData();
 
-                CDisplayConfig sysConfig = new CDisplayConfig();
-                sysConfig.GetConfiguration(ref profile.displaySettings.sysConfig);
+                CDisplayConfig displayConfig = new CDisplayConfig();
+                displayConfig.GetConfiguration(ref profile.displaySettings.sysConfig);
 
                 // There are four display slots. Slots with no device, or with device ID 0, keep a
                 // null color entry.
@@ -289,8 +289,8 @@ namespace GfxUI
                     wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.uiVersion = (uint)GfxGlobals.GFX_UI_DISPLAY_Structure.GFX_UI_DISPLAY;
                     wndParent.m_gfxFunc.m_builder.profilesData.bValidProfilesOnly = false;
 
-                    CDisplayConfig sysConfig = new CDisplayConfig();
-                    sysConfig.GetConfiguration(ref wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.sysConfig);
+                    CDisplayConfig displayConfig = new CDisplayConfig();
+                    displayConfig.GetConfiguration(ref wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.sysConfig);
 
                     // Backed-up color data is copied only when the color instance reports gamma
                     // support. Otherwise the colorData entries keep whatever values they already
@@ -427,8 +427,8 @@ namespace GfxUI
                 wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.uiVersion = (uint)GfxGlobals.GFX_UI_DISPLAY_Structure.GFX_UI_DISPLAY;
                 wndParent.m_gfxFunc.m_builder.profilesData.bValidProfilesOnly = false;
 
-                CDisplayConfig sysConfig = new CDisplayConfig();
-                sysConfig.GetConfiguration(ref  wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.sysConfig);
+                CDisplayConfig displayConfig = new CDisplayConfig();
+                displayConfig.GetConfiguration(ref  wndParent.m_gfxFunc.m_builder.profilesData.displaySettings.sysConfig);
 
                 if ((null != instanceColor) &&  instanceColor.bGammaSupport)
                 {
@@ -496,7 +496,7 @@ namespace GfxUI
             bool bFound = false;
             // The default combo entry is compared case-insensitively, so a name that differs from
             // it only in letter case is rejected too.
-            int iRetValCmp1 = (int)string.Compare(newProfileName, Utils.LoadResource("ProfileComboDefault"), true);
+            int iRetValCmp1 = string.Compare(newProfileName, Utils.LoadResource("ProfileComboDefault"), true);
             if (0 == iRetValCmp1)
             {
                 bFound = false;
@@ -648,8 +648,8 @@ namespace GfxUI
                 }
                 else
                 {
-                    int iRetValCmp1 = (int)string.Compare(newProfileName, Utils.LoadResource("ProfileComboDefault"), true);
-                    int iRetValCmp2 = (int)string.Compare(newProfileName, oldProfileName, true);
+                    int iRetValCmp1 = string.Compare(newProfileName, Utils.LoadResource("ProfileComboDefault"), true);
+                    int iRetValCmp2 = string.Compare(newProfileName, oldProfileName, true);
                     // Both comparisons ignore case. A new name equal to the default entry, or to
                     // the old name, is treated as invalid.
                     if ((!IsSystemProfile(newProfileName)) && (0 != iRetValCmp1) && (0 != iRetValCmp2))
