@@ -158,7 +158,7 @@ namespace GfxUI
             string fontValue_String;
             try
             {
-                fontValue_String = Convert.ToString(Utils.LoadResource("FontStyleName"));
+                fontValue_String = Utils.LoadResource("FontStyleName");
                 // The comparison is ordinal and case-sensitive, so only the exact text "Italic"
                 // selects italic. Every other value, including an empty one, gives normal style.
                 m_FontSettings.FontStyleName = (0 == string.Compare("Italic", fontValue_String)) ? FontStyles.Italic : FontStyles.Normal;
@@ -187,9 +187,7 @@ namespace GfxUI
                 m_FontSettings.SliderValueFontFamily = new FontFamily("Franklin Gothic");
             }
 
-            string myTextControlPanel = Utils.LoadResource("MainWindowApplicationName"); //"Intel Graphics Control Panel";
-
-            tbIntel.Text = myTextControlPanel;
+            tbIntel.Text = Utils.LoadResource("MainWindowApplicationName"); //"Intel Graphics Control Panel";
 
             // Every FontSize and FontFamily binding in the XAML resolves against this object. It
             // must be assigned after the fields are filled, because CustomFont is not shown
@@ -903,7 +901,7 @@ namespace GfxUI
                     {
                         // Only a resume from suspend triggers a refresh. Other power events are
                         // ignored.
-                        if ((int)(System.IntPtr)PBT_APMRESUMESUSPEND == wParam.ToInt32())
+                        if (PBT_APMRESUMESUSPEND == wParam.ToInt32())
                             ProcessDisplayChange();
                     } break;
                 case WM_PREFERENCESPAGE_CUSTOM_MSG:
@@ -1028,7 +1026,7 @@ namespace GfxUI
                     try
                     {
                         RefreshMCCSTimer.Start();
-                        GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, (String)(Utils.LoadResource("MCCSTimerMessage")), Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Info, GfxMessageBoxButton.None, true, 5);
+                        GfxMessageBoxControl.ShowDialogMe(GCPAMainWindow.myP, WindowStartupLocation.CenterOwner, Utils.LoadResource("MCCSTimerMessage"), Utils.LoadResource("ApplicationName"), GfxMessageBoxImage.Info, GfxMessageBoxButton.None, true, 5);
                     }
                     catch (Exception)
                     {
@@ -1193,7 +1191,7 @@ namespace GfxUI
             btnApply.MouseLeave += Utils.Disable_HelpBalloon_Handler;
             #endregion
 
-            #region Setting ENablAh
+            #region Help texts
             HelpAttachedProperties.SetHelpText(MinMaxCloseControl.minimize_button, Utils.LoadResource("TT_Main_Minimize_Button"));
             HelpAttachedProperties.SetHelpText(MinMaxCloseControl.close_button, Utils.LoadResource("TT_Main_Close_Button"));
 
@@ -1407,26 +1405,26 @@ namespace GfxUI
         /// <summary>
         /// Need to find the Sibling StackPanel element for the sender (of type RadioButton)
         /// </summary>
-        /// <param name="sibling">RadioButton type object that is to be queried</param>
+        /// <param name="element">RadioButton type object that is to be queried</param>
         /// <returns>The sibling StackPanel element for the RadioButton</returns>
-        private StackPanel GetSiblingStackPanelofElement(object sibling)
+        private StackPanel GetSiblingStackPanelofElement(object element)
         {
-            StackPanel theDirectAncestor = null;
+            StackPanel nextPanel = null;
             bool siblingFound = false;
             foreach (var childObj in TopContainer.Children)
             {
-                if (childObj == sibling)
+                if (childObj == element)
                 {
                     siblingFound = true;
                 }
                 else
                     if (siblingFound == true)
                     {
-                        theDirectAncestor = childObj as StackPanel;
+                        nextPanel = childObj as StackPanel;
                         break;
                     }
             }
-            return theDirectAncestor;
+            return nextPanel;
         }
 
         private void AnimateStackPanelClosed(StackPanel panel)

@@ -219,7 +219,7 @@ namespace GfxUI.MonitorLayout
       double newleft = 0;
       // A snap replaces the raw position. For example, with left 100, a change of 4 and tolerance
       // 10, a neighbour edge at 110 moves the tile to 110 instead of 104.
-      if (GetSnapDistanceX(myCanvas, this, (left + pos.X), out newleft))
+      if (TryGetSnappedLeft(myCanvas, this, (left + pos.X), out newleft))
       {
         Canvas.SetLeft(this, newleft);
       }
@@ -229,7 +229,7 @@ namespace GfxUI.MonitorLayout
       }
 
       double newtop = 0;
-      if (GetSnapDistanceY(myCanvas, this, (top + pos.Y), out newtop))
+      if (TryGetSnappedTop(myCanvas, this, (top + pos.Y), out newtop))
       {
         Canvas.SetTop(this, newtop);
       }
@@ -301,7 +301,7 @@ namespace GfxUI.MonitorLayout
     /// checked. The comparison is strict, so a distance exactly equal to the tolerance does not
     /// snap.
     /// </summary>
-    private bool GetSnapDistanceX(Canvas canvas, MonitorControl item, double newXPos, out double left)
+    private bool TryGetSnappedLeft(Canvas canvas, MonitorControl item, double newXPos, out double left)
     {
       foreach (Control control in canvas.Children)
       {
@@ -340,10 +340,10 @@ namespace GfxUI.MonitorLayout
     }
 
     /// <summary>
-    /// Mirrors GetSnapDistanceX for the vertical axis. This loop casts each child to ContentControl
+    /// Mirrors TryGetSnappedLeft for the vertical axis. This loop casts each child to ContentControl
     /// rather than Control.
     /// </summary>
-    private bool GetSnapDistanceY(Canvas canvas, MonitorControl item, double newYPos, out double top)
+    private bool TryGetSnappedTop(Canvas canvas, MonitorControl item, double newYPos, out double top)
     {
       foreach (ContentControl control in canvas.Children)
       {

@@ -47,7 +47,7 @@ namespace GfxUI.RemoteDesktopPreview
                 btnRDPClose.Visibility = Visibility.Hidden;
             }
             // When the user closes the form, close the application
-            Closing += new System.ComponentModel.CancelEventHandler(this.menuQuit_Click);  
+            Closing += new System.ComponentModel.CancelEventHandler(this.RDPWin_Closing);  
            
         }
         #endregion
@@ -204,8 +204,8 @@ namespace GfxUI.RemoteDesktopPreview
                     {
                         // The hotspot is subtracted so the image is drawn where the pointer
                         // points.
-                        x = ci.ptScreenPos.x - ((int)icInfo.xHotspot);
-                        y = ci.ptScreenPos.y - ((int)icInfo.yHotspot);
+                        x = ci.ptScreenPos.x - icInfo.xHotspot;
+                        y = ci.ptScreenPos.y - icInfo.yHotspot;
                         System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(hicon);
                         bitmap = icon.ToBitmap();
                         RemoteDesktopPreview.DeleteObject(icInfo.hbmMask);
@@ -232,9 +232,9 @@ namespace GfxUI.RemoteDesktopPreview
             System.Drawing.Rectangle rect;
             CDisplayConfig.CSystemConfig SysConfig = new CDisplayConfig.CSystemConfig();
             
-            CDisplayConfig obj = new CDisplayConfig();
+            CDisplayConfig displayConfig = new CDisplayConfig();
             //Read curret system configuration
-            obj.GetConfiguration(ref SysConfig);
+            displayConfig.GetConfiguration(ref SysConfig);
             tempbitmap = CaptureDesktop(SysConfig);
             // Sets cursorX and cursorY to screen coordinates; GetMouseCursorPosition then replaces
             // them with coordinates relative to the second display.
@@ -309,7 +309,7 @@ namespace GfxUI.RemoteDesktopPreview
         /// <summary>
         /// Event handler for when the window is closing.
         /// </summary>
-        private void menuQuit_Click(object sender, CancelEventArgs e)
+        private void RDPWin_Closing(object sender, CancelEventArgs e)
         {
             try
             {

@@ -25,7 +25,7 @@ namespace GfxUI.Resources.UserControls
             set;
         }
 
-        public string PropertyValueToUseDeselectImage
+        public string PropertyValueForSelectedTemplate
         {
             get;
             set;
@@ -33,7 +33,7 @@ namespace GfxUI.Resources.UserControls
 
         /// <summary>
         /// Picks a template by reading the property named in PropertyToEvaluate through reflection
-        /// and comparing its string form with PropertyValueToUseDeselectImage; a match returns
+        /// and comparing its string form with PropertyValueForSelectedTemplate; a match returns
         /// SelectedStateTemplate.
         /// </summary>
         public override DataTemplate SelectTemplate(Object item, DependencyObject container)
@@ -43,8 +43,8 @@ namespace GfxUI.Resources.UserControls
             DisplaySettingCustomComboBoxItem compItem = (DisplaySettingCustomComboBoxItem)item;
             Type itemType = compItem.GetType();
 
-            PropertyInfo typeMethod = itemType.GetProperty(PropertyToEvaluate);
-            if(typeMethod.GetValue(compItem, null).ToString() == PropertyValueToUseDeselectImage)
+            PropertyInfo evaluatedProperty = itemType.GetProperty(PropertyToEvaluate);
+            if(evaluatedProperty.GetValue(compItem, null).ToString() == PropertyValueForSelectedTemplate)
             {
                 return SelectedStateTemplate;
             }
