@@ -60,17 +60,17 @@ namespace GfxUI.Resources.UserControls
            if (dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.IsClone)
            {
                radioCloneMode.IsChecked = true;
-               operatingmode = 2;
+               operatingmode = (int)ServiceLibrary.eViewType.eCloneView;
            }
            else if (dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData.CurConfig.OpMode.IsExtended)
            {
                radioExtendedMode.IsChecked = true;
-               operatingmode = 3;
+               operatingmode = (int)ServiceLibrary.eViewType.eExtendedView;
            }
            else
            {
                radioSingleMode.IsChecked = true;
-               operatingmode = 1;
+               operatingmode = (int)ServiceLibrary.eViewType.eSingleView;
            }
            
        }
@@ -80,7 +80,7 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         private void radioCloneMode_Checked(object sender, RoutedEventArgs e)
         {
-            operatingmode = 2;
+            operatingmode = (int)ServiceLibrary.eViewType.eCloneView;
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         private void radioExtendedMode_Checked(object sender, RoutedEventArgs e)
         {
-            operatingmode = 3;
+            operatingmode = (int)ServiceLibrary.eViewType.eExtendedView;
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         private void radioSingleMode_Checked(object sender, RoutedEventArgs e)
         {
-            operatingmode = 1;
+            operatingmode = (int)ServiceLibrary.eViewType.eSingleView;
         }
 
 

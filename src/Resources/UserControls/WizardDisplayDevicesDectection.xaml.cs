@@ -50,7 +50,7 @@ namespace GfxUI.Resources.UserControls
 
             // The array holds the same list objects as the named fields, so clearing or sorting
             // DeviceOptions[i] changes the matching named list too.
-            List<uint>[] tempDeviceOptions ={ 
+            DeviceOptions = new List<uint>[] { 
 				PrimaryDeviceOptions,
 				SecondaryDeviceOptions,
 				ThirdDeviceOptions,
@@ -59,7 +59,6 @@ namespace GfxUI.Resources.UserControls
 				SixthDeviceOptions,
 				};
 
-            DeviceOptions = tempDeviceOptions;
             InitializeComponent();
             // Setting the stackpanel default visibility to be true
             stackPanelDisplayDevice1.Visibility = Visibility.Visible;
@@ -83,9 +82,9 @@ namespace GfxUI.Resources.UserControls
         {
         
 
-            // operatingmode 2 is clone and 3 is extended, and both show two device combos. Any
-            // other value is handled as single display.
-            if (WizardFramework.operatingmode == 2 || WizardFramework.operatingmode == 3)
+            // Clone and extended mode both show two device combos. Any other value is handled as
+            // single display.
+            if (WizardFramework.operatingmode == (int)eViewType.eCloneView || WizardFramework.operatingmode == (int)eViewType.eExtendedView)
             { //clone mode or extended mode
                 tbDisplayDetectionSubTitle.Text = Utils.LoadResource("WizardDisplayDetectionSubTitle");
                 if (tbDisplayDetectionSubTitle.Text.Equals(""))
@@ -121,7 +120,7 @@ namespace GfxUI.Resources.UserControls
             AdapterList.Visibility = Visibility.Collapsed;
             AdapterSelection.Visibility = Visibility.Collapsed;
 
-            if (WizardFramework.operatingmode == 2 || WizardFramework.operatingmode == 3)
+            if (WizardFramework.operatingmode == (int)eViewType.eCloneView || WizardFramework.operatingmode == (int)eViewType.eExtendedView)
             { //clone or extended
                 stackPanelDisplayDevice1.Visibility = Visibility.Visible;
                 stackPanelDisplayDevice2.Visibility = Visibility.Visible;
@@ -139,7 +138,7 @@ namespace GfxUI.Resources.UserControls
             // displays connected now.
             DeviceData = dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.DeviceData;
 
-            int curFuncIndex = -1;
+            int activeCountIndex = -1;
             int curViewTypeIndex = -1;
 
             int i;
@@ -150,26 +149,26 @@ namespace GfxUI.Resources.UserControls
 
             // Finds the view-type entry for the chosen mode. GetIndexOf gets 2 for clone and
             // extended and 1 for single, matching the number of combos this page fills.
-            if (WizardFramework.operatingmode == 2)
+            if (WizardFramework.operatingmode == (int)eViewType.eCloneView)
             {
                 for (curViewTypeIndex = 0; curViewTypeIndex < DeviceData.AvailableConfigs.AvailableViewTypesList.Count; curViewTypeIndex++)
                 {
                     if (DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].ViewType == eViewType.eCloneView)
                     {
-                        curFuncIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(2);
+                        activeCountIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(2);
 
                         break;
                     }
                 }
 
             }
-            else if (WizardFramework.operatingmode == 3)
+            else if (WizardFramework.operatingmode == (int)eViewType.eExtendedView)
             {
                 for (curViewTypeIndex = 0; curViewTypeIndex < DeviceData.AvailableConfigs.AvailableViewTypesList.Count; curViewTypeIndex++)
                 {
                     if (DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].ViewType == eViewType.eExtendedView)
                     {   // find extended view
-                        curFuncIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(2);
+                        activeCountIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(2);
                         break;
                     }
                 }
@@ -182,7 +181,7 @@ namespace GfxUI.Resources.UserControls
                 {
                     if (DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].ViewType == eViewType.eSingleView)
                     {
-                        curFuncIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(1);
+                        activeCountIndex = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].GetIndexOf(1);
 
                         break;
                     }
@@ -190,15 +189,15 @@ namespace GfxUI.Resources.UserControls
             }
 
             // Loop through all of the available display mode options to find DisplayIDs
-            for (i = 0; i < DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList.Count; i++)
+            for (i = 0; i < DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList.Count; i++)
             {
                 // Check for duplicate DisplayID entrys
                 for (int j = 0; j < 4; j++)
                 {
                     // Each slot keeps only distinct IDs. For example, views (A,B) and (A,C) give
                     // slot 0 {A} and slot 1 {B,C}.
-                    if (!DeviceOptions[j].Contains(DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList[i].Devices[j].U32DeviceID))
-                        DeviceOptions[j].Add(DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList[i].Devices[j].U32DeviceID);
+                    if (!DeviceOptions[j].Contains(DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList[i].Devices[j].U32DeviceID))
+                        DeviceOptions[j].Add(DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList[i].Devices[j].U32DeviceID);
                 }
             }
 
@@ -207,15 +206,15 @@ namespace GfxUI.Resources.UserControls
             comboDisplayDevice1.Items.Clear();
             // The combo stays disabled while its items are rebuilt and is enabled again once all
             // display strings are added.
-            comboDisplayDevice1.IsEnabled = false;     //AND-54848
+            comboDisplayDevice1.IsEnabled = false;
             for(i=0; i< DeviceOptions[0].Count;i++)
             {
                 comboDisplayDevice1.Items.Add(Utils.GetDeviceDisplayStrings(DeviceOptions[0][i]));
             }
-            comboDisplayDevice1.IsEnabled = true;  //AND-58480
+            comboDisplayDevice1.IsEnabled = true;
 			
             //second display dev
-            if (WizardFramework.operatingmode == 2 || WizardFramework.operatingmode == 3)
+            if (WizardFramework.operatingmode == (int)eViewType.eCloneView || WizardFramework.operatingmode == (int)eViewType.eExtendedView)
             {
                 DeviceOptions[1].Sort();
                 comboDisplayDevice2.Items.Clear();            
@@ -245,14 +244,14 @@ namespace GfxUI.Resources.UserControls
 
             if (curViewTypeIndex != 0)
             {
-                for (i = 0; i < DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList.Count; i++)
+                for (i = 0; i < DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList.Count; i++)
                 {
                     if (DeviceData.CurConfig.ConfigElements.Devices[0].U32DeviceID
-                        == DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList[i].Devices[0].U32DeviceID)
+                        == DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList[i].Devices[0].U32DeviceID)
                     {
                         //this list only open when clone or extended mode
                         //update the second disp selecion with the second dev from advised config list for the same first dev
-                        DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[curFuncIndex].ViewList[i].Devices[1].U32DeviceID;
+                        DeviceData.CurConfig.ConfigElements.Devices[1].U32DeviceID = DeviceData.AvailableConfigs.AvailableViewTypesList[curViewTypeIndex].AvailableViewsList[activeCountIndex].ViewList[i].Devices[1].U32DeviceID;
                         break;
                     }
                 }
@@ -308,26 +307,26 @@ namespace GfxUI.Resources.UserControls
             CDisplayConfig display = new CDisplayConfig();                      
             CDisplayConfig.CDeviceInfo devInfo = new CDisplayConfig.CDeviceInfo();
 
-            if (WizardFramework.operatingmode == 2)
+            if (WizardFramework.operatingmode == (int)eViewType.eCloneView)
             {   //clone mode
                 sysCfg.OpMode.ViewType = eViewType.eCloneView;
                 // U16NActiveDevices sets how many DispCfg entries the loops below fill in: 2 for
                 // clone and extended, 1 for single.
-                sysCfg.OpMode.U16NActiveDevices = 2; //AND-45443, enforcing clone mode to atleast have 2 active devices
+                sysCfg.OpMode.U16NActiveDevices = 2; //enforcing clone mode to atleast have 2 active devices
                 sysCfg.DispCfg[0].DisplayDev.U32DeviceID = DeviceOptions[0][comboDisplayDevice1.SelectedIndex];
                 sysCfg.DispCfg[1].DisplayDev.U32DeviceID = DeviceOptions[1][comboDisplayDevice2.SelectedIndex];
             }
-            else if (WizardFramework.operatingmode == 3)
+            else if (WizardFramework.operatingmode == (int)eViewType.eExtendedView)
             {   //extended mode
                 sysCfg.OpMode.ViewType = eViewType.eExtendedView;
-                sysCfg.OpMode.U16NActiveDevices = 2; //AND-45443, enforcing extended mode to atleast have 2 active devices
+                sysCfg.OpMode.U16NActiveDevices = 2; //enforcing extended mode to atleast have 2 active devices
                 sysCfg.DispCfg[0].DisplayDev.U32DeviceID = DeviceOptions[0][comboDisplayDevice1.SelectedIndex];
                 sysCfg.DispCfg[1].DisplayDev.U32DeviceID = DeviceOptions[1][comboDisplayDevice2.SelectedIndex];
             }
-            else if (WizardFramework.operatingmode == 1)
+            else if (WizardFramework.operatingmode == (int)eViewType.eSingleView)
             {   //single mode
                 sysCfg.OpMode.ViewType = eViewType.eSingleView;      
-                sysCfg.OpMode.U16NActiveDevices = 1; //AND-45443, enforcing single mode to have 1 active devices
+                sysCfg.OpMode.U16NActiveDevices = 1; //enforcing single mode to have 1 active devices
                 sysCfg.DispCfg[0].DisplayDev.U32DeviceID = DeviceOptions[0][comboDisplayDevice1.SelectedIndex];
             }
 
@@ -410,7 +409,7 @@ namespace GfxUI.Resources.UserControls
             // Tells the main window that the wizard is applying, so the per-page registry write is
             // skipped.
             GCPAMainWindow.bApply_Wizard = true; //to avoid calling write to registry of all wizard pages
-            //AND-32989: In following windows platform, the wizard will update desktop mode and clear specific setting. Perform fresh HDMI detection
+            //In following windows platform, the wizard will update desktop mode and clear specific setting. Perform fresh HDMI detection
 
             WizardFramework.IsWizardDeviceChange = true;
             // Applied last, after both flags are set, so anything triggered by the mode change

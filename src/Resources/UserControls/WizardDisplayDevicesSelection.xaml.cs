@@ -36,8 +36,7 @@ namespace GfxUI.Resources.UserControls
         {            
             // The array holds references to the six lists, so clearing or filling DeviceOptions[i]
             // updates the named list.
-            List<uint>[] tempArray = { PrimaryDeviceOptions, SecondaryDeviceOptions, ThirdDeviceOptions, FourthDeviceOptions, FifthDeviceOptions, SixthDeviceOptions };
-            DeviceOptions = tempArray;
+            DeviceOptions = new List<uint>[] { PrimaryDeviceOptions, SecondaryDeviceOptions, ThirdDeviceOptions, FourthDeviceOptions, FifthDeviceOptions, SixthDeviceOptions };
 
             InitializeComponent();
             wizDataProvider = AppLarrabeeControlPanel.GetWizDataProvider;
@@ -93,32 +92,32 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         private void ShowDisplayDevices()
         {
-            WizardDisplayMonitorDetails temp;
+            WizardDisplayMonitorDetails monitorDetails;
 
             //Add UI elements needed
             for (int monitorIndex = 0; monitorIndex < wizDataProvider.wizselTopology.OpMode.U16NActiveDevices; monitorIndex++)
             {
-                temp = new WizardDisplayMonitorDetails();
+                monitorDetails = new WizardDisplayMonitorDetails();
 
                 //Hide resolution component
-                temp.tbDisplayResolution.Visibility = Visibility.Collapsed;
-                temp.comboResolution.Visibility = Visibility.Collapsed;
+                monitorDetails.tbDisplayResolution.Visibility = Visibility.Collapsed;
+                monitorDetails.comboResolution.Visibility = Visibility.Collapsed;
 
                 // Only the first three slots get a label and a name; a fourth monitor gets an
                 // unnamed combo, which deviceCombo_SelectionChanged ignores.
                 switch (monitorIndex)
                 {
                     case 0:
-                        temp.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplayPrimaryDevice");
-                        temp.comboRefreshRate.Name = "primary";
+                        monitorDetails.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplayPrimaryDevice");
+                        monitorDetails.comboRefreshRate.Name = "primary";
                         break;
                     case 1:
-                        temp.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplay2ndDevice");
-                        temp.comboRefreshRate.Name = "second";
+                        monitorDetails.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplay2ndDevice");
+                        monitorDetails.comboRefreshRate.Name = "second";
                         break;
                     case 2:
-                        temp.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplay3rdDevice");
-                        temp.comboRefreshRate.Name = "third";
+                        monitorDetails.tbDisplayRefreshRate.Text = Utils.LoadResource("WizardDisplay3rdDevice");
+                        monitorDetails.comboRefreshRate.Name = "third";
                         break;
                     default:
                         break;
@@ -129,13 +128,13 @@ namespace GfxUI.Resources.UserControls
                 // An empty resource or "Bold" keeps the default weight.
                 if ((szFontStyle != "") && (szFontStyle != "Bold"))
                 {
-                    temp.tbDisplayDeviceName.FontWeight = FontWeights.Normal;
-                    temp.tbDisplayRefreshRate.FontWeight = FontWeights.Normal;
-                    temp.tbDisplayResolution.FontWeight = FontWeights.Normal;
+                    monitorDetails.tbDisplayDeviceName.FontWeight = FontWeights.Normal;
+                    monitorDetails.tbDisplayRefreshRate.FontWeight = FontWeights.Normal;
+                    monitorDetails.tbDisplayResolution.FontWeight = FontWeights.Normal;
                 }
 
-                Devcies_StackPanel.Children.Add(temp);
-                MonitorControlList.Add(temp);
+                Devcies_StackPanel.Children.Add(monitorDetails);
+                MonitorControlList.Add(monitorDetails);
             }
 
             DeviceData = wizDataProvider.wiz_gfxfunc.m_builder.DisplaySettings.DeviceData;
@@ -233,15 +232,15 @@ namespace GfxUI.Resources.UserControls
         {
             try
             {
-                bool returnNull = false;
+                bool isNamedSlot = false;
                 int devPos = -1;
                 ComboBox tempCombo = (ComboBox)e.OriginalSource;
                 // Combo names come from ShowDisplayDevices and map to path slots 0 to 2; a combo
                 // with any other name is ignored.
-                returnNull = devices.TryGetValue(tempCombo.Name, out devPos);
+                isNamedSlot = devices.TryGetValue(tempCombo.Name, out devPos);
                 bool changed = false;
 
-                if (returnNull)
+                if (isNamedSlot)
                 {
                     // SelectedIndex can be -1 when no item is selected; the resulting exception is
                     // absorbed by the catch below.
@@ -305,11 +304,11 @@ namespace GfxUI.Resources.UserControls
         public void ApplyChanges()
         {
             ServiceLibrary.CDisplayConfig.CSystemConfig sysCfg = new ServiceLibrary.CDisplayConfig.CSystemConfig();
-            ServiceLibrary.CDisplayConfig current_cfg = new ServiceLibrary.CDisplayConfig();
+            ServiceLibrary.CDisplayConfig displayConfig = new ServiceLibrary.CDisplayConfig();
             ServiceLibrary.CDisplayConfig.CTopology curTopo = new ServiceLibrary.CDisplayConfig.CTopology();            
             
             // The current topology is read before the new one is built so the two can be compared.
-            current_cfg.GetConfiguration(ref curTopo);
+            displayConfig.GetConfiguration(ref curTopo);
 
             wizDataProvider.wizselTopology.ConvertTopology(ref sysCfg);
             for (int adap_num = 0; adap_num < sysCfg.OpMode.U16NActiveDevices; adap_num++)
@@ -318,7 +317,7 @@ namespace GfxUI.Resources.UserControls
                 // can be set.
                 if (sysCfg.DispCfg[adap_num].DisplayOrientation.Orientation == 0)
                 {
-                    sysCfg.DispCfg[adap_num].DisplayOrientation.Orientation = Convert.ToUInt32(8);
+                    sysCfg.DispCfg[adap_num].DisplayOrientation.Orientation = 8u;
                 }
             }
 
@@ -344,7 +343,7 @@ namespace GfxUI.Resources.UserControls
                   
             if (bTopologyChanged)
             {
-                current_cfg.SetConfiguration(sysCfg);
+                displayConfig.SetConfiguration(sysCfg);
             }
 
             WizardDataProvider.bApplyWizard = true;

@@ -42,8 +42,7 @@ namespace GfxUI.Resources.UserControls
             FifthDeviceOptions = new List<uint>();
             SixthDeviceOptions = new List<uint>();
 
-            List<uint>[] DeviceenumValues = new List<uint>[] { PrimaryDeviceOptions, SecondaryDeviceOptions, ThirdDeviceOptions, FourthDeviceOptions, FifthDeviceOptions, SixthDeviceOptions };
-            DeviceOptions = DeviceenumValues;
+            DeviceOptions = new List<uint>[] { PrimaryDeviceOptions, SecondaryDeviceOptions, ThirdDeviceOptions, FourthDeviceOptions, FifthDeviceOptions, SixthDeviceOptions };
             wizDataProvider = AppLarrabeeControlPanel.GetWizDataProvider;
             // The apply flag is cleared on construction. It is set again only in ApplyChanges,
             // just before the layout is sent to the driver.
@@ -129,21 +128,21 @@ namespace GfxUI.Resources.UserControls
                         {
                             switch (enumValue)
                             {
-                                case 0x00000001:
+                                case (uint)eViewType.eSingleView:
                                     items.Add(
                                         new DisplaySettingCustomComboBoxItem(
                                                 Utils.GetOpModeDisplayString(enumValue),
                                                 @"Images\CMD_CMD2_[Orientation-_-Rotation]_MENU_SPN_ICO5.png",
                                                 GfxComboBoxItemPosition.Middle, enumValue));
                                     break;
-                                case 0x00000002:
+                                case (uint)eViewType.eCloneView:
                                     items.Add(
                                         new DisplaySettingCustomComboBoxItem(
                                                 Utils.GetOpModeDisplayString(enumValue),
                                                 @"Images\CMD_CMD2_[Orientation-_-Rotation]_MENU_SPN_ICO2.png",
                                                 GfxComboBoxItemPosition.Middle, enumValue));
                                     break;
-                                case 0x00000003:
+                                case (uint)eViewType.eExtendedView:
                                     items.Add(
                                         new DisplaySettingCustomComboBoxItem(
                                                 Utils.GetOpModeDisplayString(enumValue),

@@ -371,7 +371,7 @@ namespace GfxUI.Resources.UserControls
                         sysConfig.DispCfg[0].TVParam.bIsHDTV = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].IsHDTV;
                         // TV displays take a standard instead of a refresh rate. The refresh rate
                         // in sysConfig stays as it was read.
-                        sysConfig.DispCfg[0].TVParam.u32Flags = 1 << 1;
+                        sysConfig.DispCfg[0].TVParam.u32Flags = (uint)ServiceLibrary.eTVParamFlags.TVPARAM_FLAGS_SD_STANDARD;
                         Utils.CIntStringPair standard = (Utils.CIntStringPair)comboRefreshRate1.SelectedItem;
                         // With no standard selected, the TV standard read from the live
                         // configuration stays in place.
@@ -402,7 +402,7 @@ namespace GfxUI.Resources.UserControls
                     if (sysConfig.DispCfg[1].DisplayDev.IsTV())
                     {
                         sysConfig.DispCfg[1].TVParam.bIsHDTV = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].IsHDTV;
-                        sysConfig.DispCfg[1].TVParam.u32Flags = 1 << 1;
+                        sysConfig.DispCfg[1].TVParam.u32Flags = (uint)ServiceLibrary.eTVParamFlags.TVPARAM_FLAGS_SD_STANDARD;
                         Utils.CIntStringPair standard = (Utils.CIntStringPair)comboRefreshRate2.SelectedItem;
                         if (standard != null)
                         {
@@ -410,7 +410,7 @@ namespace GfxUI.Resources.UserControls
                         }
                         sysConfig.DispCfg[1].TVParam.u32AvbStandard = dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.u32SupportedTVStds;
                         sysConfig.DispCfg[1].TVParam.u32TvFormat = 0xF9;
-                        sysConfig.DispCfg[1].TVParam.u32Flags = 1 << 1;
+                        sysConfig.DispCfg[1].TVParam.u32Flags = (uint)ServiceLibrary.eTVParamFlags.TVPARAM_FLAGS_SD_STANDARD;
                         sysConfig.bIsInvOptimizationReqd = true;
                     }
                     else

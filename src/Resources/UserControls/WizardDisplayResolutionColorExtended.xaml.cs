@@ -312,7 +312,7 @@ namespace GfxUI.Resources.UserControls
                     }
                     else
                     {
-                        dispsysConfig.DispCfg[0].Resolution.U16RefreshRate = (ushort)this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolution_Display1Index].ScanRateList[selectedRR_Display1Index].u16RefreshRate;
+                        dispsysConfig.DispCfg[0].Resolution.U16RefreshRate = this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolution_Display1Index].ScanRateList[selectedRR_Display1Index].u16RefreshRate;
                         dispsysConfig.DispCfg[0].Resolution.BInterlaceFlag = this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[0].GraphicsModes.SortedModeList[selectedResolution_Display1Index].ScanRateList[selectedRR_Display1Index].IsInterlaced;
                     }
                 }
@@ -345,7 +345,7 @@ namespace GfxUI.Resources.UserControls
                     }
                     else
                     {
-                        dispsysConfig.DispCfg[1].Resolution.U16RefreshRate = (ushort)this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display2Index].ScanRateList[selectedRR_Display2Index].u16RefreshRate;
+                        dispsysConfig.DispCfg[1].Resolution.U16RefreshRate = this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display2Index].ScanRateList[selectedRR_Display2Index].u16RefreshRate;
                         dispsysConfig.DispCfg[1].Resolution.BInterlaceFlag = this.dataFetcherwiz.dataFetcherWnd.m_gfxFunc.m_builder.DisplaySettings.ResolutionData.Resolutions[1].GraphicsModes.SortedModeList[selectedResolution_Display2Index].ScanRateList[selectedRR_Display2Index].IsInterlaced;
                     }
                 }

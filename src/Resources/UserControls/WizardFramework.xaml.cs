@@ -19,7 +19,7 @@ namespace GfxUI.Resources.UserControls
         /// <summary>
         /// 1 is single, 2 is clone and 3 is extended, the numbers of eViewType.
         /// </summary>
-        public static int operatingmode = 1;
+        public static int operatingmode = (int)eViewType.eSingleView;
         /// <summary>
         /// Set by a display page just before it sends a new configuration.
         /// </summary>
@@ -79,7 +79,7 @@ namespace GfxUI.Resources.UserControls
                     case STEP_OPMODE: wizardPages[step] = new WizardDisplayOpModeSelection(); break;
                     case STEP_DEVICES: wizardPages[step] = new WizardDisplayDevicesSelection(); break;
                     case STEP_RESOLUTION:
-                        if (operatingmode == 2)
+                        if (operatingmode == (int)eViewType.eCloneView)
                         {
                             wizardPages[step] = new WizardDisplayResolutionColorClone();
                         }
@@ -107,7 +107,7 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         int NextStep(int step)
         {
-            if (step == STEP_DEVICES && operatingmode == 1)
+            if (step == STEP_DEVICES && operatingmode == (int)eViewType.eSingleView)
             {
                 return STEP_MEDIA_COLOR;
             }
@@ -116,7 +116,7 @@ namespace GfxUI.Resources.UserControls
 
         int PreviousStep(int step)
         {
-            if (step == STEP_MEDIA_COLOR && operatingmode == 1)
+            if (step == STEP_MEDIA_COLOR && operatingmode == (int)eViewType.eSingleView)
             {
                 return STEP_DEVICES;
             }

@@ -210,8 +210,8 @@ namespace GfxUI.Resources.UserControls
             }
 
             // Before and after start identical until a setting is applied.
-            imgMediaWizardCEBeforeChange.Source = (BitmapSource)GetWPFBitmapImageSource(InColorbmp);
-            imgMediaWizardCEAfterChange.Source = (BitmapSource)GetWPFBitmapImageSource(InColorbmp);
+            imgMediaWizardCEBeforeChange.Source = GetWPFBitmapImageSource(InColorbmp);
+            imgMediaWizardCEAfterChange.Source = GetWPFBitmapImageSource(InColorbmp);
         }
        
         /// <summary>
@@ -250,7 +250,7 @@ namespace GfxUI.Resources.UserControls
                 //Modify the bitmap based on user input like brightness and contrast
                 m_Color.ModifyBitmap();
                 //Update the ouput bitmap
-                imgMediaWizardCEAfterChange.Source = (BitmapSource)GetWPFBitmapImageSource(m_Color.Outbitmap);
+                imgMediaWizardCEAfterChange.Source = GetWPFBitmapImageSource(m_Color.Outbitmap);
 
             }
             catch (Exception)

@@ -256,11 +256,11 @@ namespace GfxUI.Resources.UserControls
 
             if (source != null)
             {
-                IntPtr intPtr = source.GetHbitmap();            
+                IntPtr hBitmap = source.GetHbitmap();            
 
                 try
                 {
-                    bitmapImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(intPtr, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                    bitmapImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
                 }
                 catch (Exception)
                 {
@@ -271,7 +271,7 @@ namespace GfxUI.Resources.UserControls
                     // succeeded.
                     if (bitmapImage != null)
                     {
-                        HelperClasses.RemoteDesktopPreview.DeleteObject(intPtr);
+                        HelperClasses.RemoteDesktopPreview.DeleteObject(hBitmap);
                     }
                    
                     // A forced generation 0 collection runs after every conversion.
