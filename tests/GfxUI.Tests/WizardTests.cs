@@ -35,7 +35,7 @@ namespace GfxUI.Tests
             return config;
         }
 
-        // WizardDisplayOpModeSelection: cmbOpMode / cmbNumOfDev / device rows (:283-420), then ApplyChanges (:637-655).
+        // WizardDisplayOpModeSelection: cmbOpMode_SelectionChanged / cmbNumOfDev_SelectionChanged / updateDevicePanels, then ApplyChanges.
         static bool ApplyOpMode(gfxFunc f, eViewType view, ushort count, uint second = 0)
         {
             CDisplayConfig.CTopology topology = new CDisplayConfig.CTopology();
@@ -53,7 +53,7 @@ namespace GfxUI.Tests
             data.AvailableConfigs.MakeConfigValid(ref data.CurConfig, 0);
             if (0 != second)
             {
-                // deviceCombo_SelectionChanged on the "second" row (:522-601).
+                // deviceCombo_SelectionChanged on the "second" row.
                 data.CurConfig.ConfigElements.Devices[1].U32DeviceID = second;
                 data.AvailableConfigs.MakeConfigValid(ref data.CurConfig, 1);
             }
@@ -91,8 +91,8 @@ namespace GfxUI.Tests
             new CDisplayConfig().SetConfiguration(before);
         }
 
-        // WizardDisplayResolutionColorClone with a TV as second display: the TV-standard combo (:196-225, :252-286) and
-        // ApplyChanges (:394-405); the page reads the standard back through ResolutionData the next time.
+        // WizardDisplayResolutionColorClone with a TV as second display: the TV-standard combo (PopulateSettings) and
+        // ApplyChanges; the page reads the standard back through ResolutionData the next time.
         [Fact]
         public void CloneResolutionStep_SetsTheTVStandardChosenForATV()
         {
