@@ -56,12 +56,6 @@ namespace GfxUI.HelperClasses
         public static extern bool DeleteObject(IntPtr hObject);
 
         [DllImport("user32.dll")]
-        public static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
-
-        [DllImport("user32.dll")]
-        public static extern IntPtr GetDesktopWindow();
-
-        [DllImport("user32.dll")]
         public static extern bool GetCursorInfo(out CURSORINFO pci);
 
         [DllImport("user32.dll")]
