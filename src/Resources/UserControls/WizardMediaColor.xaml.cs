@@ -35,6 +35,11 @@ namespace GfxUI.Resources.UserControls
         /// </summary>
         bool bIsBrightnessChecked;
         bool bIsContrastChecked;
+        /// <summary>
+        /// The fixed values a checked box sets in place of the hidden sliders.
+        /// </summary>
+        const double BrightnessPreset = 25;
+        const double ContrastPreset = 1.2;
 
         #region CTORs
 
@@ -95,7 +100,7 @@ namespace GfxUI.Resources.UserControls
                 bIsBrightnessChecked = true;
                 // A fixed preset replaces the slider, which is hidden; unchecking restores the
                 // driver default.
-                mediaWizardInfo.cColor.sdBrightness.fValue = 25;
+                mediaWizardInfo.cColor.sdBrightness.fValue = BrightnessPreset;
             }
             else
             {
@@ -120,7 +125,7 @@ namespace GfxUI.Resources.UserControls
             {
                 bIsContrastChecked = true;
                 // Fixed contrast preset, used the same way as the brightness preset.
-                mediaWizardInfo.cColor.sdContrast.fValue = 1.2;
+                mediaWizardInfo.cColor.sdContrast.fValue = ContrastPreset;
             }
             else
             {
@@ -170,8 +175,8 @@ namespace GfxUI.Resources.UserControls
             if (bIsBrightnessChecked == true || bIsContrastChecked == true)
             {
                 mediaWizardInfo.cColor.cbVideoColor.bEnabled = true;
-                if (bIsBrightnessChecked == true) mediaWizardInfo.cColor.sdBrightness.fValue = 25;
-                if (bIsContrastChecked == true) mediaWizardInfo.cColor.sdContrast.fValue = 1.2;
+                if (bIsBrightnessChecked == true) mediaWizardInfo.cColor.sdBrightness.fValue = BrightnessPreset;
+                if (bIsContrastChecked == true) mediaWizardInfo.cColor.sdContrast.fValue = ContrastPreset;
                 m_Color.m_videoColor = mediaWizardInfo.cColor;
                 //Update the bitmap
                 UpdateMediaBitmap();
