@@ -107,11 +107,12 @@ namespace GfxUI
                             try
                             {
                                 // The resolution data is marked for refresh only when the device
-                                // that got the mode is among the active devices. The scan stops at
-                                // the first match.
+                                // that got the mode is among the active devices, and not while a
+                                // general-page edit waits for Apply: the re-read would drop it.
+                                // The scan stops at the first match.
                                 for (ushort i = 0; i < DeviceData.CurConfig.OpMode.U16NActiveDevices; i++)
                                 {
-                                    if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID)
+                                    if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID && ResolutionData.IsServiceReq != MODE_UPDATE_STATE.UPDATE_REQUEST)
                                     {
                                         ResolutionData.IsServiceReq = 1u;
                                         break;
@@ -237,7 +238,7 @@ namespace GfxUI
                         {
                             for (ushort i = 0; i < DeviceData.CurConfig.OpMode.U16NActiveDevices; i++)
                             {
-                                if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID)
+                                if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID && ResolutionData.IsServiceReq != MODE_UPDATE_STATE.UPDATE_REQUEST)
                                 {
                                     ResolutionData.IsServiceReq = 1u;
                                     break;
@@ -287,7 +288,7 @@ namespace GfxUI
                         {
                             for (ushort i = 0; i < DeviceData.CurConfig.OpMode.U16NActiveDevices; i++)
                             {
-                                if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID)
+                                if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID && ResolutionData.IsServiceReq != MODE_UPDATE_STATE.UPDATE_REQUEST)
                                 {
                                     ResolutionData.IsServiceReq = 1u;
                                     break;
@@ -403,7 +404,7 @@ namespace GfxUI
                             {
                                 for (ushort i = 0; i < DeviceData.CurConfig.OpMode.U16NActiveDevices; i++)
                                 {
-                                    if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID)
+                                    if (DeviceData.CurConfig.ConfigElements.Devices[i].U32DeviceID == CustomModeData.DisplayDev.U32DeviceID && ResolutionData.IsServiceReq != MODE_UPDATE_STATE.UPDATE_REQUEST)
                                     {
                                         ResolutionData.IsServiceReq = 1u;
                                         break;
